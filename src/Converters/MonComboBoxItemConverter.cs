@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using Avalonia.Data.Converters;
+using Briretec.Mos.Administrator.Mvvm.Common;
+
+namespace Briretec.Mos.Administrator.Converters
+{
+    public class MonComboBoxItemConverter : IValueConverter
+    {
+        /// <summary>
+        /// Wraps any value, including null, in an item view model with no display text.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return new MonComboBoxItemViewModel(null, value);
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (!(value is MonComboBoxItemViewModel comboBoxItemViewModel))
+            {
+                return Avalonia.AvaloniaProperty.UnsetValue;
+            }
+
+            return comboBoxItemViewModel.Value;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace Briretec.Mos.Administrator.Mvvm.SslCertificates.View
+{
+    public class MonSslClientCertificatesControl : UserControl
+    {
+        public MonSslClientCertificatesControl()
+        {
+            // Loads the matching XAML markup; without it the control stays empty.
+            InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
+    }
+}
