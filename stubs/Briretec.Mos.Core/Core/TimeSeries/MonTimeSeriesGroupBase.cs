@@ -1,0 +1,326 @@
+// Stand-in for the maker's core library: groups of time series.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Briretec.Mos.Core.DataSources;
+using Briretec.Mos.Core.GroupActions;
+using Briretec.Mos.Core.ObjectModel;
+using Briretec.Mos.Core.Stores;
+using CsvHelper;
+using Newtonsoft.Json;
+
+namespace Briretec.Mos.Core.TimeSeries
+{
+    /// <summary>
+    /// Implementation of <see cref="IMonTimeSeriesGroup"/> shared by the manager (the root) and the groups.
+    /// </summary>
+    public abstract class MonTimeSeriesGroupBase : MonTextIdObject, IMonTimeSeriesGroup,
+        IMonHierarchicalNodeInternal<MonTextId, IMonTimeSeriesGroup>, IMonHierarchicalNodeInternal<MonTextId, MonTimeSeries>
+    {
+        /// <summary>Columns of the CSV form, in order.</summary>
+        public static readonly string[] CsvColumns =
+        {
+            "Path", "Comment", "DataSource", "StoreProvider", "StoreAddress", "SamplingMode", "SamplingDeltaFactor",
+            "DeadbandMode", "Deadband", "RepeatLastSample", "RepeatLastSampleFactor"
+        };
+
+        private readonly MonChildCollection<MonTextId, IMonTimeSeriesGroup> _groups;
+        private readonly MonChildCollection<MonTextId, MonTimeSeries> _timeSeries;
+        private EventHandler<IMonCollectionChangedArgs<IMonTimeSeriesGroup>> _groupsChanged;
+        private EventHandler<IMonCollectionChangedArgs<MonTimeSeries>> _timeSeriesChanged;
+
+        protected MonTimeSeriesGroupBase(MonTextId id) : base(id)
+        {
+            _groups = new MonChildCollection<MonTextId, IMonTimeSeriesGroup>(this, e => _groupsChanged?.Invoke(this, e));
+            _timeSeries = new MonChildCollection<MonTextId, MonTimeSeries>(this, e => _timeSeriesChanged?.Invoke(this, e));
+        }
+
+        [JsonIgnore]
+        public IEnumerable<IMonTimeSeriesGroup> Groups => _groups;
+
+        [JsonIgnore]
+        public IEnumerable<MonTimeSeries> TimeSeries => _timeSeries;
+
+        [JsonProperty("Groups")]
+        private IMonTimeSeriesGroup[] GroupsJson
+        {
+            get => _groups.ToArray();
+            set
+            {
+                _groups.Clear();
+                _groups.InsertRange(0, value ?? Array.Empty<IMonTimeSeriesGroup>());
+            }
+        }
+
+        [JsonProperty("TimeSeries")]
+        private MonTimeSeries[] TimeSeriesJson
+        {
+            get => _timeSeries.ToArray();
+            set
+            {
+                _timeSeries.Clear();
+                _timeSeries.InsertRange(0, value ?? Array.Empty<MonTimeSeries>());
+            }
+        }
+
+        public bool ContainsId(MonTextId id) => _groups.ContainsId(id) || _timeSeries.ContainsId(id);
+
+        public IMonTimeSeriesGroup CreateGroup(MonTextId id)
+        {
+            CheckFreeId(id);
+            var group = new MonTimeSeriesGroup(id);
+            _groups.Add(group);
+            return group;
+        }
+
+        public void DeleteGroup(IMonTimeSeriesGroup group) => _groups.Remove(group);
+
+        public IList<IMonTimeSeriesGroup> CopyGroups(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
+            AddCopies(_groups, newIds, paths.Select(FindByPath<IMonTimeSeriesGroup>).ToList());
+
+        public bool MoveGroup(IMonTimeSeriesGroup group)
+        {
+            // A group cannot go into itself or below itself, nor where its name is taken.
+            for (IMonTrackingObject node = this; node != null; node = node.GetParent())
+            {
+                if (ReferenceEquals(node, group)) return false;
+            }
+
+            if (ContainsId(group.ID)) return false;
+            _groups.MoveItems(new[] { group });
+            return true;
+        }
+
+        public MonTimeSeries CreateTimeSeries(MonTextId id)
+        {
+            CheckFreeId(id);
+            var timeSeries = new MonTimeSeries(id);
+            _timeSeries.Add(timeSeries);
+            return timeSeries;
+        }
+
+        public void DeleteTimeSeries(IList<MonTimeSeries> items) => _timeSeries.RemoveItems(items);
+
+        public void DeleteTimeSeries(int index, int count) => _timeSeries.RemoveSpan(index, count);
+
+        public IList<MonTimeSeries> CopyTimeSeries(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
+            AddCopies(_timeSeries, newIds, paths.Select(FindByPath<MonTimeSeries>).ToList());
+
+        public IList<MonTimeSeries> CopyTimeSeries(IMonTrackingObject source, IList<MonTextId> newIds, int index, int count) =>
+            AddCopies(_timeSeries, newIds, ((MonTimeSeriesGroupBase)source)._timeSeries.GetSpan(index, count));
+
+        public void MoveTimeSeries(IList<MonTimeSeries> items) => _timeSeries.MoveItems(items);
+
+        public void MoveTimeSeries(IMonTrackingObject source, int index, int count) =>
+            _timeSeries.MoveItems(((MonTimeSeriesGroupBase)source)._timeSeries.GetSpan(index, count));
+
+        public IList<MonTimeSeries> ImportFromDataSources(IEnumerable<IMonTimeSeriesDataSource> sources, IMonStoreProvider store)
+        {
+            var result = new List<MonTimeSeries>();
+            using (BeginTransaction("Import time series from data sources"))
+            {
+                foreach (var source in sources)
+                {
+                    var name = (source as IMonUniqueObject<MonTextId>)?.ID.Text ?? "TimeSeries";
+                    var timeSeries = CreateTimeSeries(NextFreeId(name));
+                    timeSeries.DataSource = source;
+                    timeSeries.StoreProvider = store;
+                    result.Add(timeSeries);
+                }
+            }
+
+            return result;
+        }
+
+        public void ImportCsv(string text)
+        {
+            var context = Context;
+            using var reader = new CsvReader(new StringReader(text ?? string.Empty), CultureInfo.InvariantCulture);
+            if (!reader.Read() || !reader.ReadHeader())
+            {
+                return;
+            }
+
+            using (BeginTransaction("Import time series from CSV"))
+            {
+                while (reader.Read())
+                {
+                    var path = reader.GetField("Path")?.Trim();
+                    if (string.IsNullOrEmpty(path))
+                    {
+                        throw new FormatException($"Row {reader.Parser.Row}: the path is empty.");
+                    }
+
+                    var names = path.Split('.');
+                    MonTimeSeriesGroupBase group = this;
+                    foreach (var name in names.Take(names.Length - 1))
+                    {
+                        var id = new MonTextId(name);
+                        group = (MonTimeSeriesGroupBase)(group._groups.GetItemById(id) ?? group.CreateGroup(id));
+                    }
+
+                    var tsId = new MonTextId(names[^1]);
+                    var ts = group._timeSeries.GetItemById(tsId) ?? group.CreateTimeSeries(tsId);
+                    ts.Comment = reader.GetField("Comment");
+                    var dataSource = reader.GetField("DataSource");
+                    ts.DataSource = string.IsNullOrWhiteSpace(dataSource) ? null
+                        : MonPathUtils.FindDataSource(context, dataSource, ".")
+                          ?? throw new FormatException($"Row {reader.Parser.Row}: data source '{dataSource}' not found.");
+                    var store = reader.GetField("StoreProvider");
+                    ts.StoreProvider = string.IsNullOrWhiteSpace(store) ? null
+                        : context?.StoreManager?.Collection.GetItemById(new MonTextId(store))
+                          ?? throw new FormatException($"Row {reader.Parser.Row}: store '{store}' not found.");
+                    var address = reader.GetField("StoreAddress");
+                    if (string.IsNullOrWhiteSpace(address) || ts.StoreProvider == null)
+                    {
+                        ts.ResetStoreAddress();
+                    }
+                    else
+                    {
+                        ts.SetStoreAddress(ts.StoreProvider.ParseAddress(ts, address, MonPrototypeSettings.DeepWithValidation));
+                    }
+
+                    ts.SamplingMode = Enum.Parse<MonTimeSeriesSamplingMode>(reader.GetField("SamplingMode"), true);
+                    ts.SamplingDeltaFactor = double.Parse(reader.GetField("SamplingDeltaFactor"), CultureInfo.InvariantCulture);
+                    ts.DeadbandMode = Enum.Parse<MonDeadbandMode>(reader.GetField("DeadbandMode"), true);
+                    ts.Deadband = double.Parse(reader.GetField("Deadband"), CultureInfo.InvariantCulture);
+                    ts.RepeatLastSample = bool.Parse(reader.GetField("RepeatLastSample"));
+                    ts.RepeatLastSampleFactor = int.Parse(reader.GetField("RepeatLastSampleFactor"), CultureInfo.InvariantCulture);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the time series of this group and its sub-groups, one row each, with paths
+        /// relative to this group.
+        /// </summary>
+        internal void WriteCsv(CsvWriter writer, string prefix)
+        {
+            foreach (var ts in _timeSeries)
+            {
+                writer.WriteField(prefix + ts.ID.Text);
+                writer.WriteField(ts.Comment);
+                writer.WriteField(ts.DataSource == null ? string.Empty : MonPathUtils.GetDataSourceObviousPath(ts.DataSource, "."));
+                writer.WriteField(ts.StoreProvider?.ID.Text);
+                writer.WriteField(ts.StoreAddress?.DisplayText);
+                writer.WriteField(ts.SamplingMode.ToString());
+                writer.WriteField(ts.SamplingDeltaFactor.ToString(CultureInfo.InvariantCulture));
+                writer.WriteField(ts.DeadbandMode.ToString());
+                writer.WriteField(ts.Deadband.ToString(CultureInfo.InvariantCulture));
+                writer.WriteField(ts.RepeatLastSample.ToString());
+                writer.WriteField(ts.RepeatLastSampleFactor.ToString(CultureInfo.InvariantCulture));
+                writer.NextRecord();
+            }
+
+            foreach (var group in _groups.Cast<MonTimeSeriesGroupBase>())
+            {
+                group.WriteCsv(writer, prefix + group.ID.Text + ".");
+            }
+        }
+
+        public void PerformAction(MonTimeSeriesGroupActionSettings settings)
+        {
+            var store = settings.ModifyStoreProvider && settings.StoreProviderPath != null
+                ? MonPathUtils.FindIdenticalObject(settings.StoreProviderPath, Context) as IMonStoreProvider
+                : null;
+            using (BeginTransaction($"Group action on '{ID}'"))
+            {
+                foreach (var ts in AllTimeSeries())
+                {
+                    if (settings.ModifyStoreProvider)
+                    {
+                        var oldAddress = ts.StoreAddress?.DisplayText;
+                        ts.StoreProvider = store;
+                        ts.ResetStoreAddress();
+                        if (!settings.LeaveAddressEmpty && store != null && oldAddress != null)
+                        {
+                            try
+                            {
+                                ts.SetStoreAddress(store.ParseAddress(ts, oldAddress, MonPrototypeSettings.DeepWithValidation));
+                            }
+                            catch (Exception)
+                            {
+                                // The old address does not fit the new store: the store chooses one.
+                            }
+                        }
+                    }
+
+                    if (settings.ModifyDeadbandMode) ts.DeadbandMode = settings.DeadbandMode;
+                    if (settings.ModifyDeadband) ts.Deadband = settings.Deadband;
+                    if (settings.ModifySamplingMode) ts.SamplingMode = settings.SamplingMode;
+                    if (settings.ModifySamplingDeltaFactor) ts.SamplingDeltaFactor = settings.SamplingDeltaFactor;
+                    if (settings.ModifyRepeatLastSample) ts.RepeatLastSample = settings.RepeatLastSample;
+                    if (settings.ModifyRepeatLastSampleFactor) ts.RepeatLastSampleFactor = settings.RepeatLastSampleFactor;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The time series of this group and of all its sub-groups.
+        /// </summary>
+        public IEnumerable<MonTimeSeries> AllTimeSeries() =>
+            _timeSeries.Concat(_groups.Cast<MonTimeSeriesGroupBase>().SelectMany(g => g.AllTimeSeries()));
+
+        event EventHandler<IMonCollectionChangedArgs<IMonTimeSeriesGroup>> IMonHierarchicalNode<IMonTimeSeriesGroup>.ChildItemsChanged
+        {
+            add => _groupsChanged += value;
+            remove => _groupsChanged -= value;
+        }
+
+        event EventHandler<IMonCollectionChangedArgs<MonTimeSeries>> IMonHierarchicalNode<MonTimeSeries>.ChildItemsChanged
+        {
+            add => _timeSeriesChanged += value;
+            remove => _timeSeriesChanged -= value;
+        }
+
+        MonChildCollection<MonTextId, IMonTimeSeriesGroup> IMonHierarchicalNodeInternal<MonTextId, IMonTimeSeriesGroup>.Collection => _groups;
+
+        MonChildCollection<MonTextId, MonTimeSeries> IMonHierarchicalNodeInternal<MonTextId, MonTimeSeries>.Collection => _timeSeries;
+
+        private void CheckFreeId(MonTextId id)
+        {
+            if (ContainsId(id))
+            {
+                throw new ArgumentException($"An object named '{id}' already exists in '{ID}'.");
+            }
+        }
+
+        private MonTextId NextFreeId(string name)
+        {
+            var id = new MonTextId(name);
+            for (var i = 1; ContainsId(id); i++)
+            {
+                id = new MonTextId(name + i.ToString(CultureInfo.InvariantCulture));
+            }
+
+            return id;
+        }
+
+        private T FindByPath<T>(MonStrongPath path) where T : class =>
+            MonPathUtils.FindIdenticalObject(path, Context) as T
+            ?? throw new InvalidOperationException($"The object '{path}' no longer exists.");
+
+        private static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> target, IList<MonTextId> newIds, IList<T> sources)
+            where T : IMonUniqueObject<MonTextId>
+        {
+            if (newIds.Count != sources.Count)
+            {
+                throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
+            }
+
+            var copies = sources.Select((source, i) =>
+            {
+                var copy = (T)(object)((MonTrackingObject)(object)source).CloneObject();
+                copy.ID = newIds[i];
+                return copy;
+            }).ToArray();
+            target.InsertRange(target.Count, copies);
+            return copies;
+        }
+
+        private IDisposable BeginTransaction(string text) =>
+            Context?.ChangeTracker?.BeginTransaction(text) ?? System.Reactive.Disposables.Disposable.Empty;
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the maker's store library: connector requesters.
+namespace Briretec.Mos.Stores.DataConnectors
+{
+    /// <summary>
+    /// Where the status of a read value comes from.
+    /// </summary>
+    public enum MonStatusUsage
+    {
+        FieldValue,
+        Default
+    }
+}
