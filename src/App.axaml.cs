@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Reactive;
 using System.Reflection;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using System.Xml;
 using Avalonia;
@@ -12,8 +13,12 @@ using Avalonia.Markup.Xaml;
 using AvaloniaEdit.Highlighting;
 using AvaloniaEdit.Highlighting.Xshd;
 using Briretec.Common.Utils;
+using Briretec.Mos.Administrator.Mvvm.Connection.Model;
 using Briretec.Mos.Administrator.Mvvm.Connection.View;
 using Briretec.Mos.Administrator.Mvvm.Connection.ViewModel;
+using Briretec.Mos.Administrator.Mvvm.Interactions;
+using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
+using Briretec.Mos.Administrator.Mvvm.MessageBox.ViewModel;
 using Briretec.Mos.Administrator.Utils;
 using ReactiveUI;
 
@@ -52,6 +57,9 @@ public class App : Application
                 // connection manager alone does not end the process.
                 desktop.ShutdownMode = ShutdownMode.OnExplicitShutdown;
                 MonConnectionManagerViewModel monConnectionManagerViewModel = new();
+                monConnectionManagerViewModel.Initialize(MonConnectionFile.CreateNewOrLoad());
+                // .NET has no certificate dialog: "View Certificate" shows the certificate's text in a message box.
+                X509Certificate2UI.Display = text => MonInteractions.ShowMessageBox.Handle(MonMessageBoxViewModel.Show(text, MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.OK, MonMessageBoxImage.Asterisk)).Subscribe();
 
                 desktop.MainWindow = new MonConnectionManagerWindow
                                      {

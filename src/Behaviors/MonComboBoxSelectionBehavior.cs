@@ -52,7 +52,7 @@ namespace Briretec.Mos.Administrator.Behaviors  {
         /// control.
         /// </summary>
         private void OnPropertyChanged(object sender, AvaloniaPropertyChangedEventArgs e) {
-            if (e.Property == DataGrid.ItemsProperty) {
+            if (e.Property == DataGrid.ItemsSourceProperty) {
                 _suspendCollectionChangedHandler = true;
                 try {
                     SelectedItems?.Clear();

@@ -58,7 +58,7 @@ namespace Briretec.Mos.Administrator.Behaviors
         {
             // A new item source makes the earlier selection meaningless, so the bound list is
             // emptied. The flag keeps that Clear from being pushed back into the grid as a Reset.
-            if (e.Property == DataGrid.ItemsProperty)
+            if (e.Property == DataGrid.ItemsSourceProperty)
             {
                 _suspendCollectionChangedHandler = true;
                 try

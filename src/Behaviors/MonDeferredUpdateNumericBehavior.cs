@@ -61,7 +61,7 @@ namespace Briretec.Mos.Administrator.Behaviors
                 {
                     // Only a plain Enter commits. Other keys leave the bound value untouched until
                     // focus is lost.
-                    Value = AssociatedObject.Value;
+                    Value = (double)(AssociatedObject.Value ?? 0);
                 }
             }
         }
@@ -70,7 +70,7 @@ namespace Briretec.Mos.Administrator.Behaviors
         {
             if (AssociatedObject != null)
             {
-                Value = AssociatedObject.Value;
+                Value = (double)(AssociatedObject.Value ?? 0);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Briretec.Mos.Administrator.Behaviors
         {
             if (AssociatedObject != null)
             {
-                AssociatedObject.Value = Value;
+                AssociatedObject.Value = (decimal)Value;
             }
         }
     }

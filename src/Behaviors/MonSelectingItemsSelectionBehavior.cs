@@ -44,16 +44,15 @@ namespace Briretec.Mos.Administrator.Behaviors
             {
                 // Only containers that have already been generated are searched. An item that has
                 // no container yet gets no focus.
-                ItemContainerInfo? itemContainer = ((SelectingItemsControl)sender)?.ItemContainerGenerator
-                    ?.Containers?.FirstOrDefault(x => x.Item == e.NewValue);
+                Control? itemContainer = ((SelectingItemsControl)sender)?.ContainerFromItem(e.NewValue);
                 
                 if (itemContainer is not null)
                 {
                     // Focus moves only when it is not already inside the container, which avoids
                     // taking focus away from a child control.
-                    if (itemContainer.ContainerControl?.IsKeyboardFocusWithin == false)
+                    if (itemContainer.IsKeyboardFocusWithin == false)
                     {
-                        FocusManager.Instance.Focus(itemContainer.ContainerControl);
+                        itemContainer.Focus();
                     }
                 }
             }

@@ -44,11 +44,11 @@ namespace Briretec.Mos.Administrator.Behaviors
                 TreeView tree = (TreeView) sender!;
                 // The container index covers only generated containers. An item inside a collapsed
                 // or not yet realized branch can yield null and get no focus.
-                IControl? itemContainer = tree.ItemContainerGenerator.Index.ContainerFromItem(tree.SelectedItem);
+                Control? itemContainer = tree.TreeContainerFromItem(tree.SelectedItem);
                 // Focus moves only when it is not already inside the container.
                 if (itemContainer is not null && !itemContainer.IsKeyboardFocusWithin)
                 {
-                    FocusManager.Instance.Focus(itemContainer);
+                    itemContainer.Focus();
                 }
             }
         }

@@ -600,6 +600,12 @@ namespace Briretec.Mos.Administrator.Properties {
             }
         }
         
+        internal static string Text_Document_Licenses {
+            get {
+                return ResourceManager.GetString("Text_Document_Licenses", resourceCulture);
+            }
+        }
+        
         internal static string Text_GeneralDocument_ServerWillReinitializeImmediately {
             get {
                 return ResourceManager.GetString("Text_GeneralDocument_ServerWillReinitializeImmediately", resourceCulture);

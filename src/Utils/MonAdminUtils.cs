@@ -150,7 +150,7 @@ namespace Briretec.Mos.Administrator.Utils
         public static object GetResource(string resourceKey)
         {
             // Returns null when the key is not found, rather than throwing.
-            Application.Current.Resources.TryGetResource(resourceKey, out object iconObject);
+            Application.Current.Resources.TryGetResource(resourceKey, Application.Current.ActualThemeVariant, out object iconObject);
 
             return iconObject;
         }

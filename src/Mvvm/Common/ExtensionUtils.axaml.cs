@@ -19,7 +19,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
         {
             // Walks up through Bound links and returns the first view model of type T, cast from
             // what the search finds.
-            return (T) MonTreeUtils.FindParent<IMonViewModelBase>(self, x => (x as IMonBoundViewModelBase)?.Bound, x => x is T);
+            return (T) MonTreeUtils.FindParent<IMonViewModelBase>(self, x => (x as IMonBoundViewModelBase)?.Bound as IMonViewModelBase, x => x is T);
         }
 
         public static string ToTitle(this MonModuleType moduleType)

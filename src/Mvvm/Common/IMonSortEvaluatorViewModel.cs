@@ -10,3 +10,14 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
         event EventHandler EvaluateSorting;
     }
 }
+
+namespace Briretec.Mos.Administrator.Mvvm.Common
+{
+    /// <summary>
+    /// View model that asks its owner to sort again, passing the old and the new sort key.
+    /// </summary>
+    public interface IMonSortEvaluatorViewModel<T> : IMonViewModelBase
+    {
+        event EventHandler<MonEvaluateSortingEventArgs<T>> EvaluateSorting;
+    }
+}

@@ -329,6 +329,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
          }
       }
 
+      public bool Edit(Action<MonObservableCollectionBase<T>> action, int actualCount) => Edit(action, actualCount, Threshold);
+
       /// <summary>
       /// Batches only when actualCount reaches threshold; otherwise action runs with normal
       /// per-change events. Returns whether it batched.

@@ -24,7 +24,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
       public MonSortedObservableCollection(
          IComparer<TComparable> comparer,
          Func<T, TComparable> extractor,
-         ICollection<T> items)
+         ICollection<T> items = null)
       {
          if (comparer == null) throw new ArgumentNullException(nameof(comparer));
          if (extractor == null) throw new ArgumentNullException(nameof(extractor));

@@ -14,7 +14,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
         private MonOrganizedTreeCollectionDocument _organizedTreeCollectionDocument;
         
         /// <inheritdoc />
-        public IControl Build(object data)
+        public Control Build(object data)
         {
             
             var name = data.GetType().FullName;

@@ -1,4 +1,5 @@
 using System;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Avalonia.Controls;
 using Briretec.Mos.Administrator.Mvvm.About.View;
@@ -144,7 +145,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowMessageBoxHandler(
             Window window,
-            InteractionContext<MonMessageBoxViewModel, MonMessageBoxResult> inter)
+            IInteractionContext<MonMessageBoxViewModel, MonMessageBoxResult> inter)
         {
             // The caption doubles as the window title, and the view model is the DataContext so
             // buttons can close the window with a result.
@@ -170,7 +171,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowOpenSaveDialogHandler(
             Window window,
-            InteractionContext<MonOpenSaveDialogViewModel, MonMessageBoxResult> inter)
+            IInteractionContext<MonOpenSaveDialogViewModel, MonMessageBoxResult> inter)
         {
             try
             {
@@ -281,7 +282,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowSingleSelectionTreeDialogHandler(
             Window window,
-            InteractionContext<MonContextObjectSelectionTreeViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonContextObjectSelectionTreeViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonSingleSelectionTreeWindow()
             {
@@ -303,7 +304,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowConverterEditorDialogHandler(
             Window window,
-            InteractionContext<MonConverterEditorViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonConverterEditorViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonConverterEditorWindow()
             {
@@ -324,7 +325,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowTagAddressEditorWindowHandler(
             Window window,
-            InteractionContext<IMonDataAddressEditorViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<IMonDataAddressEditorViewModel, MonEditorDialogResult> inter)
         {
             // The window type is chosen from the concrete view model type, so every new address
             // editor view model needs a branch here or the call throws.
@@ -393,7 +394,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowEditorTemplateWindowHandler(
             Window window,
-            InteractionContext<MonTemplateWindowOptions, MonEditorDialogResult> inter)
+            IInteractionContext<MonTemplateWindowOptions, MonEditorDialogResult> inter)
         {
             // The template window binds to the wrapped view model, not to the options object
             // itself, which only carries sizing.
@@ -438,7 +439,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowValueWriterWindowHandler(
             Window window,
-            InteractionContext<MonValueWriterViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonValueWriterViewModel, MonEditorDialogResult> inter)
         {
             var writerWindow = new MonValueWriterWindow()
             {
@@ -459,7 +460,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowTimeSeriesAddressEditorWindowHandler(
             Window window,
-            InteractionContext<IMonTimeSeriesAddressEditorViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<IMonTimeSeriesAddressEditorViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonTimeSeriesAddressWindow()
             {
@@ -480,7 +481,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowOpcUaImportWindowHandler(
             Window window,
-            InteractionContext<MonOpcUaImportViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonOpcUaImportViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonOpcUaImportWindow()
             {
@@ -501,7 +502,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowPasswordBoxWindowHandler(
             Window window,
-            InteractionContext<MonPasswordBoxViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonPasswordBoxViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonPasswordBoxWindow()
             {
@@ -522,7 +523,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowAboutWindowHandler(
             Window window,
-            InteractionContext<MonAboutViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonAboutViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonAboutWindow()
             {
@@ -547,7 +548,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
         /// </param>
         public static async Task ShowObjectPropertiesWindowHandler(
             Window window,
-            InteractionContext<MonObjectPropertiesViewModel, MonEditorDialogResult> inter)
+            IInteractionContext<MonObjectPropertiesViewModel, MonEditorDialogResult> inter)
         {
             var editorWindow = new MonObjectPropertiesWindow()
             {

@@ -8,7 +8,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer {
 	/// when none is passed, CommandObservable is null.
 	/// </summary>
 	public class MonInputPropertyAccessor<TSource, TTargetValue> : MonPropertyAccessor<TSource, TTargetValue> {
-		public MonInputPropertyAccessor(Func<TSource, IObservable<Unit>> notifier, Func<TSource, TTargetValue> getSelector, Action<TSource, TTargetValue> set, IObservable<bool> enabler, IObservable<System.Windows.Input.ICommand> commandObservable = null) : base(notifier, getSelector, set, enabler) {
+		public MonInputPropertyAccessor(Func<TSource, IObservable<Unit>> notifier, Func<TSource, TTargetValue> getSelector, Action<TSource, TTargetValue> set, IObservable<bool> enabler = null, IObservable<System.Windows.Input.ICommand> commandObservable = null) : base(notifier, getSelector, set, enabler) {
 			CommandObservable = commandObservable;
 		}
 

@@ -42,6 +42,12 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer
         }
 
         /// <summary>
+        /// Blocks of a label column (auto) and an input column (star) over the default ten rows.
+        /// </summary>
+        public static void CreatedBlocksMarkup(this MonPropertyPageViewModel page, int blockCount = 1) =>
+            page.CreatedBlocksMarkup(blockCount, GridLength.Auto, GridLength.Star);
+
+        /// <summary>
         /// Adds a single star row and star column so one cell fills the page.
         /// </summary>
         public static void CreateWideMarkup(this MonPropertyPageViewModel page)

@@ -1,7 +1,5 @@
 using Avalonia.Controls;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Ioc;
-using Briretec.Mos.Administrator.Mvvm.PropertyViewer.Events;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Scripts;

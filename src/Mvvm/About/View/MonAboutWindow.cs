@@ -4,7 +4,7 @@ using Avalonia.Markup.Xaml;
 
 namespace Briretec.Mos.Administrator.Mvvm.About.View
 {
-    public class MonAboutWindow : Window
+    public partial class MonAboutWindow : Window
     {
         public MonAboutWindow()
         {

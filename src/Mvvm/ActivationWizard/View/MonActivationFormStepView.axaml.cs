@@ -11,7 +11,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.View
     /// 
     /// DataContext: <see cref="MonActivationFormStepViewModel"/>
     /// </summary>
-    public class MonActivationFormStepView : ReactiveUserControl<MonActivationFormStepViewModel>
+    public partial class MonActivationFormStepView : ReactiveUserControl<MonActivationFormStepViewModel>
     {
         /// <summary>
         /// Конструктор. Создает представление.

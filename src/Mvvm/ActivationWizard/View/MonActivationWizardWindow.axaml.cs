@@ -10,7 +10,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.View
     /// Dialog hosting the wizard steps; the step view is routed through the view model's Router,
     /// and Finish is enabled by the current step's FinishEnabled.
     /// </summary>
-    public class MonActivationWizardWindow : ReactiveWindow<MonActivationWizardViewModel>
+    public partial class MonActivationWizardWindow : ReactiveWindow<MonActivationWizardViewModel>
     {
         public MonActivationWizardWindow()
         {

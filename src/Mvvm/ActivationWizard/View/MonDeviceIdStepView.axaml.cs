@@ -9,7 +9,7 @@ using ReactiveUI;
 
 namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.View
 {
-    public class MonDeviceIdStepView : ReactiveUserControl<MonDeviceIdStepViewModel>
+    public partial class MonDeviceIdStepView : ReactiveUserControl<MonDeviceIdStepViewModel>
     {
         public MonDeviceIdStepView()
         {

@@ -8,7 +8,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.View
     /// <summary>
     /// Introduction step view; it holds no logic of its own.
     /// </summary>
-    public class MonIntroStepView : ReactiveUserControl<MonIntroStepViewModel>
+    public partial class MonIntroStepView : ReactiveUserControl<MonIntroStepViewModel>
     {
         public MonIntroStepView()
         {

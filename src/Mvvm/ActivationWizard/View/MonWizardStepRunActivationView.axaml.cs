@@ -7,7 +7,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.View
     /// <summary>
     /// View for the step that runs the activation; content comes from its XAML.
     /// </summary>
-    public class MonWizardStepRunActivationView : ReactiveUserControl<MonWizardStepRunActivationViewModel>
+    public partial class MonWizardStepRunActivationView : ReactiveUserControl<MonWizardStepRunActivationViewModel>
     {
         public MonWizardStepRunActivationView()
         {

@@ -58,7 +58,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.ViewModel
 
             // The subscription above already exists, so this first navigation also flows through
             // AfterPageChanged.
-            this.Router.Navigate.Execute(IntroductionStep);
+            this.Router.Navigate.Execute(IntroductionStep).Subscribe();
             // Set directly as well so the command guards below see the intro step before any
             // routing notification.
             CurrentViewModel = IntroductionStep;

@@ -7,6 +7,7 @@ using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Core.Utils;
 using Briretec.Mos.License;
 using System;
+using System.Reactive.Linq;
 using System.Windows.Input;
 using ReactiveUI;
 using Newtonsoft.Json;

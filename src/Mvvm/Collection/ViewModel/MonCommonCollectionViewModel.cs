@@ -271,7 +271,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
 
         protected virtual IObservable<bool> CreateItemCanExecute()
         {
-            return this.WhenAnyValue(vm => vm.IsEditable, editable => editable);
+            return this.WhenAnyValue(vm => vm.IsEditable);
         }
 
         public ICommand CreateItemCommand
@@ -340,7 +340,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
 
                 if (ShouldSelectAfterDelete || success)
                 {
-                    // Reselection is posted at Layout priority, so it runs after the current
+                    // Reselection is posted at Render priority, so it runs after the current
                     // handler has finished with the removal. It is skipped when nothing was
                     // removed by index or when the list is empty.
                     Dispatcher.UIThread.Post(() =>
@@ -359,7 +359,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
                                    SelectItem(toSelect);
                                }
                            }
-                       }, DispatcherPriority.Layout);
+                       }, DispatcherPriority.Render);
                 }
             }
 

@@ -77,6 +77,35 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
         protected override Func<bool> IsSearchEnabled
             => () => !string.IsNullOrEmpty(MonExtensionUtils.FindBound<IMonContextDocumentViewModel<IMonTrackingObject>>(this).SearchText);
 
+        /// <summary>
+        /// The new leaf is named after its kind with the first free number.
+        /// </summary>
+        protected override Task<MonResolveNewItemResult<TItemModel>> ResolveCreateNewItem(object p)
+        {
+            var template = typeof(TItemModel).GetDisplayName(true).Replace(" ", "");
+            var wanted = new[] { (new MonTextId(template + 1), MonAlphanumericExpression.GenerateFromString(template + 1)) };
+            var newId = MonMosUtils.EnsureNamesUniqueness(_adapter.GetLeafs().Select(GetItemIdentity), wanted, _adapter.ContainsId, true)[0];
+            return Task.FromResult(new MonResolveNewItemResult<TItemModel>(_adapter.CreateLeaf(newId)));
+        }
+
+        /// <summary>
+        /// The copies get the names of their sources, made unique in this node.
+        /// </summary>
+        protected override Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCopyCore(IMonTrackingObject sourceContainer, MonClipboardData<MonStrongPath, MonContextCollectionClipboardModel<TItemModel, MonTextId>> clipboard)
+        {
+            var names = clipboard.IsSpan
+                ? GetSpanItems(sourceContainer, clipboard).Select(x => GetItemIdentityAfterCopy(x)).ToArray()
+                : clipboard.Data.Select(GetPasteItemIdentity).ToArray();
+            var newIds = MonMosUtils.EnsureNamesUniqueness(_adapter.GetLeafs().Select(GetItemIdentity), names, _adapter.ContainsId, true);
+
+            var result = clipboard.IsSpan
+                ? _adapter.CopyLeafs(sourceContainer, newIds, clipboard.Index, clipboard.Count)
+                : _adapter.CopyLeafs(newIds, clipboard.Data
+                    .Select(x => clipboard.ContainerPath.Concat(MonPathUtils.GetObjectPathToParent(sourceContainer, x.Subject)))
+                    .ToArray());
+            return Task.FromResult(new MonResolvePasteItemsResult<TItemModel>(result));
+        }
+
         protected override Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCutCore(IMonTrackingObject container, MonClipboardData<MonStrongPath, MonContextCollectionClipboardModel<TItemModel, MonTextId>> clipboard)
         {
             MonResolvePasteItemsResult<TItemModel> result;

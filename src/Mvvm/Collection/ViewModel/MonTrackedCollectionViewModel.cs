@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using MoreLinq;
@@ -22,9 +23,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
         MonCommonCollectionViewModel<TItemViewModel, TModel, TItemModel, MonStrongPath,
             MonContextCollectionClipboardModel<TItemModel, TItemId>>, IMonKnownBoundViewModel<TBoundViewModel>
         where TItemViewModel : MonViewModelBase<TItemModel>, IMonCollectionItemViewModelBase, IMonIndexInfoProvider
-        where TModel : class, IMonSummaryTrackingObject, IMonHierarchicalNode<TItemModel>
+        where TModel : IMonSummaryTrackingObject, IMonHierarchicalNode<TItemModel>
         where TItemId : MonIdBase
-        where TItemModel : class, IMonSummaryTrackingObject, IMonUniqueObject<TItemId>
+        where TItemModel : IMonSummaryTrackingObject, IMonUniqueObject<TItemId>
     {
         /// <summary>
         /// Set while this view model runs its own create, delete or paste, so the model's change
@@ -239,14 +240,14 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
         protected async Task ShowPropertiesHandler(object p)
         {
             using var editor = new MonObjectPropertiesViewModel();
-            editor.Initialize(CurrentItem?.UnknownModel);
+            editor.Initialize((IMonTrackingObject)CurrentItem?.UnknownModel);
             await MonInteractions.ShowObjectProperties.Handle(editor).GetAwaiter();
         }
 
         private IObservable<bool> ShowPropertiesCanExecute()
         {
             // The command is enabled only while an item is selected.
-            var result = this.WhenAnyValue(x => x.CurrentItem, x => x != null);
+            var result = this.WhenAnyValue(x => x.CurrentItem).Select(x => x != null);
             return result;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Briretec.Mos.Administrator.Mvvm.Adapters;
@@ -14,7 +15,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
         MonTrackedCollectionViewModel<TBoundViewModel, TItemViewModel, TModel, MonTextId, TItemModel>
         where TItemViewModel : MonContextCollectionItem<TItemModel>, IMonCollectionItemViewModelBase
         where TModel : class, IMonSummaryTrackingObject, IMonHierarchicalNode<TItemModel>
-        where TItemModel : class, IMonSummaryTrackingObject, IMonTextIdObject
+        where TItemModel : class, IMonSummaryTrackingObject, IMonTextIdObject, IMonProvideObjectMetaInfo
         where TModelAdapter : IMonUniversalContextCollectionAdapter<TItemModel>
     {
         private TModelAdapter _adapter;
@@ -58,6 +59,38 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
         {
             _adapter.DeleteSpan(index, count);
             return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// The new item gets the adapter's name template (or the short display name of the item
+        /// kind) with the next free number; the command parameter is passed to the adapter.
+        /// </summary>
+        protected override Task<MonResolveNewItemResult<TItemModel>> ResolveCreateNewItem(object p)
+        {
+            var template = _adapter.GetNameTemplate() ?? ((p as Type) ?? typeof(TItemModel)).GetDisplayName(true).Replace(" ", "");
+            var newId = MonMosUtils.GetNextUniqueId(template, _adapter.GetItems().Select(x => x.ID));
+            var item = _adapter.CreateItem(newId, p);
+            return Task.FromResult(new MonResolveNewItemResult<TItemModel>(item, item == null));
+        }
+
+        /// <summary>
+        /// The copies get the names of their sources, made unique against the listed items.
+        /// </summary>
+        protected override Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCopyCore(
+            IMonTrackingObject sourceContainer,
+            MonClipboardData<MonStrongPath, MonContextCollectionClipboardModel<TItemModel, MonTextId>> clipboard)
+        {
+            var names = clipboard.IsSpan
+                ? GetSpanItems(sourceContainer, clipboard).Select(x => GetItemIdentityAfterCopy(x)).ToArray()
+                : clipboard.Data.Select(GetPasteItemIdentity).ToArray();
+            var newIds = MonMosUtils.EnsureNamesUniqueness(_adapter.GetItems().Select(GetItemIdentity), names, _adapter.ContainsId, true);
+
+            var result = clipboard.IsSpan
+                ? _adapter.CopyItems(newIds, clipboard.Index, clipboard.Count)
+                : _adapter.CopyItems(newIds, clipboard.Data
+                    .Select(x => clipboard.ContainerPath.Concat(MonPathUtils.GetObjectPathToParent(sourceContainer, x.Subject)))
+                    .ToArray());
+            return Task.FromResult(new MonResolvePasteItemsResult<TItemModel>(result));
         }
 
         /// <summary>

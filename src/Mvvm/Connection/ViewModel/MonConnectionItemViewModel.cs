@@ -1,12 +1,11 @@
+using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Connection.Model;
 using Briretec.Mos.Client;
-using Briretec.Mos.Constants;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Collections;
 using Briretec.Mos.License;
 using Briretec.Mos.Stores;
-using Briretec.Mos.Utils;
 using ReactiveUI;
 using System;
 

@@ -1,8 +1,6 @@
 using Avalonia.Controls;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Connection.Model;
-using Briretec.Mos.Administrator.Mvvm.Diagnostics.Model;
-using Briretec.Mos.Administrator.Mvvm.Diagnostics.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.General.Model;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
@@ -180,15 +178,15 @@ namespace Briretec.Mos.Administrator.Mvvm.Connection.ViewModel
                 }
 
                 string message = String.Format(Resources.Text_MonConnectionViewModel_CertValidationMessage, e.Certificate.GetCertHashString());
-                MonMessageBoxViewModel m = MonMessageBoxViewModel.ShowEx(message, MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.YesNo, MonMessageBoxImage.Exclamation, e1Text: Resources.Text_MonConnectionViewModel_ViewCertificateButton, e1Action: DisplayCertificateAction);
+                MonMessageBoxViewModel m = MonMessageBoxViewModel.ShowEx(message, MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.YesNo, MonMessageBoxImage.Exclamation, button1Visibility: true, button1Content: Resources.Text_MonConnectionViewModel_ViewCertificateButton, button1Click: DisplayCertificateAction);
                 MonMessageBoxResult result = await MonInteractions.ShowMessageBox.Handle(m);
 
 
                 // Accepting stores the certificate as DER under the trusted folder, named by its
-                // hash, so the thumbprint check accepts it on the next connect. e.Accept is not
-                // set on this branch, so whatever value it already held is kept.
+                // hash, so the thumbprint check accepts it on the next connect.
                 if(result == MonMessageBoxResult.Yes)
                 {
+                    e.Accept = true;
                     try
                     {
                         MonCertificateUtils.SaveAsDer(path, DotNetUtilities.FromX509Certificate(e.Certificate));

@@ -1,6 +1,7 @@
 using System;
 using System.Reactive;
 using System.Reactive.Subjects;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Avalonia;

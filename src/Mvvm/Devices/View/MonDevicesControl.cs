@@ -7,7 +7,7 @@ using Briretec.Mos.Administrator.Mvvm.Trees.ViewModel;
 
 namespace Briretec.Mos.Administrator.Mvvm.Devices.View
 {
-    public class MonDevicesControl : UserControl
+    public partial class MonDevicesControl : UserControl
     {
         public MonDevicesControl()
         {

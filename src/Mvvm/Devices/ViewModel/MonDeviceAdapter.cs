@@ -165,7 +165,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Devices.ViewModel
             {
                 case MonDeviceManager manager:
                     // Groups are listed before devices.
-                    return manager.Groups.Concat(manager.Devices);
+                    return manager.Groups.Concat<IMonDeviceTreeObject>(manager.Devices);
 
                 case MonDeviceGroup g:
                     return g.Devices;

@@ -5,6 +5,7 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Windows.Input;
 using Briretec.Common;
+using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Trees.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;

@@ -27,7 +27,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Editor.View
 	/// Dialog for editing a template; it always closes with Ok or Cancel, so callers can tell the
 	/// outcome from the close result.
 	/// </summary>
-	public class MonEditorTemplateWindow : ReactiveWindow<IMonEditorTemplateViewModel>
+	public partial class MonEditorTemplateWindow : ReactiveWindow<IMonEditorTemplateViewModel>
 	{
 		public MonEditorTemplateWindow()
 		{

@@ -4,7 +4,7 @@ using Avalonia.Markup.Xaml;
 
 namespace Briretec.Mos.Administrator.Mvvm.General.View
 {
-    public class MonEventLogControl : UserControl
+    public partial class MonEventLogControl : UserControl
     {
         /// <summary>
         /// Name of the data grid in the XAML, for code that locates the grid by name.

@@ -6,7 +6,7 @@ namespace Briretec.Mos.Administrator.Mvvm.General.View
     /// <summary>
     /// View for the general page; its layout is defined in XAML.
     /// </summary>
-    public class MonGeneralControl : UserControl
+    public partial class MonGeneralControl : UserControl
     {
         public MonGeneralControl()
         {

@@ -6,7 +6,7 @@ namespace Briretec.Mos.Administrator.Mvvm.General.View
     /// <summary>
     /// View for the licence page; its layout is defined in XAML.
     /// </summary>
-    public class MonLicensesControl : UserControl
+    public partial class MonLicensesControl : UserControl
     {
         public MonLicensesControl()
         {

@@ -3,7 +3,6 @@ using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.General.Model;
 using Briretec.Mos.Administrator.Utils;
-using Briretec.Mos.Administrator.Views.General;
 using Briretec.Mos.License.Models;
 using Briretec.Mos.License.Utils;
 using Avalonia.Controls;

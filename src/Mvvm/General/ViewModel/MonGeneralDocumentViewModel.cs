@@ -1,21 +1,15 @@
-using Briretec.Mos.Administrator.Mvvm.Checkers.Model;
-using Briretec.Mos.Administrator.Mvvm.Checkers.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Dialogs.Model;
-using Briretec.Mos.Administrator.Mvvm.Dialogs.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.General.Model;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
-using Briretec.Mos.Administrator.Mvvm.Modbus.Model;
-using Briretec.Mos.Administrator.Mvvm.Modbus.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Administrator.Properties;
 using Briretec.Mos.Administrator.Utils;
-using Briretec.Mos.Administrator.Views.General;
 using Briretec.Mos.Client;
 using Avalonia.Controls;
 using Avalonia.Layout;
 using Avalonia.Media;
 using ReactiveUI;
 using System;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 
 using System.Windows.Input;

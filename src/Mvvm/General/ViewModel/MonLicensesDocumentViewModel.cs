@@ -9,7 +9,6 @@ using System.Windows.Input;
 
 using Avalonia.Controls;
 
-using Briretec.Mos.Administrator.Mvvm.Err.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.General.Model;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;

@@ -432,7 +432,7 @@ namespace Briretec.Mos.Administrator.Mvvm.GroupAction.ViewModel
                 GenerateModelSelector<MonExpressionGroupActionSettings, bool>(x => x.ModifyModules), 
                 () => _context.ScriptManager.Modules, 
                 Observable.Never<EventPattern<IMonCollectionChangedArgs<MonModule>>>(), 
-                this.WhenAnyValue(x => x.SelectedObject, obj => obj?.UnknownModel as MonExpressionGroupActionSettings), 
+                this.WhenAnyValue(x => x.SelectedObject, selector: obj => obj?.UnknownModel as MonExpressionGroupActionSettings), 
                 moduleId => _context.ScriptManager.Collection?.GetItemById(moduleId), 
                 (settings, mod) =>
                 {

@@ -10,7 +10,7 @@ namespace Briretec.Mos.Administrator.Mvvm.MessageBox.View
     /// <summary>
     /// Класс, реализующий окно "Сообщение".
     /// </summary>
-    public class MonMessageBoxWindow : Window
+    public partial class MonMessageBoxWindow : Window
     {
         /// <summary>
         /// Наименование кнопки "Да" по умолчанию.

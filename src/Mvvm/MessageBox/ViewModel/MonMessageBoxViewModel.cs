@@ -179,8 +179,8 @@ namespace Briretec.Mos.Administrator.Mvvm.MessageBox.ViewModel
         /// Shows a plain dialog with optional custom button texts. There is no Button1 and no input
         /// box, and wrapping can be turned off.
         /// </summary>
-        public static MonMessageBoxViewModel Show(string text, string caption, MonMessageBoxButton button,
-                                                 MonMessageBoxImage icon, object yesButtonContent = null, object noButtonContent = null,
+        public static MonMessageBoxViewModel Show(string text, string caption, MonMessageBoxButton button = MonMessageBoxButton.OK,
+                                                 MonMessageBoxImage icon = MonMessageBoxImage.None, object yesButtonContent = null, object noButtonContent = null,
                                                  object okButtonContent = null, object cancelButtonContent = null, bool wrapMessage = true)
         {
             return ShowExInternal(text, caption, button, icon, yesButtonContent, noButtonContent, okButtonContent,
@@ -191,7 +191,7 @@ namespace Briretec.Mos.Administrator.Mvvm.MessageBox.ViewModel
         /// Shows an OK/Cancel dialog with a password box. The entered value ends up in Password,
         /// not Input.
         /// </summary>
-        public static MonMessageBoxViewModel InputPassword(string text, string caption, MonMessageBoxImage icon)
+        public static MonMessageBoxViewModel InputPassword(string text, string caption, MonMessageBoxImage icon = MonMessageBoxImage.None)
         {
             return ShowExInternal(text, caption, MonMessageBoxButton.OKCancel, icon, null, null, null, null, false, false, null, MonMessageBoxInputMode.Password);
         }

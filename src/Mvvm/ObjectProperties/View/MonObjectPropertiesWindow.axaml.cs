@@ -4,7 +4,7 @@ using Avalonia.Markup.Xaml;
 using Briretec.Mos.Administrator.Utils;
 
 namespace Briretec.Mos.Administrator.Mvvm.ObjectProperties.View {
-    public class MonObjectPropertiesWindow : Window {
+    public partial class MonObjectPropertiesWindow : Window {
         public MonObjectPropertiesWindow() {
             this.InitializeComponent();
         }

@@ -6,7 +6,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.View
     /// <summary>
     /// Code-behind that only loads the XAML markup.
     /// </summary>
-    public class MonOpcUaImportControl : UserControl
+    public partial class MonOpcUaImportControl : UserControl
     {
         public MonOpcUaImportControl()
         {

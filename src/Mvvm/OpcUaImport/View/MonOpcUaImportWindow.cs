@@ -14,7 +14,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.View
     /// Window for importing OPC UA items from CSV. It handles message box and open/save
     /// interactions only while active, so dialogs open over this window.
     /// </summary>
-    public class MonOpcUaImportWindow : ReactiveWindow<MonOpcUaImportViewModel>
+    public partial class MonOpcUaImportWindow : ReactiveWindow<MonOpcUaImportViewModel>
     {
         public MonOpcUaImportWindow()
         {

@@ -1,7 +1,5 @@
 using System;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.PnP.Model;
-using Briretec.Mos.Administrator.Mvvm.Point.Model;
 using Briretec.Mos.Core.Client.Utils;
 using Briretec.Mos.Core.Utils;
 using System.Reactive.Linq;

@@ -12,7 +12,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using DynamicData;
-using Briretec.Common.Extensions;
 using Briretec.Common.Infrastructure.Errors;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
@@ -99,7 +98,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
       SaveToCsvCommand = ReactiveCommand.CreateFromTask(SaveToCsvHandler);
       LoadCertificateCommand = ReactiveCommand.CreateFromTask(LoadCertificateHandle);
       // Reset is enabled only while a certificate file is set.
-      ResetCertificateCommand = ReactiveCommand.Create(ResetCertificateHandler, Model.WhenAnyValue(x => x.SslFile, ssl => !(ssl is null)));
+      ResetCertificateCommand = ReactiveCommand.Create(ResetCertificateHandler, Model.WhenAnyValue(x => x.SslFile).Select(ssl => !(ssl is null)));
       SetPasswordCommand = ReactiveCommand.CreateFromTask(SetPasswordHandler);
 
       var importModel = new MonOpcUaCsvImportModel();
@@ -113,9 +112,9 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
 
       // The three roots carry a raw NodeId rather than a MonOpcUaItemHandle. For that reason they
       // have fixed titles and icons and no weight function.
-      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Objects", x => MonAdminConstants.IconFolder16, ErrorHandler, unknownHandle: ObjectIds.ObjectsFolder));
-      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Types", x => MonAdminConstants.IconFolder16, ErrorHandler, unknownHandle: ObjectIds.TypesFolder));
-      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Views", x => MonAdminConstants.IconFolder16, ErrorHandler, unknownHandle: ObjectIds.ViewsFolder));
+      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Objects", x => MonAdminConstants.IconFolder16, ErrorHandler, null, ObjectIds.ObjectsFolder));
+      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Types", x => MonAdminConstants.IconFolder16, ErrorHandler, null, ObjectIds.TypesFolder));
+      roots.Add(new MonLazyTreeItemModel<NodeId>(GetNextItemsAsync, x => "Views", x => MonAdminConstants.IconFolder16, ErrorHandler, null, ObjectIds.ViewsFolder));
 
       return roots;
     }
@@ -445,9 +444,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
         InitialFileName = defaultFileName
       };
 
-      await MonInteractions.ShowOpenSaveDialog.Handle(svm);
-
-      if (svm.DialogResult != MonMessageBoxResult.OK)
+      if (await MonInteractions.ShowOpenSaveDialog.Handle(svm) != MonMessageBoxResult.OK)
       {
         return;
       }
@@ -484,15 +481,13 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
         Mode = MonOpenSaveDialogViewModel.MonOpenSaveDialogMode.OpenFile
       };
 
-      await MonInteractions.ShowOpenSaveDialog.Handle(svm);
-      if (svm.DialogResult != MonMessageBoxResult.OK)
+      if (await MonInteractions.ShowOpenSaveDialog.Handle(svm) != MonMessageBoxResult.OK)
       {
         return;
       }
 
       var passwordModel = MonMessageBoxViewModel.InputPassword(Resources.Text_PropertyViewerSsl_PleaseEnterCertificatePassword, MonBrandingUtils.FULL_APPLICATION_NAME);
-      await MonInteractions.ShowMessageBox.Handle(passwordModel);
-      if (passwordModel.DialogResult != MonMessageBoxResult.OK)
+      if (await MonInteractions.ShowMessageBox.Handle(passwordModel) != MonMessageBoxResult.OK)
       {
         return;
       }
@@ -534,8 +529,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
     private async Task SetPasswordHandler()
     {
       var passwordModel = MonMessageBoxViewModel.InputPassword(Resources.Text_PasswordEditor_PleaseEnterPassword, MonBrandingUtils.FULL_APPLICATION_NAME);
-      await MonInteractions.ShowMessageBox.Handle(passwordModel);
-      if (passwordModel.DialogResult != MonMessageBoxResult.OK)
+      if (await MonInteractions.ShowMessageBox.Handle(passwordModel) != MonMessageBoxResult.OK)
       {
         return;
       }

@@ -6,7 +6,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyList.View;
 /// <summary>
 /// Code-behind that loads this control's XAML.
 /// </summary>
-public class PropertyListControl : UserControl
+public partial class PropertyListControl : UserControl
 {
 	public PropertyListControl()
 	{

@@ -24,7 +24,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.View
         /// Build is only called after Match, but still guards against data that is not a view
         /// model.
         /// </summary>
-        public IControl Build(object data)
+        public Control Build(object data)
         {
             if (data is IMonViewModelBase)
             {

@@ -44,7 +44,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
 
             ImportCustomCaCommand = ReactiveCommand.CreateFromTask(async () => await ImportCustomCaHandler());
             // Reset is enabled only while a certificate bundle is set.
-            ResetCustomCaCommand = ReactiveCommand.Create(() => ResetCaCertificate(), this.WhenAnyValue(x => x.Value, x => Value != null));
+            ResetCustomCaCommand = ReactiveCommand.Create(() => ResetCaCertificate(), this.WhenAnyValue(x => x.Value).Select(x => x != null));
         }
 
         protected override MonX509Bundle DefaultValue => default;

@@ -4,7 +4,6 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.PropertyViewer.Controls;
 using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Core.ObjectModel;
 using ReactiveUI;
@@ -14,7 +13,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ReferenceList.View {
 	/// Checklist view; its items appear in a vertical wrap panel, and the data comes from the bound
 	/// reference-list view model.
 	/// </summary>
-	public class MonReferenceListControl : Avalonia.Controls.UserControl {
+	public partial class MonReferenceListControl : Avalonia.Controls.UserControl {
 		public MonReferenceListControl() {
 			InitializeComponent();
 		}

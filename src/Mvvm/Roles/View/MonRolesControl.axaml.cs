@@ -7,7 +7,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.View
     /// Code-behind for the roles screen; the XAML hosts only the shared context collection
     /// document, so behaviour lives in the view models.
     /// </summary>
-    public class MonRolesControl : UserControl
+    public partial class MonRolesControl : UserControl
     {
         public MonRolesControl()
         {

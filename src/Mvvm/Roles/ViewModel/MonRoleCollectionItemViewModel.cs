@@ -1,4 +1,3 @@
-using Briretec.Mos.Administrator.Mvvm.Collection.Model;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
 using Briretec.Mos.Administrator.Properties;

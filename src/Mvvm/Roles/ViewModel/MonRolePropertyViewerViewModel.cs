@@ -75,7 +75,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.SecurityClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.SecurityClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.SecurityClientPermissions,
                         x => x.SecurityClientPermissions,
                         (x, v) => x.SecurityClientPermissions = v, typeof(MonUser)));
                 }
@@ -87,7 +87,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.DeviceClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.DeviceClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.DeviceClientPermissions,
                         x => x.DeviceClientPermissions,
                         (x, v) => x.DeviceClientPermissions = v, typeof(IMonDeviceBase)));
                 }
@@ -99,7 +99,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.TagClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.TagClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.TagClientPermissions,
                         x => x.TagClientPermissions,
                         (x, v) => x.TagClientPermissions = v, typeof(MonTag)));
                 }
@@ -111,7 +111,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.TimeSeriesClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.TimeSeriesClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.TimeSeriesClientPermissions,
                         x => x.TimeSeriesClientPermissions,
                         (x, v) => x.TimeSeriesClientPermissions = v, typeof(MonTimeSeries)));
                 }
@@ -129,7 +129,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.StoreClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.StoreClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.StoreClientPermissions,
                         x => x.StoreClientPermissions,
                         (x, v) => x.StoreClientPermissions = v, typeof(IMonStoreProvider)));
                 }
@@ -141,7 +141,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
                 }
                 else if (property.Descriptor.Name == nameof(MonRole.ScriptClientPermissions))
                 {
-                    rows.Add(CreateRoleClientPermissionsEditor(bound, x => x.ScriptClientPermissions,
+                    rows.Add(CreateRoleClientPermissionsEditor<MonRole>(bound, x => x.ScriptClientPermissions,
                         x => x.ScriptClientPermissions,
                         (x, v) => x.ScriptClientPermissions = v, typeof(MonExpression)));
                 }
@@ -216,7 +216,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
             // whole flag set back as a long.
             var accessor = new MonInputPropertyAccessor<MonRole, long>(
                 x => x.WhenAnyValue(getterExpression).Select(y => Unit.Default),
-                x => getter(x), (x, value) => setter(x, value), GetIsNotAdminEnabler(), property: null);
+                x => getter(x), (x, value) => setter(x, value), GetIsNotAdminEnabler(), commandObservable: null);
             group.Initialize(accessor);
 
             foreach (var value in Enum.GetValues(typeof(T)))
@@ -260,7 +260,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Roles.ViewModel
             var accessor = new MonInputPropertyAccessor<MonRole, string>(
                 (x) => x.WhenAnyValue(y => y.Description).Select(y => Unit.Default),
                 x => x.Description, (exp, text) => { exp.Description = text; }, GetIsNotAdminEnabler(),
-                property: null);
+                commandObservable: null);
 
             // Spans both columns of the row so the text field uses the full page width.
             editor.GridColumnSpan = 2;

@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Toolbar.Model;
 using Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Administrator.Properties;

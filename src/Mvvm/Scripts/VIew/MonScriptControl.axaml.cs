@@ -3,7 +3,7 @@ using Avalonia.Markup.Xaml;
 
 namespace Briretec.Mos.Administrator.Mvvm.Scripts.VIew
 {
-    public class MonScriptControl : UserControl
+    public partial class MonScriptControl : UserControl
     {
         #region Constructors
 

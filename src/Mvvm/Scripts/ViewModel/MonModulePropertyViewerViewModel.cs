@@ -1,6 +1,5 @@
 using Avalonia.Markup.Xaml.Styling;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.DetailViewer.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
@@ -10,7 +9,6 @@ using ReactiveUI;
 using System.Collections.Generic;
 using System.Reactive;
 using System.Reactive.Linq;
-using Briretec.Mos.Administrator.Mvvm.Controls.ViewModel;
 
 namespace Briretec.Mos.Administrator.Mvvm.Scripts.ViewModel
 {

@@ -13,7 +13,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.View
     /// Dialog that closes with Ok or Cancel; a double-tap only closes it when the tapped node's
     /// view model allows selection.
     /// </summary>
-    public class MonSingleSelectionTreeWindow : Window
+    public partial class MonSingleSelectionTreeWindow : Window
     {
         public MonSingleSelectionTreeWindow()
         {

@@ -169,7 +169,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
 
             using (var selector = new MonContextObjectSelectionTreeViewModel(vm =>
             {
-                var item = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var item = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 item.Initialize(context.SecurityManager);
                 return new List<IMonTreeItemViewModelBase> { item };
             }))
@@ -198,7 +198,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
 
             using (var selector = new MonContextObjectSelectionTreeViewModel(vm =>
             {
-                var item = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var item = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 item.Initialize(context.DeviceManager);
                 return new List<IMonTreeItemViewModelBase> { item };
             }))
@@ -241,9 +241,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
             // and ShowUseSubGroups set here are already in place when the tree is built.
             using (var selector = new MonContextObjectSelectionTreeViewModel(vm =>
             {
-                var tagItem = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var tagItem = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 tagItem.Initialize(context.TagManager);
-                var scriptItem = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var scriptItem = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 scriptItem.Initialize(context.ScriptManager);
                 return new List<IMonTreeItemViewModelBase> { tagItem, scriptItem };
             })
@@ -296,7 +296,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
                 showUseSubgroups: true);
         }
 
-        public static async Task<MonSelectionResult<MonTag>> ShowTagsSelector(IMonContext context, MonStrongPath preselectedPath)
+        public static async Task<MonSelectionResult<MonTag>> ShowTagsSelector(IMonContext context, MonStrongPath preselectedPath = null)
         {
             if (context == null)
             {
@@ -305,7 +305,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
 
             using (var selector = new MonContextObjectSelectionTreeViewModel(vm =>
             {
-                var item = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var item = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 item.Initialize(context.TagManager);
                 return new List<IMonTreeItemViewModelBase> { item };
             }))
@@ -334,7 +334,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel
 
             using (var selector = new MonContextObjectSelectionTreeViewModel(vm =>
             {
-                var item = new MonContextObjectSelectionTreeItemViewModel(vm);
+                var item = new MonContextObjectSelectionTreeItemViewModel(vm, null);
                 item.Initialize(context.StoreManager);
                 return new List<IMonTreeItemViewModelBase> { item };
             }))

@@ -3,7 +3,7 @@ using Avalonia.Markup.Xaml;
 
 namespace Briretec.Mos.Administrator.Mvvm.SslCertificates.View
 {
-    public class MonSslClientCertificatesControl : UserControl
+    public partial class MonSslClientCertificatesControl : UserControl
     {
         public MonSslClientCertificatesControl()
         {

@@ -33,7 +33,7 @@ namespace Briretec.Mos.Administrator.Mvvm.SslCertificates.ViewModel
     /// </summary>
     public abstract class MonSslCertificatesDocumentViewModel<TCertificateCollection, TModel> : MonDocumentViewModel<TModel>, IMonKnownViewModel<object>, IMonSslCertificatesDocumentViewModel
         where TCertificateCollection : MonSslCertificateCollectionViewModel<TModel>
-        where TModel : IMonX509CertificateOwner
+        where TModel : IMonX509CertificateOwner, IMonSummaryTrackingObject, IMonHierarchicalNode<MonX509Certificate>
     {
         /// <summary>
         /// Export the currently selected certificates to DER format.
@@ -93,12 +93,13 @@ namespace Briretec.Mos.Administrator.Mvvm.SslCertificates.ViewModel
             CertificateCollection.SetBound(this);
             CertificateCollection.Initialize(model);
 
-            // Export is enabled only while the collection has a current item; it turns off again
+            // Export and View are enabled only while the collection has a current item; they turn off again
             // as soon as CurrentItem becomes null.
-            var canPerformActions = CertificateCollection.WhenAnyValue(x => x.CurrentItem, x => x != null);
+            var canPerformActions = CertificateCollection.WhenAnyValue(x => x.CurrentItem, (IMonCollectionItemViewModelBase x) => x != null);
 
             ImportCertificateCommand = ReactiveCommand.CreateFromTask(async () => { await ImportCertificateHandler(); });
             ExportCertificateCommand = ReactiveCommand.CreateFromTask(async () => { await ExportCertificateHandler(); }, canPerformActions);
+            ViewCertificateCommand = ReactiveCommand.Create(ViewCertificateHandler, canPerformActions);
 
             // Switch re-subscribes to the IsTrusted of whichever item becomes current and drops
             // the previous subscription. The stream emits null when nothing is current or the

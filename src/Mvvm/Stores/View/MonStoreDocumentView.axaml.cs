@@ -7,7 +7,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Stores.View
     /// The document view for stores. Its XAML hands its own DataContext to the shared collection
     /// document.
     /// </summary>
-    public class MonStoreDocumentView : UserControl
+    public partial class MonStoreDocumentView : UserControl
     {
         public MonStoreDocumentView()
         {

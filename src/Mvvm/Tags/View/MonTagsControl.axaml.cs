@@ -5,19 +5,11 @@ using Avalonia.Interactivity;
 using Avalonia.Data.Converters;
 using Avalonia.Markup.Xaml;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
-using Briretec.Mos.Administrator.Structure;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Common.View;
 using Briretec.Mos.Administrator.Mvvm.Tags.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace;
-using Briretec.Mos.Administrator.Mvvm.Jobs;
-using Briretec.Mos.Administrator.Mvvm.Common.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
-using Briretec.Mos.Administrator.Mvvm.Client;
-using Briretec.Mos.Administrator.Mvvm.Common.Models;
 using Briretec.Mos.Administrator.Properties;
 using ReactiveUI;
-using Briretec.Mos.Devices.Shared;
 using Briretec.Mos.Stores;
 using Briretec.Mos.Client.Data;
 using Briretec.Mos.Administrator.Controls;
@@ -27,7 +19,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.View
     /// <summary>
     /// GUI for managing a tag collection.
     /// </summary>
-    public class MonTagsControl : UserControl 
+    public partial class MonTagsControl : UserControl 
     {
         /// <summary>
         /// The control has no code of its own; its columns, sorting and monitoring visibility are

@@ -9,7 +9,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.View
     /// <summary>
     /// Dialog for writing a new value.
     /// </summary>
-    public class MonValueWriterWindow : Window
+    public partial class MonValueWriterWindow : Window
     {
         /// <summary>
         /// Creates a new Value Writer dialog.

@@ -10,7 +10,6 @@ using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.Model;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.ValueConverter.ViewModel;
 using Briretec.Mos.Administrator.Utils;
-using Briretec.Mos.Core.ConnectionPoints;
 using Briretec.Mos.Core.DataAddress;
 using Briretec.Mos.Core.Devices;
 using Briretec.Mos.Core.ObjectModel;

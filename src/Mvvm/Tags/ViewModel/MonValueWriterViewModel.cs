@@ -6,7 +6,6 @@ using Briretec.Mos.Client;
 using Briretec.Mos.Core.DataSources;
 using Briretec.Mos.Core.DataTypes;
 using Briretec.Mos.Core.Devices;
-using Briretec.Mos.Core.Devices.Model;
 using Briretec.Mos.Core.Interaction;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.Tags;
@@ -169,7 +168,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.ViewModel
 
         private IObservable<bool> WriteValueCanExecute()
         {
-            return this.WhenAnyValue(x => x.Text, val => val != null);
+            return this.WhenAnyValue(x => x.Text).Select(val => val != null);
         }
 
         #endregion

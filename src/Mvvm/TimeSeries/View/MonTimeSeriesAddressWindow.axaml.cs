@@ -5,7 +5,7 @@ using Briretec.Mos.Administrator.Mvvm.Common;
 
 namespace Briretec.Mos.Administrator.Mvvm.TimeSeries.View
 {
-public class MonTimeSeriesAddressWindow : Window
+public partial class MonTimeSeriesAddressWindow : Window
 {
   public MonTimeSeriesAddressWindow()
   {

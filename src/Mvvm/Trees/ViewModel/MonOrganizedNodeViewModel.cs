@@ -195,6 +195,40 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
          return typeof(MonTagGroup).GetDisplayName(true);
       }
 
+      /// <summary>
+      /// The new node gets the name template with the first free number; the command parameter
+      /// (a type, or none for a group) goes to the adapter, which may create nothing.
+      /// </summary>
+      protected override Task<MonResolveNewItemResult<TItemModel>> ResolveCreateTreeItem(object p)
+      {
+         var template = this.GetNewItemNameTemplate(p);
+         var wanted = new MonAlphanumericExpressionTuple[]
+            {(new MonTextId(template + 1), MonAlphanumericExpression.GenerateFromString(template + 1))};
+         var newId = MonMosUtils.EnsureNamesUniqueness(this.GetNodeIdentities(), wanted, this._adapter.ContainsId, true)[0];
+         var node = this._adapter.CreateNode(newId, p);
+
+         return Task.FromResult(new MonResolveNewItemResult<TItemModel>(node, node == null));
+      }
+
+      /// <summary>
+      /// The copies keep the names of their sources, made unique among the children.
+      /// </summary>
+      protected override Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCopy(
+         MonClipboardData<MonStrongPath, MonContextTreeClipboardModel> clipboard)
+      {
+         var paths = clipboard.Data.Select(x => clipboard.ContainerPath.Concat(x.Tail)).ToArray();
+         var wanted = clipboard.Data.Select(x => x.Tail.LastId<MonTextId>())
+            .Select(x => (x, MonAlphanumericExpression.GenerateFromString(x.Text))).ToArray();
+         var newIds = MonMosUtils.EnsureNamesUniqueness(this.GetNodeIdentities(), wanted, this._adapter.ContainsId, true);
+
+         return Task.FromResult(new MonResolvePasteItemsResult<TItemModel>(this._adapter.CopyNodes(newIds, paths)));
+      }
+
+      private IEnumerable<MonAlphanumericExpressionTuple> GetNodeIdentities()
+      {
+         return this._adapter.GetNodes().Select(x => (x.ID, x.AlphanumericId));
+      }
+
       protected override Task<MonResolveDeleteItemsResult<TChildItemViewModel>> ResolveDeleteTreeItem(
          TChildItemViewModel treeItem)
       {

@@ -3,7 +3,6 @@ using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Collections;
-using Briretec.Mos.Core.Utilities;
 using Briretec.Mos.Core.Utils;
 using MoreLinq.Extensions;
 using ReactiveUI;

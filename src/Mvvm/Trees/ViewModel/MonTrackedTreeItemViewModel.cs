@@ -1,12 +1,13 @@
 using Briretec.Mos.Administrator.Mvvm.Adapters;
 using Briretec.Mos.Administrator.Mvvm.Common;
+using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Core.ObjectModel;
-using Briretec.Mos.Core.Utilities;
 using Briretec.Mos.Core.Utils;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
@@ -161,6 +162,57 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
                 return;
             }
             TreeItemsChangedCore(sender, e);
+        }
+
+        /// <summary>
+        /// Mirrors changes made to the model elsewhere (undo, redo, a move from another node): added
+        /// models get child nodes, removed models lose theirs, a reset rebuilds the children.
+        /// </summary>
+        protected virtual void TreeItemsChangedCore(object sender, IMonCollectionChangedArgs<TItemModel> e)
+        {
+            switch (e.Mode)
+            {
+                case MonCollectionChangedMode.ItemAdded:
+                    SourceItems.AddItems(e.AffectedItems.Select(CreateInitializedItemViewModel).ToArray());
+                    break;
+                case MonCollectionChangedMode.ItemRemoved:
+                    var removed = SourceItems.Where(x => e.AffectedItems.Contains(x.Model)).ToArray();
+                    SourceItems.Edit(col =>
+                    {
+                        foreach (var item in removed)
+                            col.Remove(item);
+                    });
+                    break;
+                default:
+                    Populate();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Finds the cut node by its path; when it is gone the clipboard is cleared with an error.
+        /// </summary>
+        protected override async Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCut(
+            MonClipboardData<MonStrongPath, MonContextTreeClipboardModel> clipboard)
+        {
+            var result = new List<TItemModel>();
+            foreach (var data in clipboard.Data)
+            {
+                if (!(MonPathUtils.FindIdenticalObject(clipboard.ContainerPath.Concat(data.Tail), Model.Context) is TItemModel sourceNode))
+                {
+                    throw new MonClipboardFatalErrorException("The source item of the clipboard has been changed or deleted");
+                }
+
+                var pasted = await ResolvePasteAfterCutCore(sourceNode, clipboard.Bag);
+                if (pasted.IsCancel)
+                {
+                    return pasted;
+                }
+
+                result.AddRange(pasted.ResolvedItems);
+            }
+
+            return new MonResolvePasteItemsResult<TItemModel>(result);
         }
 
         private TChildItemViewModel CreateInitializedItemViewModel(TItemModel itemModel)

@@ -1,9 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Common.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Conversions.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Core.Common.Commands.Command;
-using Briretec.Mos.Administrator.Mvvm.Localization.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.PropertyList.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyList.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer;
@@ -15,9 +11,7 @@ using Briretec.Mos.Client.ObjectModel;
 using Briretec.Mos.Client.Runtime;
 using Briretec.Mos.Core;
 using Briretec.Mos.Core.GroupActions;
-using Briretec.Mos.Core.Localization;
 using Briretec.Mos.Core.ObjectModel;
-using Briretec.Mos.Core.Preferences;
 using Briretec.Mos.Core.Tags;
 using Briretec.Mos.Core.Utils;
 using ReactiveUI;
@@ -97,10 +91,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Triggers.Model
 					.Switch();
 
 			var accessor = new MonInputPropertyAccessor<MonGroupActionExpressionDataTrigger, string>(
-				objectUpdater: e => from originalAlarm in e.WhenAnyValue(x => x.Source)
+				notifier: e => from originalAlarm in e.WhenAnyValue(x => x.Source)
 									select Unit.Default,
-				read: e => e.Source == null ? string.Empty : e.Source.GetTagObviousPath("."),
-				write: (e, v) =>
+				getSelector: e => e.Source == null ? string.Empty : e.Source.GetTagObviousPath("."),
+				set: (e, v) =>
 				{
 					// Empty or blank input is rejected; the exception stops the write, so Source
 					// is never cleared from here.
@@ -121,7 +115,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Triggers.Model
 
 					e.Source = weakPath;
 				},
-				commandCanExecute: editorCanExecuteObservable);
+				commandObservable: editorCanExecuteObservable);
 
 			editor.Initialize(accessor);
 

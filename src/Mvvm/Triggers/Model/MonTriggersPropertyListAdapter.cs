@@ -12,7 +12,6 @@ using Briretec.Mos.Administrator.Mvvm.PropertyViewer;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Triggers.ViewModel;
-using Briretec.Mos.Core.Labels.Model;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.Scripts;
 using Briretec.Mos.Core.Tags;

@@ -9,11 +9,9 @@ using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel;
 using Briretec.Mos.Core;
-using Briretec.Mos.Core.Diagnostics;
 using Briretec.Mos.Core.GroupActions;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Collections;
-using Briretec.Mos.Core.Properties;
 using Briretec.Mos.Core.Utils;
 using MoreLinq;
 

@@ -1,13 +1,10 @@
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Core.Common.Commands.Command;
-using Briretec.Mos.Administrator.Mvvm.Localization.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.PropertyList.Model;
 using Briretec.Mos.Administrator.Mvvm.PropertyList.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel;
 using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Client.Runtime;
 using Briretec.Mos.Core;
-using Briretec.Mos.Core.Localization;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.Scripts;
 using Briretec.Mos.Core.Tags;

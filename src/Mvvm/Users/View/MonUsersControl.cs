@@ -2,11 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Documents;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer;
-using Briretec.Mos.Administrator.Mvvm.TextCollection.View;
-using Briretec.Mos.Administrator.Mvvm.TextVersion.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.TextViewer.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Users.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.View;
 using ReactiveUI;
@@ -18,7 +14,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.View
 	/// Code-behind only loads the XAML. The markup holds just the generic context collection
 	/// document, which takes everything from its data context.
 	/// </summary>
-	public class MonUsersControl : UserControl
+	public partial class MonUsersControl : UserControl
 	{
 		public MonUsersControl() => this.InitializeComponent();
 

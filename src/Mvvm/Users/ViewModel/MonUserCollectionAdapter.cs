@@ -1,13 +1,9 @@
 using Briretec.Mos.Administrator.Mvvm.Adapters;
-using Briretec.Mos.Administrator.Mvvm.ClientAccess.Adapters;
-using Briretec.Mos.Administrator.Mvvm.ClientAccess.Services;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Profiles.Adapters;
 using Briretec.Mos.Administrator.Mvvm.Users.ViewModel;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Attributes;
 using Briretec.Mos.Core.Security;
-using Briretec.Mos.Core.Services;
 using System.Collections.Generic;
 
 namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel

@@ -1,5 +1,4 @@
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Common.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Users.ViewModel;
 using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Core.Security;

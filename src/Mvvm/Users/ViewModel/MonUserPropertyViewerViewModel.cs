@@ -80,7 +80,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel
 		/// </summary>
 		private IObservable<bool> GetIsNotAdminEnabler()
 		{
-			return this.WhenAnyValue(x => x.SelectedObject, x =>
+			return this.WhenAnyValue(x => x.SelectedObject, (Common.IMonViewModelBase x) =>
 				{
 					// The cast throws if the selected model is something other than a MonUser.
 					var user = (MonUser) x?.UnknownModel;
@@ -112,7 +112,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel
 				() => _context.SecurityManager.Roles,
 				nameSource,
 				// Формируем input-параметр
-				this.WhenAnyValue(x => x.SelectedObject, obj => obj?.UnknownModel as MonUser),
+				this.WhenAnyValue(x => x.SelectedObject, (Common.IMonViewModelBase obj) => obj?.UnknownModel as MonUser),
 				linkedModule => linkedModule.Role,
 				(user, role) => ((IMonHierarchicalNodeInternal<MonStampId, MonUserRole>) user).Collection?.GetItemById(MonStampId.CreateFrom(role)) != null
 			);

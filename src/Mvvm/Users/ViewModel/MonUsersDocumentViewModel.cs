@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
@@ -28,7 +29,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel
 
 			// The command is enabled only while the collection has a current item.
 			ChangePasswordCommand = ReactiveCommand.CreateFromTask(ChangePasswordHandle, this.Collection
-				.WhenAnyValue(x => x.CurrentItem, x => x != null));
+				.WhenAnyValue(x => x.CurrentItem, (IMonCollectionItemViewModelBase x) => x != null));
 
 			// The property viewer needs the collection, so it is created after base
 			// initialization; editors must be built for MonUser before Initialize starts following

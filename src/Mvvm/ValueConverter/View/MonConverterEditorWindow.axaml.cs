@@ -7,7 +7,7 @@ using Avalonia.Controls;
 
 namespace Briretec.Mos.Administrator.Mvvm.ValueConverter.View
 {
-    public class MonConverterEditorWindow : ReactiveWindow<MonConverterEditorViewModel>
+    public partial class MonConverterEditorWindow : ReactiveWindow<MonConverterEditorViewModel>
     {
         public MonConverterEditorWindow()
         {

@@ -72,7 +72,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ValueConverter.ViewModel
 			// Reselecting an object has to refresh the displayed text even when the new
 			// converter's text equals the old one, so selection changes are merged in below.
 			IObservable<Unit> selectionObservable = this
-				.WhenAnyValue(x => x.SelectedObject,
+				.WhenAnyValue(x => x.SelectedObject).Select(
 					so => so.UnknownModel as
 						IMonValueConverterOwnerCollectionItemViewModel<IMonValueConverterOwner>).Select<
 					IMonValueConverterOwnerCollectionItemViewModel<IMonValueConverterOwner>, Unit>(x =>
@@ -140,7 +140,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ValueConverter.ViewModel
 
 		private IObservable<bool> EditConverterCanExecute()
 		{
-			return this.WhenAnyValue(x => x.SelectedObject,
+			return this.WhenAnyValue(x => x.SelectedObject).Select(
 				so => so is IMonKnownViewModel<IMonValueConverterOwner>);
 		}
 

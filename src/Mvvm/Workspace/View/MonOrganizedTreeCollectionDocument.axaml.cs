@@ -24,7 +24,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.View
     /// Document view whose grid columns are added through DataGridColumns and whose rows register
     /// with the view model's monitoring while they are loaded.
     /// </summary>
-    public class MonOrganizedTreeCollectionDocument : UserControl
+    public partial class MonOrganizedTreeCollectionDocument : UserControl
     {
         private IDisposable _monitoringSubscriber;
         private readonly ObservableCollection<DataGridColumn> _dataGridColumns = new ObservableCollection<DataGridColumn>();

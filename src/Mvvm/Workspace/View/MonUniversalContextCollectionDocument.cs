@@ -6,7 +6,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.View
     /// <summary>
     /// Plain view whose content comes entirely from its XAML; it has no code-behind logic.
     /// </summary>
-    public class MonUniversalContextCollectionDocument : UserControl
+    public partial class MonUniversalContextCollectionDocument : UserControl
     {
         public MonUniversalContextCollectionDocument()
         {

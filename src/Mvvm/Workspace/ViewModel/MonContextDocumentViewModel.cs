@@ -7,8 +7,13 @@ using ReactiveUI;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
-    public interface IMonContextDocumentViewModel<TModel> : IMonDocumentViewModel<TModel>
+    public interface IMonContextDocumentViewModel<out TModel> : IMonDocumentViewModel<TModel>
     {
+        MonModuleType ModuleType { get; }
+
+        string SearchText { get; }
+
+        void DataLoadHandler(MonClientDataLoadedEventArgs args);
     }
 
     /// <summary>

@@ -8,7 +8,6 @@ using Briretec.Mos.Administrator.Mvvm.Trees.ViewModel;
 using Briretec.Mos.Client;
 using Briretec.Mos.Core.ObjectModel;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
@@ -16,6 +15,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
     {
         bool SupportsMonitoring { get; }
         bool IsMonitoring { get; set; }
+        void AddMonitoringElement(IMonViewModelBase item);
+        void RemoveMonitoringElement(IMonViewModelBase item);
     }
 
     public abstract class MonContextTreeDocumentViewModel<TTreeViewModel, TModel> :
@@ -63,8 +64,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
             return GenerateCollectionObservable().Select(x => x?.CreateItemCommand);
         }
 
-        [Reactive]
-        public TTreeViewModel ObjectTree { get; private set; }
+        private TTreeViewModel _objectTree;
+        public TTreeViewModel ObjectTree
+        {
+            get => _objectTree;
+            private set => this.RaiseAndSetIfChanged(ref _objectTree, value);
+        }
 
         protected abstract TTreeViewModel CreateTreeViewModel();
 

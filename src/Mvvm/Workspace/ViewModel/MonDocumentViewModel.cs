@@ -4,11 +4,11 @@ using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
 using Briretec.Mos.Core.ObjectModel.Collections;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
-    public interface IMonDocumentViewModel<TModel> : IMonKnownViewModel<TModel>, IMonIndexInfoProvider
+    public interface IMonDocumentViewModel<out TModel> : IMonKnownViewModel<TModel>, IMonIndexInfoProvider
     {
     }
 
@@ -23,8 +23,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
         
         public object Bound => KnownBound;
 
-        [Reactive]
-        public MonOrderedObservableCollection<IMonToolbarElementViewModel<object>> Toolbar { get; private set; }
+        private MonOrderedObservableCollection<IMonToolbarElementViewModel<object>> _toolbar;
+        public MonOrderedObservableCollection<IMonToolbarElementViewModel<object>> Toolbar
+        {
+            get => _toolbar;
+            private set => this.RaiseAndSetIfChanged(ref _toolbar, value);
+        }
         
         public abstract string Title { get; }
 

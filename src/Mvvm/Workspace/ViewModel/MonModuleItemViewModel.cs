@@ -8,7 +8,7 @@ using ReactiveUI;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
-    public class MonModuleItemViewModel : MonViewModelBase<MonModuleType>, IMonKnownBoundViewModel<MonWorkspaceViewModel>
+    public class MonModuleItemViewModel : MonViewModelBase<MonModuleType>, IMonKnownBoundViewModel<MonWorkspaceViewModel>, IMonIndexInfoProvider
     {
         public IMonIndexInfo Index { get; } = new MonHybridIndexInfo(1);
         

@@ -11,8 +11,6 @@ using Briretec.Mos.Administrator.Mvvm.Trees.ViewModel;
 using Briretec.Mos.Client;
 using Briretec.Mos.Core.ObjectModel;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
-using Splat;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
@@ -34,16 +32,21 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
             }, MonitoringCanExecute());
         }
 
-        [Reactive]
-        public ICommand MonitoringCommand { get; private set; }
+        private ICommand _monitoringCommand;
+        public ICommand MonitoringCommand
+        {
+            get => _monitoringCommand;
+            private set => this.RaiseAndSetIfChanged(ref _monitoringCommand, value);
+        }
 
         public override bool SupportsMonitoring => true;
 
         protected async Task DoMonitoring(CancellationToken token)
         {
-            var client = new MonAdminClient(AdminContext.Current);
-            var connectionData = AdminContext.Current.Client.ConnectionData;
-            var statusBarVm = Locator.Current.Resolve<MonStatusBarViewModel>();
+            var workspace = (MonWorkspaceViewModel)KnownBound;
+            var client = workspace.Model;
+            var connectionData = client.ConnectionData;
+            var statusBarVm = workspace.StatusBar;
             
             // Cycles repeat back to back with no delay here; any pacing must come from
             // DoMonitoringCycle.
@@ -53,15 +56,20 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
             }   
         }
 
-        [Reactive]
-        public override bool IsMonitoring { get; set; }
+        private bool _isMonitoring;
+        public override bool IsMonitoring
+        {
+            get => _isMonitoring;
+            set => this.RaiseAndSetIfChanged(ref _isMonitoring, value);
+        }
 
         private async Task MonitoringHandler()
         {
             // The same command toggles monitoring: it starts when nothing is running and stops a
-            // running task. IsMonitoring is not updated here.
+            // running task. IsMonitoring follows the state.
             if (_monitoringTask != null && !_monitoringTask.IsCompleted)
             {
+                IsMonitoring = false;
                 _monitoringToken.Cancel();
                 // Waits for the loop to finish before disposing the token source, so the running
                 // cycle never sees a disposed source. A cycle that throws on cancellation rethrows
@@ -74,6 +82,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
             }
             else
             {
+                IsMonitoring = true;
                 _monitoringToken = new CancellationTokenSource();
                 // Passing the token to Task.Run as well means the task never starts if it is
                 // cancelled before it is scheduled.

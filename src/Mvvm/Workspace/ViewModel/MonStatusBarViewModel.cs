@@ -7,7 +7,6 @@ using DynamicData.Binding;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Properties;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
 
 namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
 {
@@ -30,8 +29,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
         /// </summary>
         private const int MAX_SIZE = 50;
         
-        [Reactive]
-        public string CurrentStatusMessage { get; private set; } = Resources.Text_The_workspace_has_been_successfully_initialized;
+        private string _currentStatusMessage = Resources.Text_The_workspace_has_been_successfully_initialized;
+        public string CurrentStatusMessage
+        {
+            get => _currentStatusMessage;
+            private set => this.RaiseAndSetIfChanged(ref _currentStatusMessage, value);
+        }
 
         private readonly object _queueLock = new object();
 

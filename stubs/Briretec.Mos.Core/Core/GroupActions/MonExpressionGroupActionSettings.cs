@@ -154,7 +154,7 @@ namespace Briretec.Mos.Core.GroupActions
                     .Select(id => modules?.GetItemById(id)).Where(m => m != null).ToList());
             }
 
-            // ApplyPermissions(expression) once expressions carry local client permissions.
+            ApplyPermissions(expression);
         }
     }
 }

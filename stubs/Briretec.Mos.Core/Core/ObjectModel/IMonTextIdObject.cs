@@ -12,5 +12,10 @@ namespace Briretec.Mos.Core.ObjectModel
         /// The id split into text and number parts, for natural sorting and search.
         /// </summary>
         MonAlphanumericExpression AlphanumericId { get; }
+
+        /// <summary>
+        /// True for an object that stays where it is (a manager): it cannot be cut or moved.
+        /// </summary>
+        bool IsStatic { get; }
     }
 }

@@ -11,6 +11,13 @@ namespace Briretec.Mos.Core.ObjectModel
             Number = number;
         }
 
+        /// <summary>
+        /// The admin passes ids parsed as uint.
+        /// </summary>
+        public MonNumericId(uint number) : this((int)number)
+        {
+        }
+
         public int Number { get; }
 
         protected override object Key => Number;

@@ -84,6 +84,12 @@ namespace Briretec.Mos.Core.ObjectModel
             string.Join(separator, path.Points.Where(p => !IsManager(p.Type)).Select(p => p.Id));
 
         /// <summary>
+        /// Obvious path of the tag: the ids below the tag manager, e.g. "Group1.Tag1".
+        /// </summary>
+        public static string GetTagObviousPath(this Tags.MonTag tag, string separator) =>
+            GetObjectWeakPath(tag).GetTagObviousPath(separator);
+
+        /// <summary>
         /// Weak path of a tag from its obvious path ("Group1.Tag1": tag groups, then the tag).
         /// </summary>
         public static MonWeakPath GetWeakPathToTag(this string text, string separator)

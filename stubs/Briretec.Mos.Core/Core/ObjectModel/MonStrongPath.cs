@@ -23,6 +23,12 @@ namespace Briretec.Mos.Core.ObjectModel
         /// </summary>
         public MonObjectStamp Stamp { get; }
 
+        /// <summary>
+        /// This path continued by <paramref name="tail"/> (a path relative to this path's object), with the
+        /// tail's stamp.
+        /// </summary>
+        public MonStrongPath Concat(MonStrongPath tail) => new MonStrongPath(System.Linq.Enumerable.Concat(Points, tail.Points), tail.Stamp);
+
         public override bool Equals(MonWeakPath other) => base.Equals(other) && ((MonStrongPath)other).Stamp == Stamp;
 
         public override bool Equals(object obj) => base.Equals(obj);

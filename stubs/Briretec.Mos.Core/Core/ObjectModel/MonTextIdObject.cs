@@ -64,6 +64,9 @@ namespace Briretec.Mos.Core.ObjectModel
         [JsonIgnore]
         public MonObjectMetaInfo MetaInfo { get; } = new MonObjectMetaInfo();
 
+        [JsonIgnore]
+        public virtual bool IsStatic => this is IMonManager;
+
         public override MonIdBase GetId() => ID;
 
         protected override string GetChangeText(string propertyName, object oldValue, object newValue) =>

@@ -10,6 +10,7 @@ using Briretec.Mos.Core.Metadata;
 using Briretec.Mos.Core.Method;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Attributes;
+using Briretec.Mos.Core.Security;
 using Briretec.Mos.Core.Tags;
 using Briretec.Mos.Core.TimeSeries;
 using Briretec.Mos.Core.Validation;
@@ -26,8 +27,11 @@ namespace Briretec.Mos.Core.Scripts
         IMonHierarchicalNode<IMonExpressionTrigger>,
         IMonHierarchicalNodeInternal<MonTextId, IMonMethodInputArgument>,
         IMonHierarchicalNodeInternal<MonTextId, IMonMethodOutputArgument>,
-        IMonHierarchicalNodeInternal<MonStampId, MonLinkedModule>
+        IMonHierarchicalNodeInternal<MonStampId, MonLinkedModule>,
+        IMonLocalClientAccessObject
     {
+        private readonly MonChildCollection<MonStampId, MonLocalClientAccessInfo> _localPermissions;
+        private EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> _localPermissionsChanged;
         private readonly MonExpressionTriggerCollection _triggers;
         private readonly MonChildCollection<MonTextId, IMonMethodInputArgument> _inputArguments;
         private readonly MonChildCollection<MonTextId, IMonMethodOutputArgument> _outputArguments;
@@ -50,6 +54,7 @@ namespace Briretec.Mos.Core.Scripts
             _inputArguments = new MonChildCollection<MonTextId, IMonMethodInputArgument>(this, e => _inputArgumentsChanged?.Invoke(this, e));
             _outputArguments = new MonChildCollection<MonTextId, IMonMethodOutputArgument>(this, e => _outputArgumentsChanged?.Invoke(this, e));
             _modules = new MonChildCollection<MonStampId, MonLinkedModule>(this, e => _modulesChanged?.Invoke(this, e));
+            _localPermissions = new MonChildCollection<MonStampId, MonLocalClientAccessInfo>(this, e => _localPermissionsChanged?.Invoke(this, e));
         }
 
         public override MonObjectType ObjectType => MonObjectType.Expression;
@@ -271,6 +276,32 @@ namespace Briretec.Mos.Core.Scripts
         {
             collection.Clear();
             collection.InsertRange(0, items ?? Array.Empty<T>());
+        }
+
+        #endregion
+        ////////////////////////////////////////////////////////////////////////////////
+        #region Permissions
+
+        [JsonIgnore, Category("Permissions"), DisplayName("Permissions"), MonPropertyMetadata]
+        public MonLocalClientAccessInfo[] LocalPermissions => _localPermissions.ToArray();
+
+        [JsonProperty("LocalPermissions")]
+        private MonLocalClientAccessInfo[] LocalPermissionsJson
+        {
+            get => _localPermissions.ToArray();
+            set => Replace(_localPermissions, value);
+        }
+
+        public MonLocalClientAccessInfo CreatePermission(MonRole role) => MonLocalClientAccessInfo.AddTo(_localPermissions, role);
+
+        public void DeletePermissions(IList<MonLocalClientAccessInfo> permissions) => _localPermissions.RemoveItems(permissions);
+
+        public void DeletePermissions(int index, int count) => _localPermissions.RemoveSpan(index, count);
+
+        event EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> IMonHierarchicalNode<MonLocalClientAccessInfo>.ChildItemsChanged
+        {
+            add => _localPermissionsChanged += value;
+            remove => _localPermissionsChanged -= value;
         }
 
         #endregion

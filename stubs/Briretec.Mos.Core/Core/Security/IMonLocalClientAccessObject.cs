@@ -10,7 +10,7 @@ namespace Briretec.Mos.Core.Security
     /// added and removed entries. <see cref="MonLocalClientAccessInfo.AddTo"/> does the work of
     /// <see cref="CreatePermission"/>.
     /// </summary>
-    public interface IMonLocalClientAccessObject : IMonSummaryTrackingObject, IMonHierarchicalNode<MonLocalClientAccessInfo>
+    public interface IMonLocalClientAccessObject : IMonSummaryTrackingObject, IMonHierarchicalNode<MonLocalClientAccessInfo>, IMonProvideObjectMetaInfo
     {
         /// <summary>
         /// The entries in list order (a copy; empty when there are none).

@@ -8,7 +8,7 @@ namespace Briretec.Mos.Core.Stores
     /// <summary>
     /// A data store (database) time series are recorded into. Base implementation: <see cref="MonStoreProviderBase"/>.
     /// </summary>
-    public interface IMonStoreProvider : IMonTextIdObject
+    public interface IMonStoreProvider : IMonTextIdObject, IMonProvideObjectMetaInfo
     {
         /// <summary>
         /// Free text about the store.

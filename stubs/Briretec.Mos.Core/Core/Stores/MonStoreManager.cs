@@ -11,11 +11,11 @@ namespace Briretec.Mos.Core.Stores
     /// Holds the data stores of the configuration, unique by id. Every change is tracked as an
     /// undoable step and raises ChildItemsChanged.
     /// </summary>
-    public class MonStoreManager : MonTrackingObject, IMonManager, IMonHierarchicalNodeInternal<MonTextId, IMonStoreProvider>
+    public class MonStoreManager : MonTextIdObject, IMonManager, IMonHierarchicalNodeInternal<MonTextId, IMonStoreProvider>
     {
         private readonly MonChildCollection<MonTextId, IMonStoreProvider> _providers;
 
-        public MonStoreManager()
+        public MonStoreManager() : base(new MonTextId("Stores"))
         {
             _providers = new MonChildCollection<MonTextId, IMonStoreProvider>(this, e => ChildItemsChanged?.Invoke(this, e));
         }
@@ -23,8 +23,6 @@ namespace Briretec.Mos.Core.Stores
         public event EventHandler<IMonCollectionChangedArgs<IMonStoreProvider>> ChildItemsChanged;
 
         public override MonObjectType ObjectType => MonObjectType.StoreManager;
-
-        public override MonIdBase GetId() => new MonTextId("Stores");
 
         /// <summary>
         /// The stores in list order.

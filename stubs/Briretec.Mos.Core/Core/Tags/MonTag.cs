@@ -1,6 +1,8 @@
 // Stand-in for the maker's core library: tags (named values of a device address).
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Briretec.Mos.Core.Common;
 using Briretec.Mos.Core.Converters;
 using Briretec.Mos.Core.DataAddress;
@@ -10,6 +12,7 @@ using Briretec.Mos.Core.Devices;
 using Briretec.Mos.Core.Metadata;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Attributes;
+using Briretec.Mos.Core.Security;
 using Briretec.Mos.Core.TimeSeries;
 using Briretec.Mos.Core.Infrastructure.Validation;
 using Briretec.Mos.Core.Validation;
@@ -22,8 +25,10 @@ namespace Briretec.Mos.Core.Tags
     /// and offered to clients with the given access rights. The device is kept in JSON by its path
     /// and found again in the context when read.
     /// </summary>
-    public class MonTag : MonTextIdObject, IMonCommonTypedValueObject, IMonValueConverterOwner, IMonTimeSeriesDataSource
+    public class MonTag : MonTextIdObject, IMonCommonTypedValueObject, IMonValueConverterOwner, IMonTimeSeriesDataSource, IMonLocalClientAccessObject
     {
+        private readonly MonChildCollection<MonStampId, MonLocalClientAccessInfo> _localPermissions;
+        private EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> _localPermissionsChanged;
         private IMonDeviceBase _device;
         private MonWeakPath _devicePath;
         private IMonDataAddressBase _dataAddress;
@@ -37,6 +42,7 @@ namespace Briretec.Mos.Core.Tags
 
         public MonTag(MonTextId id) : base(id)
         {
+            _localPermissions = new MonChildCollection<MonStampId, MonLocalClientAccessInfo>(this, e => _localPermissionsChanged?.Invoke(this, e));
         }
 
         public override MonObjectType ObjectType => MonObjectType.Tag;
@@ -243,5 +249,31 @@ namespace Briretec.Mos.Core.Tags
         }
 
         public void ResetValueConverter() => ValueConverter = null;
+
+        [JsonIgnore, Category("Permissions"), DisplayName("Permissions"), MonPropertyMetadata]
+        public MonLocalClientAccessInfo[] LocalPermissions => _localPermissions.ToArray();
+
+        [JsonProperty("LocalPermissions")]
+        private MonLocalClientAccessInfo[] LocalPermissionsJson
+        {
+            get => _localPermissions.ToArray();
+            set
+            {
+                _localPermissions.Clear();
+                _localPermissions.InsertRange(0, value ?? Array.Empty<MonLocalClientAccessInfo>());
+            }
+        }
+
+        event EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> IMonHierarchicalNode<MonLocalClientAccessInfo>.ChildItemsChanged
+        {
+            add => _localPermissionsChanged += value;
+            remove => _localPermissionsChanged -= value;
+        }
+
+        public MonLocalClientAccessInfo CreatePermission(MonRole role) => MonLocalClientAccessInfo.AddTo(_localPermissions, role);
+
+        public void DeletePermissions(IList<MonLocalClientAccessInfo> permissions) => _localPermissions.RemoveItems(permissions);
+
+        public void DeletePermissions(int index, int count) => _localPermissions.RemoveSpan(index, count);
     }
 }

@@ -1,9 +1,16 @@
 // Stand-in for the maker's core library: recorded time series.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
+using Briretec.Mos.Core.Common;
+using Briretec.Mos.Core.Converters;
+using Briretec.Mos.Core.DataTypes;
 using Briretec.Mos.Core.DataSources;
 using Briretec.Mos.Core.Metadata;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Attributes;
+using Briretec.Mos.Core.Security;
 using Briretec.Mos.Core.StoreAddresses;
 using Briretec.Mos.Core.Stores;
 using Newtonsoft.Json;
@@ -15,8 +22,11 @@ namespace Briretec.Mos.Core.TimeSeries
     /// configuration the data source is kept by its path ("Group.Tag") and the store by its id;
     /// <see cref="ResolveReferences"/> finds them again after loading.
     /// </summary>
-    public class MonTimeSeries : MonTextIdObject
+    public class MonTimeSeries : MonTextIdObject, IMonValueConverterOwner, IMonLocalClientAccessObject
     {
+        private readonly MonChildCollection<MonStampId, MonLocalClientAccessInfo> _localPermissions;
+        private EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> _localPermissionsChanged;
+        private IMonValueConverterPrototype _valueConverter;
         private string _comment;
         private IMonTimeSeriesDataSource _dataSource;
         private string _dataSourcePath;
@@ -32,6 +42,7 @@ namespace Briretec.Mos.Core.TimeSeries
 
         public MonTimeSeries(MonTextId id) : base(id)
         {
+            _localPermissions = new MonChildCollection<MonStampId, MonLocalClientAccessInfo>(this, e => _localPermissionsChanged?.Invoke(this, e));
         }
 
         public override MonObjectType ObjectType => MonObjectType.TimeSeries;
@@ -183,6 +194,68 @@ namespace Briretec.Mos.Core.TimeSeries
         /// Removes the address, so the store chooses one.
         /// </summary>
         public void ResetStoreAddress() => StoreAddress = null;
+
+        /// <summary>
+        /// Converter applied to the data source's values before they are recorded; changed through
+        /// <see cref="SetValueConverter"/>.
+        /// </summary>
+        [Category("General")]
+        [DisplayName("Converter")]
+        [MonPropertyMetadata(MonGuiEditorOptions.CustomEditor)]
+        [JsonProperty(TypeNameHandling = TypeNameHandling.Auto)]
+        public IMonValueConverterPrototype ValueConverter
+        {
+            get => _valueConverter;
+            private set => SetProperty(ref _valueConverter, value);
+        }
+
+        /// <summary>
+        /// Data type of the data source's values; null when the source has none.
+        /// </summary>
+        [JsonIgnore]
+        public MonDataType ConvertedDataType => (DataSource as IMonTypedValueObject)?.DataType;
+
+        public void SetValueConverter(IMonValueConverterPrototype prototype)
+        {
+            if (prototype == null)
+            {
+                ResetValueConverter();
+                return;
+            }
+            if (prototype is not MonTrackingObject tracked)
+            {
+                throw new ArgumentException("The converter cannot be held by a time series.", nameof(prototype));
+            }
+            ValueConverter = (IMonValueConverterPrototype)tracked.CloneObject();
+        }
+
+        public void ResetValueConverter() => ValueConverter = null;
+
+        [JsonIgnore, Category("Permissions"), DisplayName("Permissions"), MonPropertyMetadata]
+        public MonLocalClientAccessInfo[] LocalPermissions => _localPermissions.ToArray();
+
+        [JsonProperty("LocalPermissions")]
+        private MonLocalClientAccessInfo[] LocalPermissionsJson
+        {
+            get => _localPermissions.ToArray();
+            set
+            {
+                _localPermissions.Clear();
+                _localPermissions.InsertRange(0, value ?? Array.Empty<MonLocalClientAccessInfo>());
+            }
+        }
+
+        event EventHandler<IMonCollectionChangedArgs<MonLocalClientAccessInfo>> IMonHierarchicalNode<MonLocalClientAccessInfo>.ChildItemsChanged
+        {
+            add => _localPermissionsChanged += value;
+            remove => _localPermissionsChanged -= value;
+        }
+
+        public MonLocalClientAccessInfo CreatePermission(MonRole role) => MonLocalClientAccessInfo.AddTo(_localPermissions, role);
+
+        public void DeletePermissions(IList<MonLocalClientAccessInfo> permissions) => _localPermissions.RemoveItems(permissions);
+
+        public void DeletePermissions(int index, int count) => _localPermissions.RemoveSpan(index, count);
 
         /// <summary>
         /// Finds the data source and the store named in the loaded configuration when first asked

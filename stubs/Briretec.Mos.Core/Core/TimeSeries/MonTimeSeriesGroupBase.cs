@@ -253,6 +253,7 @@ namespace Briretec.Mos.Core.TimeSeries
                     if (settings.ModifySamplingDeltaFactor) ts.SamplingDeltaFactor = settings.SamplingDeltaFactor;
                     if (settings.ModifyRepeatLastSample) ts.RepeatLastSample = settings.RepeatLastSample;
                     if (settings.ModifyRepeatLastSampleFactor) ts.RepeatLastSampleFactor = settings.RepeatLastSampleFactor;
+                    settings.ApplyPermissions(ts);
                 }
             }
         }

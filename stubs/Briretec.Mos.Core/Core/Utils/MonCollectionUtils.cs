@@ -33,6 +33,20 @@ namespace Briretec.Mos.Core.Utils
         }
 
         /// <summary>
+        /// Sorts <paramref name="list"/> in place by <paramref name="comparer"/> (stable: equal elements keep their
+        /// order), writing back only the places that change.
+        /// </summary>
+        public static void Sort<T>(IList<T> list, IComparer<T> comparer)
+        {
+            var sorted = list.OrderBy(x => x, comparer).ToList();
+            for (int i = 0; i < sorted.Count; i++)
+            {
+                if (!EqualityComparer<T>.Default.Equals(list[i], sorted[i]))
+                    list[i] = sorted[i];
+            }
+        }
+
+        /// <summary>
         /// True when the sequence has no element.
         /// </summary>
         public static bool IsEmpty<T>(this IEnumerable<T> source) => !source.Any();

@@ -104,7 +104,7 @@ namespace Briretec.Mos.Core.Utils
         /// The short name drops a last word that only tells the kind ("Channel", "Device", "Data"), e.g.
         /// "Odbc Channel" gives "Odbc".
         /// </summary>
-        public static string GetDisplayName(Type type, bool shortName)
+        public static string GetDisplayName(this Type type, bool shortName)
         {
             var name = type.GetCustomAttribute<DisplayNameAttribute>(true)?.DisplayName ?? SplitWords(TrimPrefix(type.Name));
             if (shortName)

@@ -13,7 +13,7 @@ namespace Briretec.Mos.Core.Utils
         /// <summary>
         /// Readable name of a type with its generic arguments, e.g. "List&lt;MonTag&gt;" (used as a clipboard key).
         /// </summary>
-        public static string GetFriendlyTypeName(Type type)
+        public static string GetFriendlyTypeName(this Type type)
         {
             if (!type.IsGenericType)
                 return type.Name;

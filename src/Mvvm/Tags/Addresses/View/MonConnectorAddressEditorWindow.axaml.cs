@@ -6,8 +6,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.ReactiveUI;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Editor.View;
-using Briretec.Mos.Administrator.Mvvm.Errors.View;
-using Briretec.Mos.Administrator.Mvvm.Errors.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.View;
@@ -19,14 +17,13 @@ using Briretec.Mos.Administrator.Mvvm.Selectors.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.ValueConverter.View;
 using Briretec.Mos.Administrator.Mvvm.ValueConverter.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Views;
 using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Stores.DataConnectors;
 using ReactiveUI;
 
 namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View
 {
-	public class MonConnectorAddressEditorWindow : ReactiveWindow<MonRequesterAddressEditorViewModel>
+	public partial class MonConnectorAddressEditorWindow : ReactiveWindow<MonRequesterAddressEditorViewModel>
 	{
 		public MonConnectorAddressEditorWindow()
 		{

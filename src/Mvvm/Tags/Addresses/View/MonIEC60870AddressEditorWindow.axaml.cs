@@ -3,8 +3,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Interactivity;
 
 using Briretec.Mos.Administrator.Utils;
-using Briretec.Mos.Administrator.Common;
-using Briretec.Mos.Common.Mvvm.Contorls;
 using Briretec.Mos.Administrator.Mvvm.Common;
 
 namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View
@@ -12,7 +10,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View
     /// <summary>
     /// Code-behind holds no state; all field values live in the DataContext view model.
     /// </summary>
-    public class MonIEC60870AddressEditorWindow : Window
+    public partial class MonIEC60870AddressEditorWindow : Window
     {
         public MonIEC60870AddressEditorWindow()
         {

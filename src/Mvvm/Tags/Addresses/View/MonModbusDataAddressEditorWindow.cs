@@ -22,7 +22,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View {
     /// Code-behind for the Modbus address dialog; the XAML binds to a view model supplied as
     /// DataContext, and the window only reports how it was closed.
     /// </summary>
-    public class MonModbusDataAddressEditorWindow : Window {
+    public partial class MonModbusDataAddressEditorWindow : Window {
 
         public MonModbusDataAddressEditorWindow() {
             this.InitializeComponent();

@@ -10,7 +10,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View
     /// Code-behind for the OPC UA address editor dialog; all fields and validation live in the
     /// bound view model, and this class only closes with a result.
     /// </summary>
-    public class MonOpcUaAddressEditorWindow : Window
+    public partial class MonOpcUaAddressEditorWindow : Window
     {
         public MonOpcUaAddressEditorWindow()
         {

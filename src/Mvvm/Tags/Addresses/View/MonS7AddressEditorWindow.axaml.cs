@@ -4,7 +4,6 @@ using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Briretec.Mos.Administrator.Utils;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.Protocols.ModbusTCP.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel;
 
 namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View {
@@ -12,7 +11,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View {
     /// Code-behind for the S7 address dialog; field enabling and OK availability come from bindings
     /// in the XAML, so this class only closes the window with a result.
     /// </summary>
-    public class MonS7AddressEditorWindow : Window {
+    public partial class MonS7AddressEditorWindow : Window {
         public MonS7AddressEditorWindow() {
             InitializeComponent();
         }

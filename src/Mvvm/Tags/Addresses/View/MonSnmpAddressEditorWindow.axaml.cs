@@ -7,7 +7,7 @@ using Briretec.Mos.Administrator.Utils;
 
 namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.View
 {
-    public class MonSnmpAddressEditorWindow : Window
+    public partial class MonSnmpAddressEditorWindow : Window
     {
         public MonSnmpAddressEditorWindow()
         {

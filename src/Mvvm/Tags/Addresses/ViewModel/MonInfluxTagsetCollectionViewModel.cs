@@ -5,23 +5,10 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using DynamicData;
-using Briretec.Mos.Administrator.Adapters.DataViewer;
-using Briretec.Mos.Administrator.Adapters.PropertyList;
 using Briretec.Mos.Administrator.Mvvm.Collection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Common;
-using Briretec.Mos.Administrator.Mvvm.DataViewer;
-using Briretec.Mos.Administrator.Mvvm.DataViewer.Model;
-using Briretec.Mos.Administrator.Mvvm.Filters;
 using Briretec.Mos.Administrator.Mvvm.PropertyList.ViewModel;
-using Briretec.Mos.Administrator.Mvvm.Search.Model;
-using Briretec.Mos.Administrator.Mvvm.Standalone;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.Model;
-using Briretec.Mos.Administrator.Mvvm.Tags.Reorganization;
-using Briretec.Mos.Administrator.ViewModels;
-using Briretec.Mos.Administrator.ViewModels.Project;
-using Briretec.Mos.Administrator.ViewModels.Tags;
-using Briretec.Mos.Pal;
-using Briretec.Mos.Pal.ExtendedStandalones;
 using Briretec.Mos.Stores.Influx.DataAddresses;
 
 namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel

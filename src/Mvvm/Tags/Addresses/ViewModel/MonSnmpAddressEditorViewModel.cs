@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.Utils;
+using Briretec.Mos.Core.DataAddress;
 using Briretec.Mos.Core.DataTypes;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Devices.Snmp.Addresses;
