@@ -268,10 +268,10 @@ namespace MosServer
             }
         }
 
-        /// <summary>The object's "Id" (a string or { "Text": ... }) or else its "Name"; null when it has neither.</summary>
+        /// <summary>The object's "ID" (a string or { "Text": ... }) or else its "Name"; null when it has neither.</summary>
         private static string GetName(JObject node)
         {
-            var id = node["Id"];
+            var id = node["ID"] ?? node["Id"];
             return id is JObject text ? (string)text["Text"] : id is JValue { Type: JTokenType.String } ? (string)id : node["Name"] is JValue { Type: JTokenType.String } name ? (string)name : null;
         }
 

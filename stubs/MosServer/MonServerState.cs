@@ -40,19 +40,20 @@ namespace MosServer
         private JObject _config;
         private int _revision;
 
-        public MonServerState(string dataFolder, string adminPassword)
+        public MonServerState(string dataFolder, string adminPassword, int? opcUaPort = null)
         {
             DataFolder = dataFolder;
             Directory.CreateDirectory(dataFolder);
             _configPath = Path.Combine(dataFolder, "configuration.json");
             if (!File.Exists(_configPath))
             {
-                var user = new JObject { ["Id"] = "admin", ["Enabled"] = true, ["IsSuperUser"] = true, ["PasswordHash"] = MonPasswordHash.Create(adminPassword) };
-                var config = new JObject { ["Security"] = new JObject { ["Users"] = new JArray(user) } };
+                var role = new JObject { ["ID"] = "Administrators", ["IsSuperRole"] = true };
+                var user = new JObject { ["ID"] = "admin", ["Enabled"] = true, ["IsSuperUser"] = true, ["PasswordHash"] = MonPasswordHash.Create(adminPassword), ["Roles"] = new JArray("Administrators") };
+                var config = new JObject { ["Security"] = new JObject { ["Roles"] = new JArray(role), ["Users"] = new JArray(user) } };
                 File.WriteAllText(_configPath, config.ToString(Formatting.Indented));
             }
             _config = JObject.Parse(File.ReadAllText(_configPath));
-            OpcUaPort = (int?)_config.SelectToken("OpcUa.TcpPort") ?? 4840;
+            OpcUaPort = opcUaPort ?? (int?)_config.SelectToken("OpcUa.TcpPort") ?? 4840;
             DeviceId = MonDeviceIdUtils.GetLocalDeviceId().Hash;
         }
 

@@ -1,10 +1,11 @@
 // Stand-in for the maker's data server: a plain HTTPS server on loopback that keeps a configuration,
 // users, an event log and a value table, so that mosadmin's client code runs for real on this machine.
 //
-// Usage: MosServer [--urls https://localhost:5501] [--data ./mosserver-data] [--admin-password admin]
+// Usage: MosServer [--urls https://localhost:5501] [--data ./mosserver-data] [--admin-password admin] [--opcua-port 4840]
 //   --urls            one or more loopback HTTPS URLs separated by ';' (default https://localhost:5501).
 //   --data            data folder: configuration.json, server.pfx (self-signed certificate, made on first start).
 //   --admin-password  password of the super user "admin" written on the first start (default "admin").
+//   --opcua-port      port of the OPC UA stand-in routes, instead of the configuration's (0: none).
 // The OPC UA stand-in routes are also served on the OPC UA port read from the configuration (OpcUa.TcpPort,
 // default 4840) at start.
 //
@@ -41,6 +42,7 @@ using Newtonsoft.Json.Linq;
 string urls = "https://localhost:5501";
 string dataFolder = "mosserver-data";
 string adminPassword = "admin";
+int? opcUaPort = null;
 for (int i = 0; i + 1 < args.Length; i += 2)
 {
     switch (args[i])
@@ -48,11 +50,12 @@ for (int i = 0; i + 1 < args.Length; i += 2)
         case "--urls": urls = args[i + 1]; break;
         case "--data": dataFolder = args[i + 1]; break;
         case "--admin-password": adminPassword = args[i + 1]; break;
+        case "--opcua-port": opcUaPort = int.Parse(args[i + 1]); break;
         default: Console.Error.WriteLine($"Unknown option {args[i]}"); return 2;
     }
 }
 
-var state = new MonServerState(Path.GetFullPath(dataFolder), adminPassword);
+var state = new MonServerState(Path.GetFullPath(dataFolder), adminPassword, opcUaPort);
 var certificate = MonServerCertificate.LoadOrCreate(Path.Combine(state.DataFolder, "server.pfx"));
 
 var builder = WebApplication.CreateBuilder();
