@@ -9,6 +9,8 @@ using Briretec.Mos.Administrator.Mvvm.Connection.View;
 using Briretec.Mos.Administrator.Mvvm.Connection.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
+using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
+using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using ReactiveUI;
 using Xunit;
 
@@ -33,26 +35,18 @@ namespace Briretec.Mos.Administrator.Tests
         }
 
         [AvaloniaFact]
-        public async Task Connect_OpensWorkspaceWithConnectedClient()
+        public async Task Connect_OpensWorkspaceOnGeneralDocument()
         {
-            var (viewModel, connection) = CreateManager("admin");
-            MonAdminClient shown = null;
-            using var handler = MonInteractions.ShowWorkspaceWindow.RegisterHandler(x =>
-            {
-                shown = x.Input;
-                x.SetOutput(0);
-            });
+            var workspace = await MonTestUtils.OpenWorkspaceAsync(_server);
 
-            await Execute(viewModel.ConnectCommand);
-
-            Assert.NotNull(shown);
-            Assert.NotNull(shown.SecurityManager.Users.FirstOrDefault(x => x.ID.Text == "admin"));
+            Assert.Equal(MonModuleType.ServerManager, ((IMonContextDocumentViewModel<object>)workspace.SelectedDocument).ModuleType);
+            Assert.Contains(workspace.Model.SecurityManager.Users, x => x.ID.Text == "admin");
         }
 
         [AvaloniaFact]
         public async Task Connect_WrongPassword_ShowsErrorBox()
         {
-            var (viewModel, _) = CreateManager("wrong");
+            var viewModel = MonTestUtils.CreateManager(_server, "wrong");
             string error = null;
             using var box = MonInteractions.ShowMessageBox.RegisterHandler(x =>
             {
@@ -61,31 +55,9 @@ namespace Briretec.Mos.Administrator.Tests
             });
             using var workspace = MonInteractions.ShowWorkspaceWindow.RegisterHandler(x => x.SetOutput(0));
 
-            await Execute(viewModel.ConnectCommand);
+            await MonTestUtils.Execute(viewModel.ConnectCommand);
 
             Assert.Contains("Login failed", error);
-        }
-
-        /// <summary>
-        /// A connection manager as App builds it, with the saved default connection pointed at the
-        /// test server and selected.
-        /// </summary>
-        internal (MonConnectionManagerViewModel, MonManagerConnectionData) CreateManager(string password)
-        {
-            var viewModel = new MonConnectionManagerViewModel();
-            viewModel.Initialize(MonConnectionFile.CreateNewOrLoad());
-            var item = viewModel.Connections.SourceItems.First();
-            item.Model.Port = _server.Port;
-            item.Model.Password = password;
-            viewModel.Connections.SelectedItems.Clear();
-            viewModel.Connections.SelectedItems.Add(item);
-            return (viewModel, item.Model);
-        }
-
-        internal static async Task Execute(ICommand command)
-        {
-            Assert.True(command.CanExecute(null));
-            await ((ReactiveCommand<Unit, Unit>)command).Execute();
         }
     }
 }
