@@ -78,6 +78,17 @@ namespace Briretec.Mos.Administrator.Behaviors
         }
 
         /// <summary>
+        /// The bound value's validation error is shown on the box.
+        /// </summary>
+        protected override void UpdateDataValidation(AvaloniaProperty property, BindingValueType state, Exception? error)
+        {
+            if (property == TextProperty && AssociatedObject != null)
+            {
+                DataValidationErrors.SetError(AssociatedObject, error);
+            }
+        }
+
+        /// <summary>
         /// Copies a bound value into the box. After a commit the value is unchanged, so SetAndRaise
         /// does not raise and this does not run again.
         /// </summary>

@@ -29,6 +29,7 @@ namespace Briretec.Mos.Administrator.Behaviors
             var viewModel = AssociatedObject?.DataContext as MonPropertyPageViewModel;
             if (viewModel == null)
             {
+                return;
                 throw new InvalidOperationException("Could not find page view model");
             }
 

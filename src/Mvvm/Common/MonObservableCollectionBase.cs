@@ -96,7 +96,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
       int IList.Add(object value)
       {
          // The non-generic members cast to T, so a value of another type throws
-         // InvalidCastException.
+         // InvalidCastException; only IndexOf answers -1 for it, as TreeView asks each level.
          Add((T) value);
          return Count;
       }
@@ -108,7 +108,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
 
       int IList.IndexOf(object value)
       {
-         return IndexOf((T) value);
+         return value is T item ? IndexOf(item) : -1;
       }
 
       void IList.Insert(int index, object value)

@@ -209,6 +209,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Interactions
                         if (inter.Input.Filters != null)
                         {
                             dlg.Filters = inter.Input.Filters;
+                            // As the Windows dialog does, a name typed without extension gets the first filter's.
+                            dlg.DefaultExtension = inter.Input.Filters[0].Extensions[0];
                         }
 
                         // A blank initial name is skipped so the dialog keeps its own default

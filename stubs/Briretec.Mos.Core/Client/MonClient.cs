@@ -51,6 +51,7 @@ namespace Briretec.Mos.Client
         private string _sessionId;
         private int _revision;
         private string _certificateError;
+        private MonCertificateValidationEventArgs _certificatePrompt;
         private bool _isConnected;
 
         public MonClient()
@@ -405,6 +406,16 @@ namespace Briretec.Mos.Client
             {
                 throw new MonCertificateValidationException(_certificateError);
             }
+            catch (MonServerException) when (_certificatePrompt is { } prompt)
+            {
+                // The call timed out while the user answered the certificate prompt: the answer does
+                // not count against the timeout, so the call is repeated once it is given.
+                _certificatePrompt = null;
+                await Task.Run(() => prompt.Signal.Wait());
+                if (!prompt.Accept)
+                    throw new MonCertificateValidationException(prompt.Error ?? $"The certificate of {Host}:{Port} was rejected.");
+                return await CallAsync(method, path, content, cancellationToken, sessionId);
+            }
         }
 
         private async Task<T> CallAsync<T>(HttpMethod method, string path, object content, CancellationToken cancellationToken) =>
@@ -435,9 +446,10 @@ namespace Briretec.Mos.Client
                 return local;
             }
 
-            var args = new MonCertificateValidationEventArgs(serverCertificate);
+            var args = _certificatePrompt = new MonCertificateValidationEventArgs(serverCertificate);
             handler(this, args);
             args.Signal.Wait();
+            _certificatePrompt = null;
             if (args.Accept)
             {
                 AcceptedCertificates[key] = true;

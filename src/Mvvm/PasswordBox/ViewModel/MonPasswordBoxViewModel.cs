@@ -20,6 +20,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PasswordBox.ViewModel
             {
                 this.RaiseAndSetIfChanged(ref _password, value);
                 this.RaisePropertyChanged(nameof(IsConfirmed));
+                this.RaisePropertyChanged(nameof(Error));
             }
         }
 
@@ -30,6 +31,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PasswordBox.ViewModel
             {
                 this.RaiseAndSetIfChanged(ref _confirmPassword, value);
                 this.RaisePropertyChanged(nameof(IsConfirmed));
+                this.RaisePropertyChanged(nameof(Error));
             }
         }
 
@@ -37,5 +39,12 @@ namespace Briretec.Mos.Administrator.Mvvm.PasswordBox.ViewModel
         /// True when the password is not empty and typed the same way twice.
         /// </summary>
         public bool IsConfirmed => !string.IsNullOrEmpty(Password) && Password == ConfirmPassword;
+
+        /// <summary>
+        /// The mismatch error once a confirmation is typed that differs from the password; otherwise null.
+        /// </summary>
+        public string Error => !string.IsNullOrEmpty(ConfirmPassword) && Password != ConfirmPassword
+            ? Properties.Resources.Error_PasswordBox_PasswordDoesNotMatch
+            : null;
     }
 }

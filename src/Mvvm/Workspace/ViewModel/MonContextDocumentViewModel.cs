@@ -11,7 +11,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
     {
         MonModuleType ModuleType { get; }
 
-        string SearchText { get; }
+        string SearchText { get; set; }
 
         void DataLoadHandler(MonClientDataLoadedEventArgs args);
     }

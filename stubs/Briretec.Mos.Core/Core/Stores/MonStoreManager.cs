@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Briretec.Mos.Client.ObjectModel;
 using Briretec.Mos.Core.ObjectModel;
 using Newtonsoft.Json;
 
@@ -11,7 +12,7 @@ namespace Briretec.Mos.Core.Stores
     /// Holds the data stores of the configuration, unique by id. Every change is tracked as an
     /// undoable step and raises ChildItemsChanged.
     /// </summary>
-    public class MonStoreManager : MonTextIdObject, IMonManager, IMonHierarchicalNodeInternal<MonTextId, IMonStoreProvider>
+    public class MonStoreManager : MonTextIdObject, IMonManager, IMonReloadableManager, IMonHierarchicalNodeInternal<MonTextId, IMonStoreProvider>
     {
         private readonly MonChildCollection<MonTextId, IMonStoreProvider> _providers;
 
@@ -64,6 +65,18 @@ namespace Briretec.Mos.Core.Stores
             var provider = (IMonStoreProvider)Activator.CreateInstance(providerType, id);
             _providers.Add(provider);
             return provider;
+        }
+
+        /// <summary>
+        /// Takes over the stores of a newly loaded manager (reload after reconnect or upload).
+        /// </summary>
+        public void ReplaceContent(IMonManager loaded)
+        {
+            var other = (MonStoreManager)loaded;
+            var providers = other._providers.ToArray();
+            other._providers.Clear();
+            _providers.Clear();
+            _providers.InsertRange(0, providers);
         }
 
         public void DeleteStoreProviders(IList<IMonStoreProvider> providers) => _providers.RemoveItems(providers);

@@ -65,6 +65,21 @@ namespace Briretec.Mos.Core.TimeSeries
             }
         }
 
+        /// <summary>
+        /// Takes over the groups and time series of <paramref name="other"/>, which is left empty.
+        /// </summary>
+        protected void TakeContent(MonTimeSeriesGroupBase other)
+        {
+            var groups = other._groups.ToArray();
+            var timeSeries = other._timeSeries.ToArray();
+            other._groups.Clear();
+            other._timeSeries.Clear();
+            _groups.Clear();
+            _timeSeries.Clear();
+            _groups.InsertRange(0, groups);
+            _timeSeries.InsertRange(0, timeSeries);
+        }
+
         public bool ContainsId(MonTextId id) => _groups.ContainsId(id) || _timeSeries.ContainsId(id);
 
         public IMonTimeSeriesGroup CreateGroup(MonTextId id)

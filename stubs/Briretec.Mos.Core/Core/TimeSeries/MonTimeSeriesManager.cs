@@ -11,13 +11,18 @@ namespace Briretec.Mos.Core.TimeSeries
     /// <summary>
     /// Root of the time series tree; its CSV form is used for import and export of groups.
     /// </summary>
-    public class MonTimeSeriesManager : MonTimeSeriesGroupBase, IMonManager
+    public class MonTimeSeriesManager : MonTimeSeriesGroupBase, IMonManager, IMonReloadableManager
     {
         public MonTimeSeriesManager() : base(new MonTextId("TimeSeries"))
         {
         }
 
         public override MonObjectType ObjectType => MonObjectType.TimeSeriesManager;
+
+        /// <summary>
+        /// Takes over the groups and time series of a newly loaded manager (reload after reconnect or upload).
+        /// </summary>
+        public void ReplaceContent(IMonManager loaded) => TakeContent((MonTimeSeriesManager)loaded);
 
         /// <summary>
         /// The time series of <paramref name="group"/> and its sub-groups as CSV text with a header

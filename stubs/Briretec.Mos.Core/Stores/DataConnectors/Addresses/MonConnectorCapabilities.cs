@@ -21,7 +21,7 @@ namespace Briretec.Mos.Stores.DataConnectors.Addresses
                 new[] { MonExpressionValueType.Text, MonExpressionValueType.Integer32, MonExpressionValueType.Integer64, MonExpressionValueType.Boolean },
                 new[] { MonConnectorAddressQualifier.None, MonConnectorAddressQualifier.Timestamp, MonConnectorAddressQualifier.Tag }),
             [MonConnectorType.Rest] = new MonConnectorCapabilities(
-                new[] { MonConnectorAddressType.JsonPath, MonConnectorAddressType.XmlPath }, true,
+                new[] { MonConnectorAddressType.Columnar, MonConnectorAddressType.JsonPath, MonConnectorAddressType.XmlPath }, true,
                 Array.Empty<MonExpressionValueType>(),
                 new[] { MonConnectorAddressQualifier.None, MonConnectorAddressQualifier.Timestamp }),
             [MonConnectorType.Influx2X] = new MonConnectorCapabilities(
