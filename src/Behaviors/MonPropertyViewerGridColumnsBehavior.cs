@@ -29,7 +29,6 @@ namespace Briretec.Mos.Administrator.Behaviors
             var viewModel = AssociatedObject?.DataContext as MonPropertyPageViewModel;
             if (viewModel == null)
             {
-                return;
                 throw new InvalidOperationException("Could not find page view model");
             }
 

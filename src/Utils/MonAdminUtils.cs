@@ -263,11 +263,11 @@ namespace Briretec.Mos.Administrator.Utils
             }
             else if (RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
             {
-                Process.Start("xdg-open", $"'{url}'");
+                Process.Start("xdg-open", $"\"{url}\"");
             }
             else if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
             {
-                Process.Start("open", $"'{url}'");
+                Process.Start("open", $"\"{url}\"");
             }
             else
             {

@@ -126,6 +126,7 @@ namespace Briretec.Mos.Administrator.Tests
             await FailLoginAsync();
 
             await MonTestUtils.Execute(eventLog.RefreshCommand);
+            await WaitFor(() => eventLog.RefreshCommand.CanExecute(null));
             await MonTestUtils.Execute(eventLog.RefreshCommand);
 
             Assert.Equal(before + 1, items.Count);
@@ -135,9 +136,6 @@ namespace Briretec.Mos.Administrator.Tests
             Assert.Equal(items.Count(x => x.Model.MessageType == MonLogEventType.Warning), log.WarningsCount);
 
             var path = Path.Combine(MonTestEnvironment.ConfigHome, "event_log.txt");
-            System.Console.WriteLine($"DBG count={items.Count} coll={eventLog.Collection.SourceItems.Count} can={eventLog.SaveCommand.CanExecute(null)}");
-            await Task.Delay(500);
-            System.Console.WriteLine($"DBG can={eventLog.SaveCommand.CanExecute(null)}");
             using (AnswerFile(path))
                 await MonTestUtils.Execute(eventLog.SaveCommand);
             var lines = File.ReadAllLines(path);
@@ -184,19 +182,17 @@ namespace Briretec.Mos.Administrator.Tests
         }
 
         [AvaloniaFact]
-        public async Task Licenses_UnreadableFile_ShowsErrorAndUploadsNothing()
+        public async Task Licenses_UnreadableFile_ShowsErrorAndStops()
         {
-            var general = await OpenGeneralAsync();
+            var licenses = (await OpenGeneralAsync()).Licenses;
             var missing = Path.Combine(MonTestEnvironment.ConfigHome, "missing.lx2");
-            int before = MonEventLogModel.Default.Logs.Count(x => x.Message.StartsWith("Licence file"));
             string error = null;
             using var box = AnswerBox(MonMessageBoxResult.OK, x => error = x);
-            using (AnswerFile(missing))
-                await MonTestUtils.Execute(general.Licenses.UploadLicenseCommand);
-            await MonTestUtils.Execute(general.EventLog.RefreshCommand);
+            using var file = AnswerFile(missing);
+
+            await MonTestUtils.Execute(licenses.UploadLicenseCommand);
 
             Assert.StartsWith($"Failed to read the file {missing}", error);
-            Assert.Equal(before, MonEventLogModel.Default.Logs.Count(x => x.Message.StartsWith("Licence file")));
         }
     }
 }

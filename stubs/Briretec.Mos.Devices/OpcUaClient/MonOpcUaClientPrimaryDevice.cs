@@ -215,6 +215,12 @@ namespace Briretec.Mos.Devices.OpcUaClient
             set => SetProperty(ref _timestampSettings, value);
         }
 
+        /// <summary>The server certificates; declared first, the list takes the star row of the Certificates page.</summary>
+        [JsonIgnore]
+        [Category("Certificates")]
+        [MonPropertyMetadata(MonGuiEditorOptions.CustomEditor)]
+        public IEnumerable<MonX509Certificate> Certificates => _certificates;
+
         /// <summary>How the server's certificate is checked: against the trusted <see cref="Certificates"/> (ThumbPrint) or not at all.</summary>
         [Category("Certificates")]
         [MonPropertyMetadata(Alias = "Verification")]
@@ -223,11 +229,6 @@ namespace Briretec.Mos.Devices.OpcUaClient
             get => _certificateVerificationMode;
             set => SetProperty(ref _certificateVerificationMode, value);
         }
-
-        [JsonIgnore]
-        [Category("Certificates")]
-        [MonPropertyMetadata(MonGuiEditorOptions.CustomEditor)]
-        public IEnumerable<MonX509Certificate> Certificates => _certificates;
 
         [JsonProperty("Certificates")]
         private MonX509Certificate[] CertificatesJson

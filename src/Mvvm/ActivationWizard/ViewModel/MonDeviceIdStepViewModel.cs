@@ -86,7 +86,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ActivationWizard.ViewModel
                 }
                 catch
                 {
-                    AddError(nameof(DeviceIdText), Properties.Resources.Error_MonActivationFormStepViewModel_EnteredEmailIsIncorrect, true);
+                    AddError(nameof(DeviceIdText), Properties.Resources.Error_MonDeviceIdStepViewModel_EnteredDeviceIdIsIncorrect, true);
                 }
 
                 // The text is stored even when invalid so the user's input stays in the field.

@@ -95,6 +95,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
                 throw new MonClipboardFatalErrorException(CLIPBOARD_SOURCE_CHANGED);
             }
 
+            // Items cut from this collection are not pasted back into it.
+            if (operation == MonClipboardOperation.Cut && ReferenceEquals(container, Model))
+            {
+                return Task.FromResult(MonResolvePasteItemsResult<TItemModel>.Cancel);
+            }
+
             return operation == MonClipboardOperation.Copy
                 ? ResolvePasteAfterCopyCore(container, clipboard)
                 : ResolvePasteAfterCutCore(container, clipboard);

@@ -32,7 +32,7 @@ namespace Briretec.Mos.Core.GroupActions
         private int _executionQueueSize = MonExpression.DEFAULT_EXECUTION_QUEUE_SIZE;
         private bool _modifyTriggers;
         private bool _clearTriggers;
-        private IMonGroupActionExpressionTrigger[] _triggers;
+        private IMonGroupActionExpressionTrigger[] _triggers = Array.Empty<IMonGroupActionExpressionTrigger>();
         private bool _modifyModules;
         private bool _clearModules;
         private MonTextId[] _moduleIds;
@@ -82,7 +82,7 @@ namespace Briretec.Mos.Core.GroupActions
         }
 
         /// <summary>
-        /// Triggers added to each expression (one of the same name is replaced); null for none.
+        /// Triggers added to each expression (one of the same name is replaced); empty when new, null for none.
         /// </summary>
         [Category("Triggers")]
         [MonPropertyMetadata(MonGuiEditorOptions.CustomEditor, Order = 3)]

@@ -28,7 +28,7 @@ namespace Briretec.Mos.Devices.IEC60870.CS104
         private MonIEC60870Initialization _initialization = MonIEC60870Initialization.ConnectReconnect;
         private MonIEC60870Schedule _schedule;
         private int _interrogationPeriod = 60;
-        private string _deviceTimeZone = "Etc/UTC";
+        private string _deviceTimeZone = "LOCAL_TZ";
         private bool _useTls;
         private MonX509Bundle _customCaCertificate;
         private MonX509Bundle _clientCertificate;

@@ -26,9 +26,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
             base.InitializeCore(model);
 
             // The fields are copied without validation here, so no errors are raised until the
-            // first setter call.
+            // first setter call; the shown address is the result until something is edited.
             _dataType = model.DataType;
             _oid = model.Oid;
+            _result = model;
         }
 
         /// <summary>
