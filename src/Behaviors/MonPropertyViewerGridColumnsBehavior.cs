@@ -24,11 +24,12 @@ namespace Briretec.Mos.Administrator.Behaviors
 
         private void AssociatedObjectOnDataContextChanged(object sender, EventArgs e)
         {
-            // Any DataContext other than a MonPropertyPageViewModel, including null, throws.
-            // Clearing the DataContext therefore throws too.
+            // A null DataContext, passed while a page template is recycled, is skipped; any other
+            // DataContext than a MonPropertyPageViewModel throws.
             var viewModel = AssociatedObject?.DataContext as MonPropertyPageViewModel;
             if (viewModel == null)
             {
+                if (AssociatedObject?.DataContext == null) return;
                 throw new InvalidOperationException("Could not find page view model");
             }
 

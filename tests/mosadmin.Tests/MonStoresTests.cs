@@ -214,6 +214,8 @@ namespace Briretec.Mos.Administrator.Tests
             var workspace = await MonTestUtils.OpenWorkspaceAsync(_server);
             await ((ReactiveCommand<MonModuleType, uint>)workspace.ShowDocumentCommand).Execute(MonModuleType.TimeSeries);
             var doc = workspace.TimeSeriesDocument;
+            // The first load repopulates the tree (clearing its selection) once the window is up.
+            await Task.Delay(500);
             var root = doc.ObjectTree.Items.First();
             // The tree view selects a node both ways: in the tree and on the node.
             doc.ObjectTree.SelectItem(root);
@@ -228,8 +230,7 @@ namespace Briretec.Mos.Administrator.Tests
             var collection = await Until(() => root.Collection);
             await Run(collection.CreateItemCommand);
             collection.SelectItem(collection.SourceItems.Single());
-            await Task.Delay(500);
-            Assert.True(doc.PropertyViewer.SelectedObject != null, $"tree={doc.ObjectTree.CurrentItem} cur={collection.CurrentItem} sel={collection.SelectedItems.Count} src={collection.SourceItems.Count}");
+            await Until(() => doc.PropertyViewer.SelectedObject);
             return (workspace, doc, root, workspace.Model.TimeSeriesManager.TimeSeries.Single());
         }
 

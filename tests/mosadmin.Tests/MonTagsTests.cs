@@ -41,7 +41,6 @@ namespace Briretec.Mos.Administrator.Tests
 
         private MonWorkspaceViewModel _workspace;
         private MonTagsDocumentViewModel _doc;
-        private int _pumps;
 
         /// <summary>
         /// Opens the Tags document with a Modbus TCP and an SNMP device and selects the root group
@@ -56,7 +55,8 @@ namespace Briretec.Mos.Administrator.Tests
             ((ReactiveCommand<MonModuleType, uint>)_workspace.ShowDocumentCommand).Execute(MonModuleType.Tags).Subscribe(_ => { });
             _doc = await WaitFor(() => _workspace.TagsDocument);
             var root = await WaitFor(() => _doc.ObjectTree.Items.FirstOrDefault());
-            await WaitFor(() => (object)null ?? (++_pumps > 10 ? root : null));
+            // The document's view binds its tree first; a selection made before that is dropped.
+            for (int i = 0; i < 10; i++) { Dispatcher.UIThread.RunJobs(); await Task.Delay(25); }
             _doc.ObjectTree.SelectItem(root);
             root.IsSelected = true;
             await WaitFor(() => _doc.ObjectTree.CurrentItem);

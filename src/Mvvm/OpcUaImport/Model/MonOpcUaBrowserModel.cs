@@ -476,6 +476,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.Model
                 newProfiles.Profiles = new[] { newProfile };
 
                 var json = JsonConvert.SerializeObject(newProfiles, MonJsonUtils.CreateDefaultSettings());
+                Directory.CreateDirectory(Path.GetDirectoryName(jsonPath));
                 File.WriteAllText(jsonPath, json);
             }
             catch

@@ -21,21 +21,21 @@ namespace Briretec.Mos.Administrator.Mvvm.Scripts.ViewModel
         #region Overrides
 
         /// <summary>
-        /// The children are bound to this document and get its module type, which their own
-        /// initialization requires.
+        /// The children are bound to the workspace, as the monitoring of the expressions requires,
+        /// and get this document's module type, which their own initialization requires.
         /// </summary>
         protected override void InitializeCore(MonScriptManager model)
         {
             base.InitializeCore(model);
 
             var expressions = new MonExpressionsDocumentViewModel();
-            expressions.SetBound(this);
+            expressions.SetBound(KnownBound);
             expressions.SetModuleType(ModuleType);
             expressions.Initialize(model);
             ExpressionsDocument = expressions;
 
             var modules = new MonModulesDocumentViewModel();
-            modules.SetBound(this);
+            modules.SetBound(KnownBound);
             modules.SetModuleType(ModuleType);
             modules.Initialize(model);
             ModulesDocument = modules;

@@ -748,6 +748,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
             var opcUaImportVm = new MonOpcUaImportViewModel();
             opcUaImportVm.Initialize(opcUaBrowserModel);
             await MonInteractions.ShowOpcUaImportWindow.Handle(opcUaImportVm);
+            // Closing the window ends the OPC UA session.
+            opcUaBrowserModel.Disconnect();
         }
 
         #endregion

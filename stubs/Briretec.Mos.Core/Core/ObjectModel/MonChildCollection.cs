@@ -142,6 +142,9 @@ namespace Briretec.Mos.Core.ObjectModel
         {
             if (items == null) throw new ArgumentNullException(nameof(items));
             if (items.Count == 0) return;
+            // Checked before anything is removed, so a refused move loses no item.
+            var taken = items.FirstOrDefault(x => ContainsId(x.ID) && !_items.Any(y => ReferenceEquals(y, x)));
+            if (taken != null) throw new ArgumentException($"An item with id '{taken.ID}' already exists.");
             using (BeginTransaction(items.Count == 1 ? $"Move '{items[0].ID}'" : $"Move {items.Count} items"))
             {
                 foreach (var item in items)
