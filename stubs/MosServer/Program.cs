@@ -26,7 +26,7 @@
 //   POST /api/restart               reloads the configuration file, clears the value table
 //   GET  /api/systeminfo            -> MonGetSystemInfoResponse (time zones)
 //   GET  /api/status                -> MonGetStatusResponse (counts from the configuration)
-//   POST /api/values/read           <- MonReadValueRequest  -> MonReadValueResponse
+//   POST /api/values/read           <- MonReadValueRequest  -> MonReadValueResponse (once per 0.5 s update cycle)
 //   POST /api/values/write          <- MonWriteValueRequest -> MonWriteValueResponse
 //   /opcua/...                      the OPC UA stand-in routes (MonOpcUaEndpoints.cs)
 using System.Net;
@@ -171,8 +171,14 @@ app.MapGet(MonServerRoutes.SYSTEM_INFO, () => Json(state.GetSystemInfo()));
 
 app.MapGet(MonServerRoutes.STATUS, () => Json(state.GetStatus()));
 
+// Values are answered once per update cycle (half a second), as a server that polls its devices does;
+// the admin's monitoring loop reads again as soon as an answer arrives.
 app.MapPost(MonServerRoutes.READ_VALUES, async Task<IResult> (HttpContext c) =>
-    Json(state.ReadValues(await ReadBody<MonReadValueRequest>(c.Request))));
+{
+    var request = await ReadBody<MonReadValueRequest>(c.Request);
+    await Task.Delay(500, c.RequestAborted);
+    return Json(state.ReadValues(request));
+});
 
 app.MapPost(MonServerRoutes.WRITE_VALUES, async Task<IResult> (HttpContext c) =>
     Json(state.WriteValues(await ReadBody<MonWriteValueRequest>(c.Request), User(c))));

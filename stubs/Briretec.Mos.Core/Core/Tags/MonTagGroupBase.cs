@@ -42,6 +42,19 @@ namespace Briretec.Mos.Core.Tags
         [JsonIgnore]
         public IEnumerable<MonTag> Tags => _tags;
 
+        /// <summary>
+        /// Takes over the groups and tags of another group (a manager reloaded after reconnect or upload).
+        /// </summary>
+        protected void TakeContent(MonTagGroupBase other)
+        {
+            var groups = other.GroupsJson;
+            var tags = other.TagsJson;
+            other.GroupsJson = null;
+            other.TagsJson = null;
+            GroupsJson = groups;
+            TagsJson = tags;
+        }
+
         [JsonProperty("Groups")]
         private MonTagGroup[] GroupsJson
         {

@@ -1,6 +1,7 @@
 // Stand-in for the maker's core library: the tags of a configuration.
 using System.Globalization;
 using System.IO;
+using Briretec.Mos.Client.ObjectModel;
 using Briretec.Mos.Core.ObjectModel;
 using CsvHelper;
 
@@ -9,13 +10,15 @@ namespace Briretec.Mos.Core.Tags
     /// <summary>
     /// Root of the tag tree of a configuration (id "Tags", the "Tags" section of the configuration).
     /// </summary>
-    public class MonTagManager : MonTagGroupBase, IMonManager
+    public class MonTagManager : MonTagGroupBase, IMonManager, IMonReloadableManager
     {
         public MonTagManager() : base(new MonTextId("Tags"))
         {
         }
 
         public override MonObjectType ObjectType => MonObjectType.TagManager;
+
+        public void ReplaceContent(IMonManager loaded) => TakeContent((MonTagManager)loaded);
 
         /// <summary>
         /// CSV text (header row, then one row per tag, see <see cref="CsvAction.MonCsvTag"/>) of the tags of
