@@ -17,6 +17,7 @@ using Briretec.Mos.Administrator.Mvvm.PropertyList.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.ReferenceList.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Scripts.ViewModel;
+using Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Triggers.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
 using Briretec.Mos.Core.GroupActions;
@@ -78,7 +79,9 @@ namespace Briretec.Mos.Administrator.Tests
             var (scripts, root, expression) = await OpenWithExpressionAsync();
             Editor<MonPropertyViewerCodeEditorViewModel<MonExpression>>(scripts, "Code").Value = "return 1 + 2;";
             await Run(root.CreateTreeItemCommand);
-            scripts.ExpressionsDocument.SearchText = "nothing like it";
+            scripts.ExpressionsDocument.Toolbar.OfType<IMonToolbarTextFieldViewModel>().Single().Text = "nothing like it";
+            for (int i = 0; i < 40 && scripts.ExpressionsDocument.SearchText == null; i++)
+                await Task.Delay(50);
             Dispatcher.UIThread.RunJobs();
 
             Assert.Equal("Expression1", expression.ID.Text);
@@ -114,7 +117,7 @@ namespace Briretec.Mos.Administrator.Tests
             var tag = scripts.Model.Context.TagManager.CreateTag(new MonTextId("Level"));
             expression.AddDataTrigger(new MonTextId("trig1"), tag);
             var triggers = Editor<MonTriggerPropertyList>(scripts, "Triggers");
-            triggers.Collection.SelectedItems.Add(triggers.Collection.SourceItems.First());
+            triggers.Collection.CurrentItem = triggers.Collection.SourceItems.First();
             Dispatcher.UIThread.RunJobs();
             var source = triggers.Page.Editors.OfType<MonPropertyViewerTextFieldViewModel<MonDataTrigger>>().First();
 
@@ -212,10 +215,10 @@ namespace Briretec.Mos.Administrator.Tests
         public async Task GroupAction_AddsTriggerToEveryExpression_EmptySettingsWarn()
         {
             var (scripts, root, expression) = await OpenWithExpressionAsync();
-            string message = null;
+            var messages = new System.Collections.Generic.List<string>();
             using var box = MonInteractions.ShowMessageBox.RegisterHandler(x =>
             {
-                message = x.Input.Message;
+                messages.Add(x.Input.Message);
                 x.SetOutput(MonMessageBoxResult.OK);
             });
             using var window = MonInteractions.ShowEditorTemplateWindow.RegisterHandler(async x =>
@@ -232,7 +235,8 @@ namespace Briretec.Mos.Administrator.Tests
             await MonTestUtils.Execute(root.GroupActionCommand);
 
             Assert.Equal("every", expression.Triggers.Single().ID.Text);
-            Assert.NotNull(message);
+            Assert.Equal(2, messages.Count);
+            Assert.Contains("select", messages[0], StringComparison.OrdinalIgnoreCase);
         }
 
         [AvaloniaFact]

@@ -180,10 +180,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Scripts.ViewModel
             editor.SetBound(bound);
             editor.Initialize(adapter);
 
-            // Both input and output argument lists build their editors from
-            // MonMethodInputArgument; the inputArguments flag only reaches the adapter and picks
-            // the hint.
-            editor.BuildEditors(typeof(MonMethodInputArgument));
+            // The input and output argument lists build the editors of their own argument type.
+            editor.BuildEditors(inputArguments ? typeof(MonMethodInputArgument) : typeof(MonMethodOutputArgument));
 
             row.Add(editor);
             return row;
