@@ -188,6 +188,7 @@ namespace Briretec.Mos.Administrator.Tests
                 await Run(node.ImportFromDataSourceCommand);
             Assert.Contains(workspace.Model.TimeSeriesManager.TimeSeries, x => x.DataSource?.ID.ToString() == "T2" && x.StoreProvider == store);
 
+            using var done = MonInteractions.ShowMessageBox.RegisterHandler(x => x.SetOutput(MonMessageBoxResult.OK));
             using (MonInteractions.ShowEditorTemplateWindow.RegisterHandler(async x =>
             {
                 var settings = (MonTimeSeriesGroupActionSettings)((dynamic)x.Input.ViewModel).Model;

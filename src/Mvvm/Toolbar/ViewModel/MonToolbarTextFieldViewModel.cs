@@ -42,7 +42,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel
             // does not affect the existing binding.
             _binding = this
                 .WhenAnyValue(x => x.Text)
-                .Throttle(TimeSpan.FromMilliseconds(WaitMilliseconds))
+                .Throttle(TimeSpan.FromMilliseconds(WaitMilliseconds), RxApp.MainThreadScheduler)
                 .BindTo(Target, model.Property, model.ConversionHint, model.Converter );
         }        
 
