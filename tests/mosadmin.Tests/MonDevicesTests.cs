@@ -39,7 +39,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J25-J27: the Devices document (tree, property viewer, OPC UA client certificates).
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonDevicesTests
+    public class MonDevicesTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

@@ -22,7 +22,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J18-J21: the General document (server status, reinitialize, event log, licences).
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonGeneralTests
+    public class MonGeneralTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

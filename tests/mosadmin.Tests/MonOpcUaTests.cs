@@ -26,7 +26,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J45-J47: the OPC UA document's Server, Aliases and Client Certificates pages.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonOpcUaTests
+    public class MonOpcUaTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
         private readonly string _folder = Directory.CreateTempSubdirectory("mon-opcua-").FullName;

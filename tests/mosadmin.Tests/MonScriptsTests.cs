@@ -34,7 +34,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// Go Online) against the stand-in server.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonScriptsTests
+    public class MonScriptsTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

@@ -35,7 +35,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// synchronized to the stand-in server.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonSecurityTests
+    public class MonSecurityTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

@@ -20,7 +20,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J1 and J6: the program starts to its connection manager and connects through it.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonStartTests
+    public class MonStartTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

@@ -31,7 +31,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J36-J39: the Data Stores and Time Series documents.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonStoresTests
+    public class MonStoresTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

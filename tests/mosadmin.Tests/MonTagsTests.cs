@@ -33,7 +33,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// group action, Go Online, value writer).
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonTagsTests
+    public class MonTagsTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

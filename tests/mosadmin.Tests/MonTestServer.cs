@@ -10,8 +10,8 @@ using Xunit;
 namespace Briretec.Mos.Administrator.Tests
 {
     /// <summary>
-    /// The stand-in data server (stubs/MosServer) started once for the tests on free loopback
-    /// ports with a fresh data folder; the super user is admin / admin.
+    /// The stand-in data server (stubs/MosServer) started for a test class on free loopback ports
+    /// with a fresh data folder; the super user is admin / admin.
     /// </summary>
     public sealed class MonTestServer : IDisposable
     {
@@ -75,8 +75,12 @@ namespace Briretec.Mos.Administrator.Tests
         }
     }
 
-    [CollectionDefinition(NAME)]
-    public class MonServerCollection : ICollectionFixture<MonTestServer>
+    /// <summary>
+    /// The tests run one after another (one headless application); each test class has a server of
+    /// its own (IClassFixture), so no class sees another's configuration.
+    /// </summary>
+    [CollectionDefinition(NAME, DisableParallelization = true)]
+    public class MonServerCollection
     {
         public const string NAME = "server";
     }

@@ -53,7 +53,7 @@ namespace Briretec.Mos.Administrator.Tests
             using var opened = Window.WindowOpenedEvent.AddClassHandler<MonWorkspaceWindow>((x, _) => window = x);
             var manager = CreateManager(server);
             var connect = Execute(manager.ConnectCommand);
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < 1200; i++)
             {
                 if (window?.DataContext is MonWorkspaceViewModel workspace)
                     return workspace;

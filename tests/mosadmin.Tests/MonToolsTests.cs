@@ -28,7 +28,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J48-J51: the activation wizard, OPC UA -> CSV, the object properties dialog, clipboard and search.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonToolsTests
+    public class MonToolsTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 

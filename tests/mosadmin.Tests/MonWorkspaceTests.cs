@@ -36,7 +36,7 @@ namespace Briretec.Mos.Administrator.Tests
     /// J2-J17: connections, the server certificate prompt and the workspace with its menus.
     /// </summary>
     [Collection(MonServerCollection.NAME)]
-    public class MonWorkspaceTests
+    public class MonWorkspaceTests : IClassFixture<MonTestServer>
     {
         private readonly MonTestServer _server;
 
