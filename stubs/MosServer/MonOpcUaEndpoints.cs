@@ -10,7 +10,8 @@ namespace MosServer
 {
     /// <summary>
     /// Serves the server's tags as an OPC UA address space under /opcua (reached from opc.tcp://host:port):
-    /// Objects holds one folder per tag group and one Variable per tag (node id ns=2;s=Tags/Group/Tag);
+    /// Objects holds the folder Tags (the tags manager), in it one folder per tag group and one Variable per tag
+    /// (node id ns=2;s=Tags.Group.Tag, the ids of the object model's paths joined by dots);
     /// Types and Views are empty. Routes: GET endpoints, POST session, browse, read, close. A failed call
     /// answers 400 with { statusCode, message } (an OPC UA status code).
     /// </summary>
@@ -206,15 +207,15 @@ namespace MosServer
             };
             var variables = new Dictionary<string, JObject>();
 
-            AddTags(configuration?["Tags"], ObjectIds.ObjectsFolder.ToString(), "Tags", children, variables);
+            AddTags(configuration?["Tags"], ObjectIds.ObjectsFolder.ToString(), "", children, variables);
 
             return (children, variables);
         }
 
         /// <summary>
         /// Walks the tags section: an object marked "$kind": "tag" is a Variable; another object with a name
-        /// (a group) is a folder whose content is walked under it; objects without a name (the manager,
-        /// collections) are walked through. Other marked objects are left out.
+        /// (the manager or a group) is a folder whose content is walked under it; objects without a name
+        /// (collections) are walked through. <paramref name="path"/> is the node id text of the parent folder and a dot, or empty. Other marked objects are left out.
         /// </summary>
         private static void AddTags(JToken token, string parentId, string path, Dictionary<string, List<(string Id, string Name, NodeClass NodeClass)>> children, Dictionary<string, JObject> variables)
         {
@@ -233,7 +234,7 @@ namespace MosServer
 
                     if (kind == "tag" && name != null)
                     {
-                        var id = new NodeId($"{path}/{name}", TAGS_NAMESPACE).ToString();
+                        var id = new NodeId(path + name, TAGS_NAMESPACE).ToString();
 
                         if (children.TryAdd(id, new()))
                         {
@@ -248,8 +249,8 @@ namespace MosServer
 
                         if (name != null)
                         {
-                            folderPath = $"{path}/{name}";
-                            folderId = new NodeId(folderPath, TAGS_NAMESPACE).ToString();
+                            folderId = new NodeId(path + name, TAGS_NAMESPACE).ToString();
+                            folderPath = path + name + ".";
 
                             if (!children.TryAdd(folderId, new()))
                             {

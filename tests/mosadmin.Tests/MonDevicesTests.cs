@@ -73,6 +73,10 @@ namespace Briretec.Mos.Administrator.Tests
             await Run(group.PasteTreeItemCommand);
             Assert.Equal(copy.Title, group.Items.Single().Title);
             Assert.DoesNotContain(root.Items, x => x.Title == copy.Title);
+            await Run(((IMonTreeEditableItemViewModelBase)group.Items.Single()).CutTreeItemCommand);
+            await Run(group.PasteTreeItemCommand);
+            Assert.Single(group.Items);
+            Assert.Single(((MonDeviceGroup)group.UnknownModel).Devices);
 
             await Run(((IMonTreeEditableItemViewModelBase)group.Items.Single()).DeleteFromParentCommand);
             Assert.Empty(group.Items);

@@ -162,7 +162,10 @@ namespace Briretec.Mos.Administrator.Tests
             var csv = Path.Combine(MonTestEnvironment.ConfigHome, "opc.csv");
             using (AnswerFile(csv))
                 await MonTestUtils.Execute(import.SaveToCsvCommand);
-            Assert.Contains("Line", File.ReadAllText(csv));
+            var properties = new MonObjectPropertiesViewModel();
+            properties.Initialize(((MonTagGroupBase)group).Tags.Single(x => File.ReadAllText(csv).Contains(x.ID + ":")));
+            Assert.StartsWith("ns=2;s=Tags.Line.", properties.Properties[1].Value);
+            Assert.Contains(properties.Properties[1].Value + ":", File.ReadAllText(csv));
             await close();
             Assert.False(import.Model.IsConnected);
         }
@@ -222,8 +225,8 @@ namespace Briretec.Mos.Administrator.Tests
                 await ((ReactiveCommand<object, System.Reactive.Unit>)collection.ShowPropertiesCommand).Execute(null);
 
             Assert.Equal(new[] { "Plain Path", "OPC UA" }, shown.Properties.Select(x => x.Title));
-            Assert.EndsWith(first.Title + ".Expression1", shown.Properties[0].Value);
-            Assert.StartsWith("ns=2;s=Expressions.", shown.Properties[1].Value);
+            Assert.Equal(first.Title + ".Expression1", shown.Properties[0].Value);
+            Assert.Equal("ns=2;s=Expressions." + first.Title + ".Expression1", shown.Properties[1].Value);
         }
 
         [AvaloniaFact]

@@ -190,7 +190,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
         }
 
         /// <summary>
-        /// Finds the cut node by its path; when it is gone the clipboard is cleared with an error.
+        /// Finds the cut node by its path; when it is gone the clipboard is cleared with an error. A node
+        /// that stands under this one already is not moved.
         /// </summary>
         protected override async Task<MonResolvePasteItemsResult<TItemModel>> ResolvePasteAfterCut(
             MonClipboardData<MonStrongPath, MonContextTreeClipboardModel> clipboard)
@@ -201,6 +202,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
                 if (!(MonPathUtils.FindIdenticalObject(clipboard.ContainerPath.Concat(data.Tail), Model.Context) is TItemModel sourceNode))
                 {
                     throw new MonClipboardFatalErrorException("The source item of the clipboard has been changed or deleted");
+                }
+
+                // A node pasted back where it stands changes nothing.
+                if (ReferenceEquals(sourceNode.GetParent(), Model))
+                {
+                    return MonResolvePasteItemsResult<TItemModel>.Cancel;
                 }
 
                 var pasted = await ResolvePasteAfterCutCore(sourceNode, clipboard.Bag);

@@ -136,14 +136,16 @@ namespace Briretec.Mos.Core.ObjectModel
 
         /// <summary>
         /// Moves items from their current collections (of the same kind) to the end of this one, as
-        /// one undo step. Throws if an id is taken here by another item.
+        /// one undo step; an item this collection holds already stays where it is. Throws if an id is
+        /// taken here by another item.
         /// </summary>
         public void MoveItems(IList<T> items)
         {
             if (items == null) throw new ArgumentNullException(nameof(items));
+            items = items.Where(x => !_items.Any(y => ReferenceEquals(y, x))).ToList();
             if (items.Count == 0) return;
             // Checked before anything is removed, so a refused move loses no item.
-            var taken = items.FirstOrDefault(x => ContainsId(x.ID) && !_items.Any(y => ReferenceEquals(y, x)));
+            var taken = items.FirstOrDefault(x => ContainsId(x.ID));
             if (taken != null) throw new ArgumentException($"An item with id '{taken.ID}' already exists.");
             using (BeginTransaction(items.Count == 1 ? $"Move '{items[0].ID}'" : $"Move {items.Count} items"))
             {

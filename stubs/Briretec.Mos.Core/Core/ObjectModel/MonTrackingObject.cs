@@ -56,7 +56,11 @@ namespace Briretec.Mos.Core.ObjectModel
         [JsonIgnore]
         internal object OwnerCollection { get; private set; }
 
-        public IMonTrackingObject GetParent() => _parent;
+        /// <summary>
+        /// The object that holds this one; null for the managers, the top of the tree below the context
+        /// (the context holds them but is no parent: paths start with the manager).
+        /// </summary>
+        public IMonTrackingObject GetParent() => _parent is IMonContext ? null : _parent;
 
         public abstract MonIdBase GetId();
 
