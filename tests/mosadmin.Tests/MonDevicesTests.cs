@@ -26,7 +26,10 @@ using Briretec.Mos.Administrator.Mvvm.Trees.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Core.Devices;
+using Briretec.Mos.Administrator.Mvvm.Common;
+using Briretec.Mos.Devices;
 using Briretec.Mos.Devices.IEC60870;
+using Briretec.Mos.Devices.Modbus;
 using Briretec.Mos.Devices.IEC60870.CS104;
 using Briretec.Mos.Devices.OpcUaClient;
 using Briretec.Mos.Stores.DataConnectors;
@@ -115,7 +118,7 @@ namespace Briretec.Mos.Administrator.Tests
         }
 
         [AvaloniaFact]
-        public async Task Properties_SwitchingPages_ShowsThatPagesEditors()
+        public async Task Properties_SwitchingPagesAndDevices_ShowsTheirValues()
         {
             var (_, doc, root) = await OpenDevicesAsync();
             var window = new Window { Width = 1200, Height = 800, Content = new MonDevicesControl { DataContext = doc } };
@@ -129,6 +132,18 @@ namespace Briretec.Mos.Administrator.Tests
             Dispatcher.UIThread.RunJobs();
             var shown = tabs.GetVisualDescendants().OfType<ContentPresenter>().Select(x => x.Content).OfType<IMonPropertyViewerLabelViewModel>();
             Assert.Contains(shown, x => x.Label == "Host");
+
+            // Two devices of one kind share the editors: the enum combo boxes show the second one's values.
+            var first = await Create(root, typeof(MonModbusTcpDevice));
+            var second = await Create(root, typeof(MonModbusTcpDevice));
+            doc.ObjectTree.SelectItem(first);
+            Dispatcher.UIThread.RunJobs();
+            tabs.SelectedIndex = doc.PropertyViewer.Pages.ToList().FindIndex(x => x.Title == "Connection");
+            Dispatcher.UIThread.RunJobs();
+            doc.ObjectTree.SelectItem(second);
+            Dispatcher.UIThread.RunJobs();
+            var transport = tabs.GetVisualDescendants().OfType<ComboBox>().Single();
+            Assert.Equal("TCP/IP", ((MonComboBoxItemViewModel)transport.SelectionBoxItem)?.DisplayText);
             window.Close();
         }
 

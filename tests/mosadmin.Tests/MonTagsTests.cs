@@ -21,6 +21,8 @@ using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Core.Converters.Divider;
 using Briretec.Mos.Core.GroupActions;
 using Briretec.Mos.Core.ObjectModel;
+using Briretec.Mos.Devices.IEC60870.Addresses;
+using Briretec.Mos.Devices.IEC60870.Addresses.Monitor;
 using Briretec.Mos.Devices.Modbus;
 using Briretec.Mos.Devices.Snmp;
 using ReactiveUI;
@@ -162,6 +164,28 @@ namespace Briretec.Mos.Administrator.Tests
             answer = MonEditorDialogResult.Cancel;
             await Run(_doc.PropertyViewer.EditAddressCommand);
             Assert.Equal(shown, tag.Model.DataAddress.DisplayText);
+        }
+
+        [AvaloniaFact]
+        public void AddressEditor_Iec60870OptionsBuildTheAddress()
+        {
+            var editor = new MonIEC60870AddressEditorViewModel();
+            editor.Initialize(new MonBooleanValueMonitorAddressPrototype(MonPrototypeSettings.DeepWithValidation) { ReadMode = MonIEC60870ReadMode.ByPolling });
+            var monitor = editor.MonitorGenerator;
+            monitor.SelectedOption = monitor.Options.Last();
+            Assert.False(monitor.IsEnableRequest);
+            Assert.Equal("M_SP_TB_1:0", editor.GetResult().ToString());
+
+            editor.SelectedAddressType = MonIEC60870DataAddressType.Control;
+            var control = editor.ControlGenerator;
+            control.IOA = 7;
+            control.SelectedOption = control.Options.Last();
+            control.SelectedSubOption = control.SubOptions.ElementAt(2);
+            Assert.Equal("C_SC_NA_1:7:SELECT:LONG", editor.GetResult().ToString());
+            Assert.Equal("C_SC_NA_1:7:SELECT:LONG", MonIEC60870DataAddressPrototype.Parse("c_sc_na_1:7:select:long", MonPrototypeSettings.DeepWithValidation).ToString());
+            control.SelectedAsdu = "C_SE_NC_1";
+            Assert.Empty(control.SubOptions);
+            Assert.Equal("C_SE_NC_1:7:SELECT", editor.GetResult().ToString());
         }
 
         [AvaloniaFact]

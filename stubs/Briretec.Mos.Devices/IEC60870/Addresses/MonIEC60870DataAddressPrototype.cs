@@ -12,9 +12,10 @@ using Briretec.Mos.Devices.IEC60870.Addresses.Monitor;
 namespace Briretec.Mos.Devices.IEC60870.Addresses
 {
     /// <summary>
-    /// Base of the IEC 60870-5 addresses; the ASDU type fixes the data type. Text form: ASDU type and
-    /// information object address, ":POLL" for a monitored value read by polling: "M_SP_NA_1:100",
-    /// "M_ME_NC_1:2001:POLL", "C_SC_TA_1:300".
+    /// Base of the IEC 60870-5 addresses; the ASDU type fixes the data type and the time tag. Text form:
+    /// ASDU type and information object address, then the options of the direction (":POLL" for a monitored
+    /// value read by polling; ":SELECT" and a qualifier for a command): "M_SP_NA_1:100", "M_ME_NC_1:2001:POLL",
+    /// "C_SC_TA_1:300:SELECT:SHORT".
     /// </summary>
     public abstract class MonIEC60870DataAddressPrototype : MonDataAddressPrototypeBase, IMonIOADataAddressPrototype
     {
@@ -22,8 +23,11 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses
             new(StringComparer.OrdinalIgnoreCase)
             {
                 ["M_SP_NA_1"] = s => new MonBooleanValueMonitorAddressPrototype(s),
+                ["M_SP_TB_1"] = s => new MonBooleanValueMonitorAddressPrototype(s) { UseTimestamp = true },
                 ["M_ME_NB_1"] = s => new MonScaledValueMonitorAddressPrototype(s),
+                ["M_ME_TE_1"] = s => new MonScaledValueMonitorAddressPrototype(s) { UseTimestamp = true },
                 ["M_ME_NC_1"] = s => new MonFloatValueMonitorAddressPrototype(s),
+                ["M_ME_TF_1"] = s => new MonFloatValueMonitorAddressPrototype(s) { UseTimestamp = true },
                 ["C_SC_NA_1"] = s => new MonSingleCommandControlAddressPrototype(s),
                 ["C_SC_TA_1"] = s => new MonSingleCommandControlAddressPrototype(s) { UseTimestamp = true },
                 ["C_SE_NC_1"] = s => new MonFloatSetpointControlAddressPrototype(s),
@@ -31,6 +35,7 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses
             };
 
         private uint _ioa;
+        private bool _useTimestamp;
 
         protected MonIEC60870DataAddressPrototype(MonPrototypeSettings settings) : base(settings)
         {
@@ -39,7 +44,18 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses
         /// <summary>The ASDU type names the parser knows.</summary>
         public static IEnumerable<string> AsduTypes => Kinds.Keys;
 
-        public abstract string AsduType { get; }
+        /// <summary>True for the ASDU type with a CP56Time2a time tag (the "_T" type).</summary>
+        public bool UseTimestamp
+        {
+            get => _useTimestamp;
+            set => SetTextProperty(ref _useTimestamp, value, nameof(UseTimestamp));
+        }
+
+        public string AsduType => UseTimestamp ? AsduTypeWithTime : AsduTypeWithoutTime;
+
+        protected abstract string AsduTypeWithoutTime { get; }
+
+        protected abstract string AsduTypeWithTime { get; }
 
         [MonRangeValidation(0, 16777215)]
         public uint IOA

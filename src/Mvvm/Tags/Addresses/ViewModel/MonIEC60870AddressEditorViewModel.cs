@@ -70,15 +70,22 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
 
     /// <summary>
     /// Builds the address of one direction from the chosen ASDU type, the information object
-    /// address and the options of that direction (polled read, time tag). A new prototype is made
-    /// on every edit; an IOA the prototype refuses is shown as an error and keeps the last result.
+    /// address and the options of that direction (monitor: time tag, polled read; control: select
+    /// before execute, qualifier of a single command, time tag). A new prototype is made on every
+    /// edit; an IOA the prototype refuses is shown as an error and keeps the last result.
     /// </summary>
     public class MonIEC60870AddressGeneratorViewModel : MonViewModelBase<IMonIOADataAddressPrototype>
     {
+        private static readonly string[] MonitorOptions = { "No time tag", "CP56Time2a time tag" };
+        private static readonly string[] ControlOptions = { "Direct execute", "Select and execute" };
+        private static readonly string[] Qualifiers = { "No additional definition", "Short pulse", "Long pulse", "Persistent output" };
+
         private string _selectedAsdu;
         private uint _ioa;
         private bool _requested;
         private bool _useTimestamp;
+        private bool _selectBeforeExecute;
+        private MonIEC60870CommandQualifier _qualifier;
         private IMonIOADataAddressPrototype _result;
 
         protected override void InitializeCore(IMonIOADataAddressPrototype model)
@@ -89,12 +96,14 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
             _selectedAsdu = model.AsduType;
             _ioa = model.IOA;
             _requested = (model as MonIEC60870MonitorAddressPrototype)?.ReadMode == MonIEC60870ReadMode.ByPolling;
-            _useTimestamp = (model as MonIEC60870ControlAddressPrototype)?.UseTimestamp == true;
+            _useTimestamp = ((MonIEC60870DataAddressPrototype)model).UseTimestamp;
+            _selectBeforeExecute = (model as MonIEC60870ControlAddressPrototype)?.SelectBeforeExecute == true;
+            _qualifier = (model as MonSingleCommandControlAddressPrototype)?.Qualifier ?? MonIEC60870CommandQualifier.None;
             _result = model;
         }
 
         /// <summary>
-        /// Choosing an ASDU type with a time tag also checks Use Timestamp, and the reverse.
+        /// Choosing an ASDU type with a time tag also sets the time tag option, and the reverse.
         /// </summary>
         public string SelectedAsdu
         {
@@ -102,7 +111,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
             set
             {
                 _selectedAsdu = value;
-                _useTimestamp = (Create() as MonIEC60870ControlAddressPrototype)?.UseTimestamp == true;
+                _useTimestamp = Create().UseTimestamp;
                 Rebuild();
             }
         }
@@ -131,9 +140,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
         }
 
         /// <summary>
-        /// Every monitor ASDU type can be read by polling.
+        /// A monitored value is read by polling (interrogation) only without time tag.
         /// </summary>
-        public bool IsEnableRequest => true;
+        public bool IsEnableRequest => !_useTimestamp;
 
         /// <summary>
         /// Control direction: the command is sent with a time tag.
@@ -149,15 +158,38 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
         }
 
         /// <summary>
-        /// The ASDU types edited here carry no further options.
+        /// Monitor direction: without or with time tag; control direction: direct execute or select
+        /// and execute.
         /// </summary>
-        public IEnumerable<string> Options => Array.Empty<string>();
+        public IEnumerable<string> Options => Model is MonIEC60870ControlAddressPrototype ? ControlOptions : MonitorOptions;
 
-        public string SelectedOption { get; set; }
+        public string SelectedOption
+        {
+            get => Model is MonIEC60870ControlAddressPrototype ? ControlOptions[_selectBeforeExecute ? 1 : 0] : MonitorOptions[_useTimestamp ? 1 : 0];
+            set
+            {
+                if (value == null) return;
+                if (Model is MonIEC60870ControlAddressPrototype) _selectBeforeExecute = value == ControlOptions[1];
+                else _useTimestamp = value == MonitorOptions[1];
+                Rebuild();
+            }
+        }
 
-        public IEnumerable<string> SubOptions => Array.Empty<string>();
+        /// <summary>
+        /// The qualifiers of a single command; the other ASDU types have none.
+        /// </summary>
+        public IEnumerable<string> SubOptions => Result is MonSingleCommandControlAddressPrototype ? Qualifiers : Array.Empty<string>();
 
-        public string SelectedSubOption { get; set; }
+        public string SelectedSubOption
+        {
+            get => Result is MonSingleCommandControlAddressPrototype ? Qualifiers[(int)_qualifier] : null;
+            set
+            {
+                if (value == null) return;
+                _qualifier = (MonIEC60870CommandQualifier)Array.IndexOf(Qualifiers, value);
+                Rebuild();
+            }
+        }
 
         public IMonIOADataAddressPrototype Result
         {
@@ -181,14 +213,17 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
                 AddError(nameof(IOA), exception.Message, true);
             }
 
+            temp.UseTimestamp = _useTimestamp;
+            _selectedAsdu = temp.AsduType;
             if (temp is MonIEC60870MonitorAddressPrototype monitor)
             {
-                monitor.ReadMode = _requested ? MonIEC60870ReadMode.ByPolling : MonIEC60870ReadMode.Spontaneous;
+                monitor.ReadMode = _requested && !_useTimestamp ? MonIEC60870ReadMode.ByPolling : MonIEC60870ReadMode.Spontaneous;
             }
             else if (temp is MonIEC60870ControlAddressPrototype control)
             {
-                control.UseTimestamp = _useTimestamp;
-                _selectedAsdu = control.AsduType;
+                control.SelectBeforeExecute = _selectBeforeExecute;
+                if (control is MonSingleCommandControlAddressPrototype command)
+                    command.Qualifier = _qualifier;
             }
 
             if (!HasErrors)
@@ -200,6 +235,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel
             this.RaisePropertyChanged(nameof(IOA));
             this.RaisePropertyChanged(nameof(Requested));
             this.RaisePropertyChanged(nameof(UseTimestamp));
+            this.RaisePropertyChanged(nameof(IsEnableRequest));
+            this.RaisePropertyChanged(nameof(SelectedOption));
+            this.RaisePropertyChanged(nameof(SubOptions));
+            this.RaisePropertyChanged(nameof(SelectedSubOption));
         }
     }
 }

@@ -4,27 +4,30 @@ using Briretec.Mos.Core.ObjectModel;
 namespace Briretec.Mos.Devices.IEC60870.Addresses.Control
 {
     /// <summary>
-    /// Base of the control direction addresses (commands sent to the station), with or without time tag.
+    /// Base of the control direction addresses (commands sent to the station), with or without time tag;
+    /// option ":SELECT" selects before it executes.
     /// </summary>
     public abstract class MonIEC60870ControlAddressPrototype : MonIEC60870DataAddressPrototype
     {
-        private bool _useTimestamp;
+        private bool _selectBeforeExecute;
 
         protected MonIEC60870ControlAddressPrototype(MonPrototypeSettings settings) : base(settings)
         {
         }
 
-        /// <summary>True sends the command with a time tag (the "_T" ASDU type).</summary>
-        public bool UseTimestamp
+        /// <summary>True sends a select command before the execute command (the S/E bit).</summary>
+        public bool SelectBeforeExecute
         {
-            get => _useTimestamp;
-            set => SetTextProperty(ref _useTimestamp, value, nameof(UseTimestamp));
+            get => _selectBeforeExecute;
+            set => SetTextProperty(ref _selectBeforeExecute, value, nameof(SelectBeforeExecute));
         }
 
-        public override string AsduType => UseTimestamp ? AsduTypeWithTime : AsduTypeWithoutTime;
+        protected override string OptionsText => SelectBeforeExecute ? ":SELECT" : string.Empty;
 
-        protected abstract string AsduTypeWithoutTime { get; }
-
-        protected abstract string AsduTypeWithTime { get; }
+        protected override void ApplyOption(string option)
+        {
+            if (option == "SELECT") SelectBeforeExecute = true;
+            else base.ApplyOption(option);
+        }
     }
 }

@@ -5,7 +5,7 @@ using Briretec.Mos.Core.ObjectModel;
 namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
 {
     /// <summary>
-    /// Single-point information (M_SP_NA_1, Boolean).
+    /// Single-point information (M_SP_NA_1 / M_SP_TB_1, Boolean).
     /// </summary>
     public class MonBooleanValueMonitorAddressPrototype : MonIEC60870MonitorAddressPrototype
     {
@@ -14,6 +14,8 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
             DataType = MonDataType.Boolean;
         }
 
-        public override string AsduType => "M_SP_NA_1";
+        protected override string AsduTypeWithoutTime => "M_SP_NA_1";
+
+        protected override string AsduTypeWithTime => "M_SP_TB_1";
     }
 }

@@ -5,7 +5,7 @@ using Briretec.Mos.Core.ObjectModel;
 namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
 {
     /// <summary>
-    /// Measured value, short floating point (M_ME_NC_1, Float).
+    /// Measured value, short floating point (M_ME_NC_1 / M_ME_TF_1, Float).
     /// </summary>
     public class MonFloatValueMonitorAddressPrototype : MonIEC60870MonitorAddressPrototype
     {
@@ -14,6 +14,8 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
             DataType = MonDataType.Float;
         }
 
-        public override string AsduType => "M_ME_NC_1";
+        protected override string AsduTypeWithoutTime => "M_ME_NC_1";
+
+        protected override string AsduTypeWithTime => "M_ME_TF_1";
     }
 }

@@ -5,7 +5,7 @@ using Briretec.Mos.Core.ObjectModel;
 namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
 {
     /// <summary>
-    /// Measured value, scaled (M_ME_NB_1, Int).
+    /// Measured value, scaled (M_ME_NB_1 / M_ME_TE_1, Int).
     /// </summary>
     public class MonScaledValueMonitorAddressPrototype : MonIEC60870MonitorAddressPrototype
     {
@@ -14,6 +14,8 @@ namespace Briretec.Mos.Devices.IEC60870.Addresses.Monitor
             DataType = MonDataType.Int;
         }
 
-        public override string AsduType => "M_ME_NB_1";
+        protected override string AsduTypeWithoutTime => "M_ME_NB_1";
+
+        protected override string AsduTypeWithTime => "M_ME_TE_1";
     }
 }
