@@ -141,6 +141,16 @@ namespace Briretec.Mos.Administrator.Tests
 
             Assert.Equal("TimeSeries.TimeSeries1", (string)editor.CustomKey);
             Assert.Equal("TimeSeries.TimeSeries1", series.StoreAddress.DisplayText);
+
+            // The copy of an existing custom address refuses a blank id as well.
+            h.Dispose();
+            using (MonInteractions.ShowTimeSeriesAddressEditorWindow.RegisterHandler(x =>
+            {
+                Assert.ThrowsAny<Exception>(() => ((dynamic)x.Input).CustomKey = "");
+                x.SetOutput(MonEditorDialogResult.Ok);
+            }))
+                await Run(doc.PropertyViewer.EditAddressCommand);
+            Assert.Equal("TimeSeries.TimeSeries1", series.StoreAddress.DisplayText);
         }
 
         [AvaloniaFact]
@@ -174,8 +184,19 @@ namespace Briretec.Mos.Administrator.Tests
                 Assert.Contains("TimeSeries1", File.ReadAllText(file));
                 File.WriteAllText(file, File.ReadAllText(file).Replace("TimeSeries1", "Imported"));
                 await Run(node.ImportCsvCommand);
+                Assert.Contains(workspace.Model.TimeSeriesManager.TimeSeries, x => x.ID.Text == "Imported");
+
+                // A file with a bad row (an unknown sampling mode) imports none of its rows.
+                var lines = File.ReadAllLines(file);
+                var bad = lines[1].Split(',');
+                bad[5] = "NotAMode";
+                File.WriteAllLines(file, new[] { lines[0], "Half" + lines[1][lines[1].IndexOf(',')..], string.Join(",", bad) });
+                string message = null;
+                using (MonInteractions.ShowMessageBox.RegisterHandler(x => { message = x.Input.Message; x.SetOutput(MonMessageBoxResult.OK); }))
+                    await Run(node.ImportCsvCommand);
+                Assert.Contains("NotAMode", message);
+                Assert.DoesNotContain(workspace.Model.TimeSeriesManager.TimeSeries, x => x.ID.Text == "Half");
             }
-            Assert.Contains(workspace.Model.TimeSeriesManager.TimeSeries, x => x.ID.Text == "Imported");
 
             int dialogs = 0;
             using (MonInteractions.ShowSingleSelectionTreeDialog.RegisterHandler(x =>
@@ -261,6 +282,8 @@ namespace Briretec.Mos.Administrator.Tests
 
         private static async Task Run(ICommand command, object parameter = null)
         {
+            for (int i = 0; i < 100 && !command.CanExecute(parameter); i++)
+                await Task.Delay(20);
             Assert.True(command.CanExecute(parameter));
             if (command is ReactiveCommand<object, Unit> withParameter)
                 await withParameter.Execute(parameter);

@@ -17,9 +17,6 @@ namespace Briretec.Mos.Core.Converters
             Settings = settings;
         }
 
-        [JsonIgnore]
-        public MonPrototypeSettings Settings { get; }
-
         public override MonObjectType ObjectType => MonObjectType.Item;
 
         public override MonIdBase GetId() => new MonTextId("Converter");

@@ -68,9 +68,21 @@ namespace Briretec.Mos.Core.ObjectModel
             _childCollections.SelectMany(c => c.OfType<IMonTrackingObject>());
 
         /// <summary>
-        /// By default <see cref="CloneObject"/>; prototypes with settings-dependent construction override it.
+        /// How this object was made as a prototype (with Validation its setters check their values);
+        /// None for the objects of the configuration.
         /// </summary>
-        public virtual object GetPrototype(MonPrototypeSettings settings) => CloneObject();
+        [JsonIgnore]
+        public MonPrototypeSettings Settings { get; protected set; }
+
+        /// <summary>
+        /// A <see cref="CloneObject"/> made with <paramref name="settings"/>.
+        /// </summary>
+        public virtual object GetPrototype(MonPrototypeSettings settings)
+        {
+            var clone = CloneObject();
+            clone.Settings = settings;
+            return clone;
+        }
 
         /// <summary>
         /// A detached deep copy made through JSON (type names kept for polymorphic members), with

@@ -150,18 +150,74 @@ namespace Briretec.Mos.Core.Scripts
                 return;
             }
 
-            using (BeginTransaction("Import expressions from CSV"))
+            // Every row is read and checked first, so a bad row changes nothing.
+            var rows = new List<(string[] Names, Action<MonExpression> Apply)>();
+            while (reader.Read())
             {
-                while (reader.Read())
+                var row = reader.Parser.Row;
+                var path = reader.GetField("Path")?.Trim();
+                if (string.IsNullOrEmpty(path))
                 {
-                    var row = reader.Parser.Row;
-                    var path = reader.GetField("Path")?.Trim();
-                    if (string.IsNullOrEmpty(path))
+                    throw new FormatException($"Row {row}: the path is empty.");
+                }
+
+                var comment = reader.GetField("Comment");
+                var dataType = ParseDataType(reader.GetField("DataType"), row);
+                var queueSize = int.Parse(reader.GetField("ExecutionQueueSize"), CultureInfo.InvariantCulture);
+                var code = reader.GetField("Code");
+                var triggers = SplitList(reader.GetField("Triggers")).Select(item =>
+                {
+                    var parts = item.Split(':', 3);
+                    if (parts.Length != 3) throw new FormatException($"Row {row}: trigger '{item}' is not 'Kind:name:value'.");
+                    var triggerId = new MonTextId(parts[1]);
+                    if (parts[0].Equals("Periodic", StringComparison.OrdinalIgnoreCase))
                     {
-                        throw new FormatException($"Row {row}: the path is empty.");
+                        var period = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                        return (Action<MonExpression>)(e => e.AddPeriodicTrigger(triggerId, period));
                     }
 
-                    var names = path.Split('.');
+                    if (parts[0].Equals("Data", StringComparison.OrdinalIgnoreCase))
+                    {
+                        var tag = parts[2].GetWeakPathToTag(".").FindSimilarObject<MonTag>(context)
+                                  ?? throw new FormatException($"Row {row}: tag '{parts[2]}' not found.");
+                        return e => e.AddDataTrigger(triggerId, tag);
+                    }
+
+                    throw new FormatException($"Row {row}: unknown trigger kind '{parts[0]}'.");
+                }).ToList();
+                var inputs = ParseArguments(reader.GetField("InputArguments"), row);
+                var outputs = ParseArguments(reader.GetField("OutputArguments"), row);
+                var modules = SplitList(reader.GetField("Modules")).Select(m =>
+                    context?.ScriptManager?.Collection?.GetItemById(new MonTextId(m)) ?? throw new FormatException($"Row {row}: module '{m}' not found.")).ToList();
+                rows.Add((path.Split('.'), expression =>
+                {
+                    expression.Comment = comment;
+                    expression.DataType = dataType;
+                    expression.ExecutionQueueSize = queueSize;
+                    expression.Code = code;
+                    expression.DeleteTriggers(0, expression.Triggers.Count());
+                    triggers.ForEach(add => add(expression));
+                    expression.DeleteMethodInputArguments(0, expression.InputArguments.Count());
+                    foreach (var (id, type) in inputs)
+                    {
+                        expression.AddMethodInputArgument(id).DataType = type;
+                    }
+
+                    expression.DeleteMethodOutputArguments(0, expression.OutputArguments.Count());
+                    foreach (var (id, type) in outputs)
+                    {
+                        expression.AddMethodOutputArgument(id).DataType = type;
+                    }
+
+                    expression.Exclude(expression.Modules.ToList());
+                    expression.Include(modules);
+                }));
+            }
+
+            using (BeginTransaction("Import expressions from CSV"))
+            {
+                foreach (var (names, apply) in rows)
+                {
                     MonExpressionGroupBase group = this;
                     foreach (var name in names.Take(names.Length - 1))
                     {
@@ -170,50 +226,7 @@ namespace Briretec.Mos.Core.Scripts
                     }
 
                     var expressionId = new MonTextId(names[^1]);
-                    var expression = group._expressions.GetItemById(expressionId) ?? group.CreateExpression(expressionId);
-                    expression.Comment = reader.GetField("Comment");
-                    expression.DataType = ParseDataType(reader.GetField("DataType"), row);
-                    expression.ExecutionQueueSize = int.Parse(reader.GetField("ExecutionQueueSize"), CultureInfo.InvariantCulture);
-                    expression.Code = reader.GetField("Code");
-
-                    expression.DeleteTriggers(0, expression.Triggers.Count());
-                    foreach (var item in SplitList(reader.GetField("Triggers")))
-                    {
-                        var parts = item.Split(':', 3);
-                        if (parts.Length != 3) throw new FormatException($"Row {row}: trigger '{item}' is not 'Kind:name:value'.");
-                        var triggerId = new MonTextId(parts[1]);
-                        if (parts[0].Equals("Periodic", StringComparison.OrdinalIgnoreCase))
-                        {
-                            expression.AddPeriodicTrigger(triggerId, int.Parse(parts[2], CultureInfo.InvariantCulture));
-                        }
-                        else if (parts[0].Equals("Data", StringComparison.OrdinalIgnoreCase))
-                        {
-                            var tag = parts[2].GetWeakPathToTag(".").FindSimilarObject<MonTag>(context)
-                                      ?? throw new FormatException($"Row {row}: tag '{parts[2]}' not found.");
-                            expression.AddDataTrigger(triggerId, tag);
-                        }
-                        else
-                        {
-                            throw new FormatException($"Row {row}: unknown trigger kind '{parts[0]}'.");
-                        }
-                    }
-
-                    expression.DeleteMethodInputArguments(0, expression.InputArguments.Count());
-                    foreach (var (id, dataType) in ParseArguments(reader.GetField("InputArguments"), row))
-                    {
-                        expression.AddMethodInputArgument(id).DataType = dataType;
-                    }
-
-                    expression.DeleteMethodOutputArguments(0, expression.OutputArguments.Count());
-                    foreach (var (id, dataType) in ParseArguments(reader.GetField("OutputArguments"), row))
-                    {
-                        expression.AddMethodOutputArgument(id).DataType = dataType;
-                    }
-
-                    expression.Exclude(expression.Modules.ToList());
-                    var modules = context?.ScriptManager?.Collection;
-                    expression.Include(SplitList(reader.GetField("Modules")).Select(m =>
-                        modules?.GetItemById(new MonTextId(m)) ?? throw new FormatException($"Row {row}: module '{m}' not found.")).ToList());
+                    apply(group._expressions.GetItemById(expressionId) ?? group.CreateExpression(expressionId));
                 }
             }
         }

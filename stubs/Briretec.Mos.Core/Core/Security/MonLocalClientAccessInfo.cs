@@ -81,7 +81,7 @@ namespace Briretec.Mos.Core.Security
         public static MonLocalClientAccessInfo AddTo(MonChildCollection<MonStampId, MonLocalClientAccessInfo> collection, MonRole role)
         {
             if (role == null) throw new ArgumentNullException(nameof(role));
-            if (MonRole.IsSuperRole(role)) throw new ArgumentException("The super role always has every permission.", nameof(role));
+            if (MonRole.IsSuperRole(role)) throw new ArgumentException("The super role always has every permission.");
             if (collection.Any(x => x.Role == role)) throw new DuplicateIdException(role.ID);
             var info = new MonLocalClientAccessInfo(role);
             collection.Add(info);

@@ -16,12 +16,6 @@ namespace Briretec.Mos.Core.StoreAddresses
             Settings = settings;
         }
 
-        /// <summary>
-        /// How this prototype was made.
-        /// </summary>
-        [JsonIgnore]
-        public MonPrototypeSettings Settings { get; }
-
         public override MonObjectType ObjectType => MonObjectType.Item;
 
         public override MonIdBase GetId() => new MonTextId("StoreAddress");

@@ -158,17 +158,55 @@ namespace Briretec.Mos.Core.TimeSeries
                 return;
             }
 
+            // Every row is read and checked first, so a bad row changes nothing.
+            var rows = new List<(string[] Names, Action<MonTimeSeries> Apply)>();
+            while (reader.Read())
+            {
+                var path = reader.GetField("Path")?.Trim();
+                if (string.IsNullOrEmpty(path))
+                {
+                    throw new FormatException($"Row {reader.Parser.Row}: the path is empty.");
+                }
+
+                var comment = reader.GetField("Comment");
+                var dataSourceText = reader.GetField("DataSource");
+                var dataSource = string.IsNullOrWhiteSpace(dataSourceText) ? null
+                    : MonPathUtils.FindDataSource(context, dataSourceText, ".")
+                      ?? throw new FormatException($"Row {reader.Parser.Row}: data source '{dataSourceText}' not found.");
+                var storeText = reader.GetField("StoreProvider");
+                var store = string.IsNullOrWhiteSpace(storeText) ? null
+                    : context?.StoreManager?.Collection.GetItemById(new MonTextId(storeText))
+                      ?? throw new FormatException($"Row {reader.Parser.Row}: store '{storeText}' not found.");
+                var addressText = reader.GetField("StoreAddress");
+                // The store's address text does not depend on the series it is parsed for.
+                var address = string.IsNullOrWhiteSpace(addressText) || store == null ? null
+                    : store.ParseAddress(null, addressText, MonPrototypeSettings.DeepWithValidation);
+                var samplingMode = Enum.Parse<MonTimeSeriesSamplingMode>(reader.GetField("SamplingMode"), true);
+                var samplingDeltaFactor = double.Parse(reader.GetField("SamplingDeltaFactor"), CultureInfo.InvariantCulture);
+                var deadbandMode = Enum.Parse<MonDeadbandMode>(reader.GetField("DeadbandMode"), true);
+                var deadband = double.Parse(reader.GetField("Deadband"), CultureInfo.InvariantCulture);
+                var repeatLastSample = bool.Parse(reader.GetField("RepeatLastSample"));
+                var repeatLastSampleFactor = int.Parse(reader.GetField("RepeatLastSampleFactor"), CultureInfo.InvariantCulture);
+                rows.Add((path.Split('.'), ts =>
+                {
+                    ts.Comment = comment;
+                    ts.DataSource = dataSource;
+                    ts.StoreProvider = store;
+                    if (address == null) ts.ResetStoreAddress();
+                    else ts.SetStoreAddress(address);
+                    ts.SamplingMode = samplingMode;
+                    ts.SamplingDeltaFactor = samplingDeltaFactor;
+                    ts.DeadbandMode = deadbandMode;
+                    ts.Deadband = deadband;
+                    ts.RepeatLastSample = repeatLastSample;
+                    ts.RepeatLastSampleFactor = repeatLastSampleFactor;
+                }));
+            }
+
             using (BeginTransaction("Import time series from CSV"))
             {
-                while (reader.Read())
+                foreach (var (names, apply) in rows)
                 {
-                    var path = reader.GetField("Path")?.Trim();
-                    if (string.IsNullOrEmpty(path))
-                    {
-                        throw new FormatException($"Row {reader.Parser.Row}: the path is empty.");
-                    }
-
-                    var names = path.Split('.');
                     MonTimeSeriesGroupBase group = this;
                     foreach (var name in names.Take(names.Length - 1))
                     {
@@ -177,32 +215,7 @@ namespace Briretec.Mos.Core.TimeSeries
                     }
 
                     var tsId = new MonTextId(names[^1]);
-                    var ts = group._timeSeries.GetItemById(tsId) ?? group.CreateTimeSeries(tsId);
-                    ts.Comment = reader.GetField("Comment");
-                    var dataSource = reader.GetField("DataSource");
-                    ts.DataSource = string.IsNullOrWhiteSpace(dataSource) ? null
-                        : MonPathUtils.FindDataSource(context, dataSource, ".")
-                          ?? throw new FormatException($"Row {reader.Parser.Row}: data source '{dataSource}' not found.");
-                    var store = reader.GetField("StoreProvider");
-                    ts.StoreProvider = string.IsNullOrWhiteSpace(store) ? null
-                        : context?.StoreManager?.Collection.GetItemById(new MonTextId(store))
-                          ?? throw new FormatException($"Row {reader.Parser.Row}: store '{store}' not found.");
-                    var address = reader.GetField("StoreAddress");
-                    if (string.IsNullOrWhiteSpace(address) || ts.StoreProvider == null)
-                    {
-                        ts.ResetStoreAddress();
-                    }
-                    else
-                    {
-                        ts.SetStoreAddress(ts.StoreProvider.ParseAddress(ts, address, MonPrototypeSettings.DeepWithValidation));
-                    }
-
-                    ts.SamplingMode = Enum.Parse<MonTimeSeriesSamplingMode>(reader.GetField("SamplingMode"), true);
-                    ts.SamplingDeltaFactor = double.Parse(reader.GetField("SamplingDeltaFactor"), CultureInfo.InvariantCulture);
-                    ts.DeadbandMode = Enum.Parse<MonDeadbandMode>(reader.GetField("DeadbandMode"), true);
-                    ts.Deadband = double.Parse(reader.GetField("Deadband"), CultureInfo.InvariantCulture);
-                    ts.RepeatLastSample = bool.Parse(reader.GetField("RepeatLastSample"));
-                    ts.RepeatLastSampleFactor = int.Parse(reader.GetField("RepeatLastSampleFactor"), CultureInfo.InvariantCulture);
+                    apply(group._timeSeries.GetItemById(tsId) ?? group.CreateTimeSeries(tsId));
                 }
             }
         }

@@ -22,9 +22,6 @@ namespace Briretec.Mos.Core.Runtime.DataAddress
             Settings = settings;
         }
 
-        [JsonIgnore]
-        public MonPrototypeSettings Settings { get; }
-
         public override MonObjectType ObjectType => MonObjectType.Item;
 
         public override MonIdBase GetId() => new MonTextId("DataAddress");
@@ -43,7 +40,7 @@ namespace Briretec.Mos.Core.Runtime.DataAddress
         /// <summary>
         /// A detached deep copy of this address.
         /// </summary>
-        object IMonDataAddressBase.GetPrototype(MonPrototypeSettings settings) => CloneObject();
+        object IMonDataAddressBase.GetPrototype(MonPrototypeSettings settings) => GetPrototype(settings);
 
         /// <summary>
         /// Sets a property the address text depends on and announces DisplayText.

@@ -5,7 +5,6 @@ using Briretec.Mos.Core.Metadata;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.ObjectModel.Attributes;
 using Briretec.Mos.Core.Validation;
-using Newtonsoft.Json;
 
 namespace Briretec.Mos.Stores.Influx.DataAddresses
 {
@@ -22,9 +21,6 @@ namespace Briretec.Mos.Stores.Influx.DataAddresses
         {
             Settings = settings;
         }
-
-        [JsonIgnore]
-        public MonPrototypeSettings Settings { get; }
 
         public override MonObjectType ObjectType => MonObjectType.Item;
 
