@@ -100,7 +100,7 @@ namespace Briretec.Mos.Core.Devices
         public void DeleteSubDevice(IMonSubDevice subDevice) => _subDevices.Remove(subDevice);
 
         public IList<IMonSubDevice> CopySubDevices(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            MonDeviceGroupBase.AddCopies(_subDevices, newIds, paths, Context);
+            _subDevices.AddCopies(newIds, paths);
 
         public void MoveSubDevice(IMonSubDevice subDevice)
         {

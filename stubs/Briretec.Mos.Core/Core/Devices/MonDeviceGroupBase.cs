@@ -67,7 +67,7 @@ namespace Briretec.Mos.Core.Devices
                 if (ContainsId(id)) throw new ArgumentException($"An object named '{id}' already exists in '{ID}'.");
             }
 
-            return AddCopies(DeviceCollection, newIds, paths, Context);
+            return DeviceCollection.AddCopies(newIds, paths);
         }
 
         public void MoveDevice(IMonPrimaryDevice device)
@@ -90,28 +90,6 @@ namespace Briretec.Mos.Core.Devices
             var item = (MonTextIdObject)Activator.CreateInstance(type);
             item.ID = id;
             return item;
-        }
-
-        /// <summary>
-        /// Adds to <paramref name="target"/> detached copies of the objects at <paramref name="paths"/>, named by
-        /// <paramref name="newIds"/> (same order), as one undo step; returns them in path order.
-        /// </summary>
-        internal static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> target, IList<MonTextId> newIds, IList<MonStrongPath> paths, IMonContext context)
-            where T : IMonUniqueObject<MonTextId>
-        {
-            if (newIds.Count < paths.Count) throw new ArgumentException("Fewer ids than objects to copy.", nameof(newIds));
-            var copies = new List<T>();
-            for (var i = 0; i < paths.Count; i++)
-            {
-                var source = MonPathUtils.FindIdenticalObject(paths[i], context) as MonTrackingObject
-                             ?? throw new InvalidOperationException($"The object '{paths[i]}' no longer exists.");
-                var copy = (T)(object)source.CloneObject();
-                copy.ID = newIds[i];
-                copies.Add(copy);
-            }
-
-            target.InsertRange(target.Count, copies);
-            return copies;
         }
     }
 }

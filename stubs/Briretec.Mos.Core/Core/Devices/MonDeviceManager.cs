@@ -75,7 +75,7 @@ namespace Briretec.Mos.Core.Devices
         public IMonDeviceGroup CopyGroup(MonTextId id, MonStrongPath path)
         {
             if (ContainsId(id)) throw new ArgumentException($"An object named '{id}' already exists in '{ID}'.");
-            return AddCopies(_groups, new[] { id }, new[] { path }, Context)[0];
+            return _groups.AddCopies(new[] { id }, new[] { path })[0];
         }
 
         /// <summary>

@@ -66,6 +66,37 @@ namespace Briretec.Mos.Core.ObjectModel
         /// </summary>
         public IList<T> GetSpan(int index, int count) => _items.GetRange(index, count);
 
+        /// <summary>
+        /// Appends detached copies of the objects at <paramref name="paths"/> (found in the owner's context),
+        /// named by <paramref name="newIds"/> in the same order, as one undo step; returns them.
+        /// </summary>
+        public IList<T> AddCopies(IList<TId> newIds, IList<MonStrongPath> paths) =>
+            AddCopies(newIds, paths.Select(path => MonPathUtils.FindIdenticalObject(path, _owner.Context) is T item
+                ? item
+                : throw new InvalidOperationException($"The object '{path}' no longer exists.")).ToList());
+
+        /// <summary>
+        /// Appends detached copies of <paramref name="sources"/>, named by <paramref name="newIds"/> in the
+        /// same order and each given to <paramref name="prepare"/> (optional), as one undo step; returns them.
+        /// </summary>
+        public IList<T> AddCopies(IList<TId> newIds, IList<T> sources, Action<T> prepare = null)
+        {
+            if (newIds.Count < sources.Count)
+            {
+                throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
+            }
+
+            var copies = sources.Select((source, i) =>
+            {
+                var copy = (T)(object)((MonTrackingObject)(object)source).CloneObject();
+                copy.ID = newIds[i];
+                prepare?.Invoke(copy);
+                return copy;
+            }).ToArray();
+            InsertRange(_items.Count, copies);
+            return copies;
+        }
+
         public void Add(T item) => InsertRange(_items.Count, new[] { item });
 
         public void Insert(int index, T item) => InsertRange(index, new[] { item });

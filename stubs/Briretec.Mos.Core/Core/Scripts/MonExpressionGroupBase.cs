@@ -82,7 +82,7 @@ namespace Briretec.Mos.Core.Scripts
         public void DeleteGroup(IMonExpressionGroup group) => _groups.Remove(group);
 
         public IList<IMonExpressionGroup> CopyGroups(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_groups, newIds, paths.Select(FindByPath<IMonExpressionGroup>).ToList());
+            _groups.AddCopies(newIds, paths);
 
         public bool MoveGroup(IMonExpressionGroup group)
         {
@@ -110,10 +110,10 @@ namespace Briretec.Mos.Core.Scripts
         public void DeleteExpressions(int index, int count) => _expressions.RemoveSpan(index, count);
 
         public IList<MonExpression> CopyExpressions(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_expressions, newIds, paths.Select(FindByPath<MonExpression>).ToList());
+            _expressions.AddCopies(newIds, paths);
 
         public IList<MonExpression> CopyExpressions(IMonTrackingObject source, IList<MonTextId> newIds, int index, int count) =>
-            AddCopies(_expressions, newIds, ((MonExpressionGroupBase)source)._expressions.GetSpan(index, count));
+            _expressions.AddCopies(newIds, ((MonExpressionGroupBase)source)._expressions.GetSpan(index, count));
 
         public void MoveExpressions(IList<MonExpression> items) => _expressions.MoveItems(items);
 
@@ -301,28 +301,6 @@ namespace Briretec.Mos.Core.Scripts
             {
                 throw new ArgumentException($"An object named '{id}' already exists in '{ID}'.");
             }
-        }
-
-        private T FindByPath<T>(MonStrongPath path) where T : class =>
-            MonPathUtils.FindIdenticalObject(path, Context) as T
-            ?? throw new InvalidOperationException($"The object '{path}' no longer exists.");
-
-        private static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> target, IList<MonTextId> newIds, IList<T> sources)
-            where T : IMonUniqueObject<MonTextId>
-        {
-            if (newIds.Count != sources.Count)
-            {
-                throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
-            }
-
-            var copies = sources.Select((source, i) =>
-            {
-                var copy = (T)(object)((MonTrackingObject)(object)source).CloneObject();
-                copy.ID = newIds[i];
-                return copy;
-            }).ToArray();
-            target.InsertRange(target.Count, copies);
-            return copies;
         }
 
         /// <summary>

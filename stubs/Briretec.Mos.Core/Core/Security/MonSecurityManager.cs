@@ -82,13 +82,13 @@ namespace Briretec.Mos.Core.Security
         /// Adds copies of the users found at <paramref name="paths"/>, named by <paramref name="newIds"/>.
         /// </summary>
         public IList<MonUser> CopyUsers(MonTextId[] newIds, MonStrongPath[] paths) =>
-            AddCopies(_users, newIds, FindAll(_users, paths), x => x.SuperUser = false);
+            _users.AddCopies(newIds, FindAll(_users, paths), x => x.SuperUser = false);
 
         /// <summary>
         /// Adds copies of <paramref name="count"/> users from <paramref name="index"/>, named by <paramref name="newIds"/>.
         /// </summary>
         public IList<MonUser> CopyUsers(MonTextId[] newIds, int index, int count) =>
-            AddCopies(_users, newIds, _users.GetSpan(index, count), x => x.SuperUser = false);
+            _users.AddCopies(newIds, _users.GetSpan(index, count), x => x.SuperUser = false);
 
         #endregion
         ////////////////////////////////////////////////////////////////////////////////
@@ -125,10 +125,10 @@ namespace Briretec.Mos.Core.Security
         public void DeleteRoles(int index, int count) => DeleteRoles(_roles.GetSpan(index, count));
 
         public IList<MonRole> CopyRoles(MonTextId[] newIds, MonStrongPath[] paths) =>
-            AddCopies(_roles, newIds, FindAll(_roles, paths), x => x.SuperRole = false);
+            _roles.AddCopies(newIds, FindAll(_roles, paths), x => x.SuperRole = false);
 
         public IList<MonRole> CopyRoles(MonTextId[] newIds, int index, int count) =>
-            AddCopies(_roles, newIds, _roles.GetSpan(index, count), x => x.SuperRole = false);
+            _roles.AddCopies(newIds, _roles.GetSpan(index, count), x => x.SuperRole = false);
 
         #endregion
 
@@ -155,21 +155,6 @@ namespace Briretec.Mos.Core.Security
         private static T[] FindAll<T>(MonChildCollection<MonTextId, T> collection, MonStrongPath[] paths) where T : MonTextIdObject =>
             paths.Select(p => collection.FirstOrDefault(x => x.Stamp == p.Stamp)
                               ?? throw new InvalidOperationException($"'{p}' no longer exists.")).ToArray();
-
-        private static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> collection, MonTextId[] newIds, IList<T> sources, Action<T> prepare)
-            where T : MonTextIdObject
-        {
-            if (newIds.Length != sources.Count) throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
-            var copies = sources.Select((source, i) =>
-            {
-                var copy = (T)source.CloneObject();
-                copy.ID = newIds[i];
-                prepare(copy);
-                return copy;
-            }).ToArray();
-            collection.InsertRange(collection.Count, copies);
-            return copies;
-        }
 
         event EventHandler<IMonCollectionChangedArgs<MonRole>> IMonHierarchicalNode<MonRole>.ChildItemsChanged
         {

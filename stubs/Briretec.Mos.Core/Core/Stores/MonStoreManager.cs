@@ -90,31 +90,14 @@ namespace Briretec.Mos.Core.Stores
         {
             var sources = paths.Select(p => _providers.FirstOrDefault(x => x.Stamp == p.Stamp)
                                             ?? throw new InvalidOperationException($"The store '{p}' no longer exists.")).ToArray();
-            return AddCopies(newIds, sources);
+            return _providers.AddCopies(newIds, sources);
         }
 
         /// <summary>
         /// Adds copies of <paramref name="count"/> stores from <paramref name="index"/>, named by <paramref name="newIds"/>.
         /// </summary>
         public IList<IMonStoreProvider> CopyDataStores(MonTextId[] newIds, int index, int count) =>
-            AddCopies(newIds, _providers.GetSpan(index, count));
-
-        private IList<IMonStoreProvider> AddCopies(MonTextId[] newIds, IList<IMonStoreProvider> sources)
-        {
-            if (newIds.Length != sources.Count)
-            {
-                throw new ArgumentException("One new id is needed per copied store.", nameof(newIds));
-            }
-
-            var copies = sources.Select((source, i) =>
-            {
-                var copy = (IMonStoreProvider)((MonTrackingObject)source).CloneObject();
-                copy.ID = newIds[i];
-                return copy;
-            }).ToArray();
-            _providers.InsertRange(_providers.Count, copies);
-            return copies;
-        }
+            _providers.AddCopies(newIds, _providers.GetSpan(index, count));
 
         MonChildCollection<MonTextId, IMonStoreProvider> IMonHierarchicalNodeInternal<MonTextId, IMonStoreProvider>.Collection => _providers;
     }

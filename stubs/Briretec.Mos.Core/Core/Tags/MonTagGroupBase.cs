@@ -95,7 +95,7 @@ namespace Briretec.Mos.Core.Tags
         public void DeleteGroup(IMonTagGroup group) => _groups.Remove(group);
 
         public IList<IMonTagGroup> CopyGroups(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_groups, newIds, paths.Select(FindByPath<IMonTagGroup>).ToList());
+            _groups.AddCopies(newIds, paths);
 
         public bool MoveGroup(IMonTagGroup group)
         {
@@ -121,10 +121,10 @@ namespace Briretec.Mos.Core.Tags
         public void DeleteTags(int index, int count) => _tags.RemoveSpan(index, count);
 
         public IList<MonTag> CopyTags(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_tags, newIds, paths.Select(FindByPath<MonTag>).ToList());
+            _tags.AddCopies(newIds, paths);
 
         public IList<MonTag> CopyTags(IMonTrackingObject source, IList<MonTextId> newIds, int index, int count) =>
-            AddCopies(_tags, newIds, ((MonTagGroupBase)source)._tags.GetSpan(index, count));
+            _tags.AddCopies(newIds, ((MonTagGroupBase)source)._tags.GetSpan(index, count));
 
         public void MoveTags(IList<MonTag> tags) => _tags.MoveItems(tags);
 
@@ -334,27 +334,6 @@ namespace Briretec.Mos.Core.Tags
             {
                 throw new ArgumentException($"An object named '{id}' already exists in '{ID}'.");
             }
-        }
-
-        private T FindByPath<T>(MonStrongPath path) where T : class =>
-            MonPathUtils.FindIdenticalObject(path, Context) as T
-            ?? throw new InvalidOperationException($"The object '{path}' no longer exists.");
-
-        private static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> target, IList<MonTextId> newIds, IList<T> sources)
-            where T : IMonUniqueObject<MonTextId>
-        {
-            if (newIds.Count != sources.Count)
-            {
-                throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
-            }
-            var copies = sources.Select((source, i) =>
-            {
-                var copy = (T)(object)((MonTrackingObject)(object)source).CloneObject();
-                copy.ID = newIds[i];
-                return copy;
-            }).ToArray();
-            target.InsertRange(target.Count, copies);
-            return copies;
         }
 
         private IDisposable BeginTransaction(string text) =>

@@ -93,7 +93,7 @@ namespace Briretec.Mos.Core.TimeSeries
         public void DeleteGroup(IMonTimeSeriesGroup group) => _groups.Remove(group);
 
         public IList<IMonTimeSeriesGroup> CopyGroups(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_groups, newIds, paths.Select(FindByPath<IMonTimeSeriesGroup>).ToList());
+            _groups.AddCopies(newIds, paths);
 
         public bool MoveGroup(IMonTimeSeriesGroup group)
         {
@@ -121,10 +121,10 @@ namespace Briretec.Mos.Core.TimeSeries
         public void DeleteTimeSeries(int index, int count) => _timeSeries.RemoveSpan(index, count);
 
         public IList<MonTimeSeries> CopyTimeSeries(IList<MonTextId> newIds, IList<MonStrongPath> paths) =>
-            AddCopies(_timeSeries, newIds, paths.Select(FindByPath<MonTimeSeries>).ToList());
+            _timeSeries.AddCopies(newIds, paths);
 
         public IList<MonTimeSeries> CopyTimeSeries(IMonTrackingObject source, IList<MonTextId> newIds, int index, int count) =>
-            AddCopies(_timeSeries, newIds, ((MonTimeSeriesGroupBase)source)._timeSeries.GetSpan(index, count));
+            _timeSeries.AddCopies(newIds, ((MonTimeSeriesGroupBase)source)._timeSeries.GetSpan(index, count));
 
         public void MoveTimeSeries(IList<MonTimeSeries> items) => _timeSeries.MoveItems(items);
 
@@ -325,28 +325,6 @@ namespace Briretec.Mos.Core.TimeSeries
             }
 
             return id;
-        }
-
-        private T FindByPath<T>(MonStrongPath path) where T : class =>
-            MonPathUtils.FindIdenticalObject(path, Context) as T
-            ?? throw new InvalidOperationException($"The object '{path}' no longer exists.");
-
-        private static IList<T> AddCopies<T>(MonChildCollection<MonTextId, T> target, IList<MonTextId> newIds, IList<T> sources)
-            where T : IMonUniqueObject<MonTextId>
-        {
-            if (newIds.Count != sources.Count)
-            {
-                throw new ArgumentException("One new id is needed per copied item.", nameof(newIds));
-            }
-
-            var copies = sources.Select((source, i) =>
-            {
-                var copy = (T)(object)((MonTrackingObject)(object)source).CloneObject();
-                copy.ID = newIds[i];
-                return copy;
-            }).ToArray();
-            target.InsertRange(target.Count, copies);
-            return copies;
         }
 
         private IDisposable BeginTransaction(string text) =>
