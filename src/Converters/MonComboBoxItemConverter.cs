@@ -15,11 +15,14 @@ namespace Briretec.Mos.Administrator.Converters
             return new MonComboBoxItemViewModel(null, value);
         }
 
+        /// <summary>
+        /// Only a chosen entry is written back; a cleared selection writes nothing.
+        /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             if (!(value is MonComboBoxItemViewModel comboBoxItemViewModel))
             {
-                return Avalonia.AvaloniaProperty.UnsetValue;
+                return Avalonia.Data.BindingOperations.DoNothing;
             }
 
             return comboBoxItemViewModel.Value;

@@ -5,20 +5,25 @@ using System.Reactive;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using Briretec.Mos.Administrator.Mvvm.Common;
 using Briretec.Mos.Administrator.Mvvm.Editor.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.GroupAction.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Interactions;
 using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
+using Briretec.Mos.Administrator.Mvvm.PropertyViewer;
 using Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Tags.Addresses.ViewModel;
+using Briretec.Mos.Administrator.Mvvm.Tags.View;
 using Briretec.Mos.Administrator.Mvvm.Tags.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.ValueConverter.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Core.Converters.Divider;
+using Briretec.Mos.Core.DataTypes;
 using Briretec.Mos.Core.GroupActions;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Devices.IEC60870.Addresses;
@@ -144,6 +149,34 @@ namespace Briretec.Mos.Administrator.Tests
 
             Field("Device").Value = "nowhere";
             Assert.True(((System.ComponentModel.INotifyDataErrorInfo)Field("Device")).HasErrors);
+        }
+
+        [AvaloniaFact]
+        public async Task Properties_DataTypeComboShowsDefault_SelectingAGroupChangesNoTag()
+        {
+            var tags = await OpenTagsAsync();
+            var window = new Window { Width = 1200, Height = 800, Content = new MonTagsControl { DataContext = _doc } };
+            window.Show();
+            // The tree view clears the selection when it binds; select the root again as a click does.
+            var root = _doc.ObjectTree.Items.First();
+            Dispatcher.UIThread.RunJobs();
+            _doc.ObjectTree.SelectItem(root);
+            await WaitFor(() => _doc.ObjectTree.CurrentItem);
+            var tag = await NewTagAsync(tags, "Mb");
+            var combo = await WaitFor(() => window.GetVisualDescendants().OfType<ComboBox>().SingleOrDefault(x => x.ItemsSource == MonStandardEditorBuilderBase.DataTypeItemsWithNull));
+            Assert.Equal("(default)", ((MonComboBoxItemViewModel)combo.SelectionBoxItem)?.DisplayText);
+
+            tag.Model.DataType = MonDataType.Dint;
+            int steps = _workspace.UndoEngine.UndoStackCount;
+            await Run(root.CreateTreeItemCommand);
+            var group = root.Items.First();
+            _doc.ObjectTree.SelectItem(group);
+            group.IsSelected = true;
+            await WaitFor(() => _doc.PropertyViewer.SelectedObject == null ? group : null);
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(MonDataType.Dint, tag.Model.DataType);
+            Assert.Equal(steps + 1, _workspace.UndoEngine.UndoStackCount);
+            window.Close();
         }
 
         [AvaloniaFact]
