@@ -80,6 +80,7 @@ namespace Briretec.Mos.Administrator.Tests
             await Run(group.PasteTreeItemCommand);
             Assert.Single(group.Items);
             Assert.Single(((MonDeviceGroup)group.UnknownModel).Devices);
+            Assert.Equal(0.7, group.Items.Single().Opacity); // still cut
 
             await Run(((IMonTreeEditableItemViewModelBase)group.Items.Single()).DeleteFromParentCommand);
             Assert.Empty(group.Items);

@@ -242,13 +242,12 @@ namespace Briretec.Mos.Administrator.Tests
             await MonTestUtils.Execute(target.PasteItemsCommand);
             Assert.Equal(new[] { "Expression1", "Expression2" }, target.SourceItems.Select(x => x.Model.ID.ToString()));
 
-            // A cut pasted back into its own group changes nothing; into a group holding the id it is refused whole.
+            // A cut pasted back into its own group changes nothing and stays on the clipboard; into a group
+            // holding the id it is refused whole.
             source.SelectItem(source.SourceItems.Last());
             await MonTestUtils.Execute(source.CutItemsCommand);
             await MonTestUtils.Execute(source.PasteItemsCommand);
             Assert.Equal(2, source.SourceItems.Count);
-            source.SelectItem(source.SourceItems.Last());
-            await MonTestUtils.Execute(source.CutItemsCommand);
             string message = null;
             using (AnswerBox(x => message = x))
                 await MonTestUtils.Execute(target.PasteItemsCommand);

@@ -95,10 +95,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Collection.ViewModel
                 throw new MonClipboardFatalErrorException(CLIPBOARD_SOURCE_CHANGED);
             }
 
-            // Items cut from this collection are not pasted back into it.
+            // Items cut from this collection are not pasted back into it; the cut stays on the clipboard.
             if (operation == MonClipboardOperation.Cut && ReferenceEquals(container, Model))
             {
-                return Task.FromResult(MonResolvePasteItemsResult<TItemModel>.Cancel);
+                return Task.FromResult(MonResolvePasteItemsResult<TItemModel>.CancelWithoutClear);
             }
 
             return operation == MonClipboardOperation.Copy

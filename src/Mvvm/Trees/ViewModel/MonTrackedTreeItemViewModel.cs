@@ -204,10 +204,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
                     throw new MonClipboardFatalErrorException("The source item of the clipboard has been changed or deleted");
                 }
 
-                // A node pasted back where it stands changes nothing.
+                // A node pasted back where it stands changes nothing; the cut stays on the clipboard.
                 if (ReferenceEquals(sourceNode.GetParent(), Model))
                 {
-                    return MonResolvePasteItemsResult<TItemModel>.Cancel;
+                    return MonResolvePasteItemsResult<TItemModel>.CancelWithoutClear;
                 }
 
                 var pasted = await ResolvePasteAfterCutCore(sourceNode, clipboard.Bag);
