@@ -182,6 +182,26 @@ namespace Briretec.Mos.Administrator.Tests
         }
 
         [AvaloniaFact]
+        public async Task Modules_CodeEditorFillsStretchingRow_IdRenamesUnlessTaken()
+        {
+            var (scripts, _, _) = await OpenWithExpressionAsync();
+            var modules = scripts.ModulesDocument.Collection;
+            await Run(modules.CreateItemCommand);
+            await Run(modules.CreateItemCommand);
+            modules.CurrentItem = modules.SourceItems.Last();
+            Dispatcher.UIThread.RunJobs();
+            var page = scripts.ModulesDocument.PropertyViewer.Pages.Single();
+            var code = page.Editors.OfType<MonPropertyViewerCodeEditorViewModel<MonModule>>().Single();
+            var id = page.Editors.OfType<MonPropertyViewerTextFieldViewModel<IMonUniqueObject<MonTextId>>>().Single();
+
+            Assert.True(page.Rows.ElementAt(code.GridRow).Height.IsStar);
+            id.Value = "Module1";
+            Assert.True(id.HasErrors);
+            id.Value = "Helpers";
+            Assert.Equal(new[] { "Module1", "Helpers" }, scripts.Model.Modules.Select(x => x.ID.Text));
+        }
+
+        [AvaloniaFact]
         public async Task Csv_ExportThenImport_RestoresExpression_BadFileShowsError()
         {
             var (scripts, root, expression) = await OpenWithExpressionAsync();

@@ -21,6 +21,17 @@ namespace Briretec.Mos.Core.Scripts
         public override MonObjectType ObjectType => MonObjectType.Module;
 
         /// <summary>
+        /// The name, shown on the General page above the code.
+        /// </summary>
+        [Category("General")]
+        [MonPropertyMetadata(MonGuiEditorOptions.None)]
+        public new MonTextId ID
+        {
+            get => base.ID;
+            set => base.ID = value;
+        }
+
+        /// <summary>
         /// Script text of the module.
         /// </summary>
         [Category("General")]
