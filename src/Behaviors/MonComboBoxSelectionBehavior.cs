@@ -138,8 +138,9 @@ namespace Briretec.Mos.Administrator.Behaviors  {
                     }
 
                         case NotifyCollectionChangedAction.Reset: {
-                        if (e.NewItems != null && e.NewItems.Count > 0 && AssociatedObject != null) {
-                            AssociatedObject.SelectedItem = e.NewItems[0];
+                        if (AssociatedObject != null) {
+                            var list = sender as IList;
+                            AssociatedObject.SelectedItem = list != null && list.Count > 0 ? list[0] : null;
                         }
 
                         break;
