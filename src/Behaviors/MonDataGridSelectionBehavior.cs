@@ -153,9 +153,17 @@ namespace Briretec.Mos.Administrator.Behaviors
                 // that initial copy raises no collection events of its own.
                 if (AssociatedObject != null)
                 {
-                    foreach (var item in newList)
+                    _suspendSelectionChangedHandler = true;
+                    try
                     {
-                        AssociatedObject.SelectedItems.Add(item);
+                        foreach (var item in newList)
+                        {
+                            AssociatedObject.SelectedItems.Add(item);
+                        }
+                    }
+                    finally
+                    {
+                        _suspendSelectionChangedHandler = false;
                     }
                 }
 
