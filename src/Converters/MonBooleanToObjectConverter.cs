@@ -52,22 +52,22 @@ namespace Briretec.Mos.Administrator.Converters
         }
 
         /// <summary>
-        /// Compares by reference, and NullValue is tested first. With the defaults, NullValue and
-        /// FalseValue are the same boxed false, so false converts back to null, not to false.
+        /// Compares by value, and NullValue is tested first. With the defaults, NullValue and
+        /// FalseValue are both false, so false converts back to null, not to false.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
 
-            if (value == NullValue)
+            if (Equals(value, NullValue))
             {
                 return null;
             }
 
-            if (value == TrueValue)
+            if (Equals(value, TrueValue))
             {
                 return true;
             }
-            else if (value == FalseValue)
+            else if (Equals(value, FalseValue))
             {
                 return false;
             }
