@@ -98,7 +98,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
          // The non-generic members cast to T, so a value of another type throws
          // InvalidCastException; only IndexOf answers -1 for it, as TreeView asks each level.
          Add((T) value);
-         return Count;
+         return IndexOf((T) value);
       }
 
       bool IList.Contains(object value)
