@@ -127,13 +127,16 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
                var itemsArray = items.OrderBy(x => _extractor(x), _comparer).ToArray();
                if (itemsArray.Length > 0)
                {
-                  var itemToSearch = _extractor(itemsArray.First());
-                  // The batch goes in at the slot found for its smallest key. A negative result is
-                  // the complement of the insertion point; for example, -3 means index 2.
-                  var insertedIndex = _internal.BinarySearchIndexOf(itemToSearch, _extractor, _comparer);
-                  if (insertedIndex < 0)
-                     insertedIndex = ~insertedIndex;
-                  InsertItems(insertedIndex, itemsArray);
+                  foreach (var itemToInsert in itemsArray)
+                  {
+                     var itemToSearch = _extractor(itemToInsert);
+                     // Each item goes in at the slot found for its key. A negative result is
+                     // the complement of the insertion point; for example, -3 means index 2.
+                     var insertedIndex = _internal.BinarySearchIndexOf(itemToSearch, _extractor, _comparer);
+                     if (insertedIndex < 0)
+                        insertedIndex = ~insertedIndex;
+                     InsertItems(insertedIndex, itemToInsert.ToEnumerable());
+                  }
                }
             }
             finally
@@ -152,7 +155,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
       {
          if (e.IsFirstStage)
          {
-            var itemIndex = _internal.BinarySearchIndexOf(e.PreviousSubject, _extractor, _comparer);
+            var itemIndex = sender is T senderItem
+               ? GetIndexCore(senderItem)
+               : _internal.BinarySearchIndexOf(e.PreviousSubject, _extractor, _comparer);
             e.PreviousIndex = itemIndex;
          }
          else
