@@ -139,6 +139,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
          }
 
          this.RaisePropertyChanged(nameof(HasErrors));
+         ErrorsChanged?.Invoke(this, new DataErrorsChangedEventArgs(propertyName));
       }
 
       protected void ClearErrors()
