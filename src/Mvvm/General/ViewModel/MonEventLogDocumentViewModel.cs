@@ -35,7 +35,7 @@ namespace Briretec.Mos.Administrator.Mvvm.General.ViewModel
         private ICommand _refreshCommand;
         private ICommand _saveCommand;
 
-        public override string Title { get; }
+        public override string Title { get; } = "Event Log";
 
         protected override void InitializeCore(MonGeneralInfoModel model)
         {
