@@ -57,9 +57,9 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.Model
 
         public void RemoveItems(IEnumerable<MonOpcUaCsvImportItemModel> items)
         {
-            // A whole-set removal is assumed when the counts match; the items themselves are not
-            // compared. Unlike AddItems, no CollectionChanged event is raised here.
-            if(_imports.Count == items.Count())
+            // A whole-set removal is assumed when the counts match and the items equal the set.
+            // Unlike AddItems, no CollectionChanged event is raised here.
+            if(_imports.Count == items.Count() && _imports.SetEquals(items))
                 _imports.Clear();
             else
             {
