@@ -62,6 +62,8 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
             // keeps this from running before Checkboxes exists.
             if(IsInitialized && !IsEnabled)
                 Checkboxes.ForEach(x => x.SilentCheck(false));
+            else if(IsInitialized)
+                Checkboxes.ForEach(x => x.SilentCheck(Value == -1 || (Value != 0 && Value.GetBit(x.BitIndex))));
         }
 
         /// <summary>
