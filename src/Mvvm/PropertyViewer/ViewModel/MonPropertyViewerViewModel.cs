@@ -74,7 +74,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
 
 		private void OwnerSelectionChanged(IMonViewModelBase? selectedObject)
 		{
-			var type = selectedObject?.UnknownModel.GetType();
+			var type = selectedObject?.UnknownModel?.GetType();
 			BuildEditors(type);
 			// Editors are built before the selection is set, so bindings see pages that match the
 			// new object.
@@ -125,6 +125,8 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
 			{
 				_currentType = type;
 				Pages?.Dispose();
+				SpecialPage?.Dispose();
+				SpecialPage = null;
 				_builder = MonStandardEditorBuilderBase.CreateTypedBuilder(type, ShouldDisplayLabels, GetStandardEnabler);
 				var categories = new List<MonPropertyPageViewModel>();
 				var propMap = MonObjectMetadata.GetPropertiesMap(type, true, out _);
