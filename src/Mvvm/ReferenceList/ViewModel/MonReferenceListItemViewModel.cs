@@ -34,6 +34,7 @@ namespace Briretec.Mos.Administrator.Mvvm.ReferenceList.ViewModel {
 			base.Dispose();
 			_nameSubscriber?.Dispose();
 			_referenceOwnerSubscriber?.Dispose();
+			_referenceItemsSubscriber?.Dispose();
 		}
 
 		protected override void InitializeCore(MonReferenceListItemBundle<TModel, TReferenceOwner, TReferenceItem> bundle) {
