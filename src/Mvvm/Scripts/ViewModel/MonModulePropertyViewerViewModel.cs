@@ -31,14 +31,16 @@ namespace Briretec.Mos.Administrator.Mvvm.Scripts.ViewModel
             int editorCount)
     {
 
-      base.GeneratePropertyEditor(bound, model, property, rows, editorCount);
-
-      // The base editor is still added first; the code label and editor follow as two extra rows.
+      // The code label and editor take two rows of their own in place of the base editor.
       if (property.Descriptor.Name == nameof(MonModule.Code))
       {
         // Для кода модуля выделяем отдельную строку и создаем отдельный редактор
         rows.Add(new MonPropertyRow(MonStandardEditorBuilderBase.CreateDisplayTextLabel(bound, property)));
         rows.Add(CreateCodeEditor(bound));
+      }
+      else
+      {
+        base.GeneratePropertyEditor(bound, model, property, rows, editorCount);
       }
     }
 
