@@ -40,6 +40,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
         private ICommand _renameTreeItemCommand;
         private IDisposable _whenDeleteFromParentSubscriber;
         private bool _deleteFromParentExecuting;
+        private bool _disposeMembersPending;
 
         #endregion
 
@@ -116,6 +117,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
             // See comment in DeleteFromParentHandler()
             if (!_deleteFromParentExecuting)
                 DisposeMembers();
+            else
+                _disposeMembersPending = true;
         }
 
         protected override void InitializeCore(TModel model)
@@ -146,7 +149,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
 
         private void WhenDeleteFromParentCompleted(bool obj)
         {
-            DisposeMembers();
+            if (_disposeMembersPending)
+                DisposeMembers();
         }
 
         protected override void FillMenuItems(IList<MonMenuItemViewModel> menuItems)
