@@ -40,6 +40,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
         private ICommand _renameTreeItemCommand;
         private IDisposable _whenDeleteFromParentSubscriber;
         private bool _deleteFromParentExecuting;
+        private bool _disposePending;
 
         #region Resolver Methods
 
@@ -110,6 +111,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
             }
 
             // Dispose
+            _disposePending = _deleteFromParentExecuting;
             if (!_deleteFromParentExecuting)
             {
                 DisposeMembers();
@@ -150,12 +152,15 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
         }
 
         /// <summary>
-        /// Runs once the delete command stops executing, whether or not the resolver cancelled. It
-        /// performs the disposal that Dispose skipped while _deleteFromParentExecuting was set.
+        /// Runs once the delete command stops executing. It performs the disposal that Dispose
+        /// skipped while _deleteFromParentExecuting was set, if Dispose was called during the run.
         /// </summary>
         private void WhenDeleteFromParentCompleted(bool obj)
         {
-            DisposeMembers();
+            if (_disposePending)
+            {
+                DisposeMembers();
+            }
         }
 
         /// <summary>
