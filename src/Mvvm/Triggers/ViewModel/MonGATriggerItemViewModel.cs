@@ -62,8 +62,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Triggers.ViewModel
         {
             base.InitializeCore(model);
 
-            // Always executable, even for periodic triggers, where running it throws because the
-            // model is not a data trigger.
+            // Executable only while the model is a data trigger; periodic triggers have no source.
             EditDataSourceCommand = ReactiveCommand.CreateFromTask(async () =>
                     await EditDataSourceHandler(),
                 EditDataSourceCanExecute());
@@ -94,7 +93,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Triggers.ViewModel
 
         private IObservable<bool> EditDataSourceCanExecute()
         {
-            return Observable.Return(true);
+            return this.WhenAnyValue(x => x.Model).Select(m => m is MonGroupActionExpressionDataTrigger);
         }
 
         #region Properties
