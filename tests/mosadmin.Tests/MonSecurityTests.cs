@@ -59,7 +59,17 @@ namespace Briretec.Mos.Administrator.Tests
                 x.Input.Password = x.Input.ConfirmPassword = "j22-secret";
                 x.SetOutput(MonEditorDialogResult.Ok);
             });
+            // admin selected first, then the new user with Ctrl: the password goes to the current item.
+            var admin = doc.Collection.SourceItems.Single(x => x.Model.ID.Text == "admin");
+            var current = doc.Collection.CurrentItem;
+            var adminHash = admin.Model.PasswordHash;
+            doc.Collection.SelectedItems.Clear();
+            doc.Collection.SelectedItems.Add(admin);
+            await PollAsync(() => doc.Collection.CurrentItem == admin ? admin : null);
+            doc.Collection.SelectedItems.Add((MonUserCollectionItemViewModel)current);
+            await PollAsync(() => doc.Collection.CurrentItem == current ? current : null);
             await MonTestUtils.Execute(doc.ChangePasswordCommand);
+            Assert.Equal(adminHash, admin.Model.PasswordHash);
             await MonTestUtils.Execute(workspace.SyncCommand);
 
             var client = new MonClient();

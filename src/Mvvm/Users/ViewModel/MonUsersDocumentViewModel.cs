@@ -95,6 +95,10 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel
 
 		private async Task ChangePasswordHandle()
 		{
+			var user = this.Collection.CurrentItem as MonUserCollectionItemViewModel;
+			if (user == null)
+				return;
+
 			var result = new MonPasswordBoxViewModel();
 			result.Initialize(new MonPasswordBoxModel());
 
@@ -102,9 +106,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Users.ViewModel
 			// changes.
 			if (await MonInteractions.ShowPasswordBoxWindow.Handle(result) == MonEditorDialogResult.Ok)
 			{
-				// The password is set on the first selected item, not on CurrentItem, which is
+				// The password is set on the CurrentItem captured when the command ran, which is
 				// what enables the command.
-				this.Collection.SelectedItems[0].Model.SetPassword(result.Password);
+				user.Model.SetPassword(result.Password);
 			}
 		}
 	}
