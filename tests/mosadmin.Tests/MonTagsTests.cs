@@ -324,7 +324,7 @@ namespace Briretec.Mos.Administrator.Tests
             await MonTestUtils.Execute(tag.WriteValueCommand);
             await WaitFor(() => Equals(tag.RawValue?.ToString(), "42") ? tag : null);
 
-            _doc.MonitoringCommand.Execute(null);
+            await MonTestUtils.Execute(_doc.MonitoringCommand);
             Assert.False(_doc.IsMonitoring);
         }
     }

@@ -72,13 +72,21 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
                 IsMonitoring = false;
                 _monitoringToken.Cancel();
                 // Waits for the loop to finish before disposing the token source, so the running
-                // cycle never sees a disposed source. A cycle that throws on cancellation rethrows
-                // here and skips the cleanup.
-                await _monitoringTask;
-
-                _monitoringTask = null;
-                _monitoringToken.SilentDispose();
-                _monitoringToken = null;
+                // cycle never sees a disposed source. A cycle that throws on cancellation is absorbed
+                // here and the cleanup still runs.
+                try
+                {
+                    await _monitoringTask;
+                }
+                catch (OperationCanceledException)
+                {
+                }
+                finally
+                {
+                    _monitoringTask = null;
+                    _monitoringToken.SilentDispose();
+                    _monitoringToken = null;
+                }
             }
             else
             {
