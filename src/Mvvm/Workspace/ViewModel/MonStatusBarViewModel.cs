@@ -57,11 +57,12 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
                 var changes = _messageQueue.ToObservableChangeSet()
                     .SelectMany(x => x);
                 
-                // Zip pairs each tick with one change, so a burst of messages is shown one every
-                // 100 ms. Zip buffers whichever side runs ahead, so idle ticks pile up and let
-                // later messages through in quick succession.
-                _messageQueueDisposable = Observable.Interval(TimeSpan.FromMilliseconds(QUEUE_PACE))
-                    .Zip(changes, (n, p) => p)
+                // Each change is followed by a pause of QUEUE_PACE before the next one, so a burst
+                // of messages is shown one every 100 ms and idle time does not build up.
+                _messageQueueDisposable = changes
+                    .Select(p => Observable.Return(p).Concat(
+                        Observable.Timer(TimeSpan.FromMilliseconds(QUEUE_PACE)).IgnoreElements().Select(_ => p)))
+                    .Concat()
                     .ObserveOn(RxApp.MainThreadScheduler)
                     .Subscribe(OnNext);
             }
