@@ -208,9 +208,16 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
                     StatusBar.ShowStatusMessage(Resources.Text_MonWorkspaceViewModel_Synchronization_failed_because);
                     await MonClock.WaitAsync(2000);
 
-                    this.Model.Disconnect();
-                    await MonClock.WaitAsync(200);
-                    await this.Model.ConnectAsync(MonAdminUtils.FakeCancellation);
+                    // A failed reconnect is reported through the after-execute event of that command.
+                    try
+                    {
+                        this.Model.Disconnect();
+                        await MonClock.WaitAsync(200);
+                        await this.Model.ConnectAsync(MonAdminUtils.FakeCancellation);
+                    }
+                    catch
+                    {
+                    }
                 }
                 else
                 {
