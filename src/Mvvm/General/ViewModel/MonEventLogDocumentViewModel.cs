@@ -158,8 +158,8 @@ namespace Briretec.Mos.Administrator.Mvvm.General.ViewModel
                 }
                 catch (Exception e)
                 {
-                    var vm2 = MonMessageBoxViewModel.Show(string.Format(Properties.Resources.Error_FailedToSaveFile, e.Message), MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.OK, MonMessageBoxImage.Error);
-                    await MonInteractions.ShowMessageBox.Handle(vm2);
+                    var msgBox = MonMessageBoxViewModel.Show(string.Format(Properties.Resources.Error_FailedToSaveFile, e.Message), MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.OK, MonMessageBoxImage.Error);
+                    await MonInteractions.ShowMessageBox.Handle(msgBox);
                 }
             }
         }

@@ -201,8 +201,8 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.ViewModel
 
           // A variable with no resolved data type is still listed, and its title shows
           // "Unsupported".
-          var p0 = handle.DataType == null ? "Unsupported" : handle.DataType.Name;
-          builder.Append($",{p0})");
+          var dataTypeName = handle.DataType == null ? "Unsupported" : handle.DataType.Name;
+          builder.Append($",{dataTypeName})");
         }
 
         return builder.ToString();

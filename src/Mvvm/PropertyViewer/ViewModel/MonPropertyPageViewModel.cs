@@ -88,7 +88,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
             // A row with NextBlock set starts a new block; blocks sit side by side in columns.
             var blocks = rows.Segment(x => x.NextBlock);
             int column = 0;
-            int row2 = 0;
+            int blockNumber = 0;
             foreach (var block in blocks)
             {
                 // i restarts per block, so each block's rows begin at grid row 0.
@@ -113,7 +113,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
                             throw new InvalidOperationException("Column is not presented");
                         }
                        
-                        c.SetPosition(row2, j, i, colIndex);
+                        c.SetPosition(blockNumber, j, i, colIndex);
                         editors.Add(c);
                     }
 
@@ -129,7 +129,7 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
                     maxColsPerBlock = Math.Max(maxColsPerBlock, row.DesiredColumns);
                 });
                 column += maxColsPerBlock;
-                row2++;
+                blockNumber++;
 
             }
 

@@ -249,9 +249,9 @@ namespace Briretec.Mos.Administrator.Mvvm.Trees.ViewModel
                         // slot is selected, clamped to the new last item. Example: with 3 items,
                         // deleting index 2 leaves count 2 and selects index 1. Deleting index 0
                         // selects the item that was at 1 and is now at 0.
-                        int number1 = sourceIndex >= count ?  count - 1 : sourceIndex;
+                        int nextIndex = sourceIndex >= count ?  count - 1 : sourceIndex;
 
-                        TChildItemViewModel childItem = SourceItems[number1];
+                        TChildItemViewModel childItem = SourceItems[nextIndex];
                         tree.SelectItem(childItem);
                     }
                 }

@@ -79,8 +79,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Triggers.ViewModel
             
             // The stored weak path is resolved to a current tag so the selector can open
             // preselected at that tag's path.
-            var wP = dt.Source.FindSimilarObject<MonTag>(_context);
-            var path = wP.GetObjectPath();
+            var tag = dt.Source.FindSimilarObject<MonTag>(_context);
+            var path = tag.GetObjectPath();
 
             var dialog = await MonContextObjectSelectionTreeViewModel.ShowTagsSelector(_context, path);
 
