@@ -49,7 +49,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Connection.ViewModel
                 IsBusy = true;
                 // Short pause after raising IsBusy, giving the view a chance to show progress
                 // before the test starts.
-                await MonClock.WaitAsync(100);
+                await MonClock.WaitAsync(MonAdminConstants.DELAY_TIME);
 
                 await authClient.TestConnectionAsync(
                     MonAdminUtils.FakeCancellation

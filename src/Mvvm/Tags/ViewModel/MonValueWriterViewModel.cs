@@ -126,7 +126,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Tags.ViewModel
                 // Busy is raised only after conversion has succeeded, so a bad input never shows
                 // the busy state.
                 IsBusy = true;
-                await MonClock.WaitAsync(100);
+                await MonClock.WaitAsync(MonAdminConstants.DELAY_TIME);
 
                 MonWriteValueResponse writeValueResponse = await MonServerProxy.WriteValueAsync(
                     new MonWriteValueRequest(

@@ -186,7 +186,7 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
         {
             // Waits 200 ms before updating the status bar and releasing the busy signal, so a fast
             // command still shows its busy message briefly.
-            await MonClock.WaitAsync(200);
+            await MonClock.WaitAsync(SHORT_IDLE_TIME);
 
             var eventArgs = args.EventArgs;
             var status = eventArgs.Success ? 
@@ -206,13 +206,13 @@ namespace Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel
                 if (eventArgs.Error is MonMajorErrorException mEx && mEx.ErrorType == MonMajorErrorType.DataStructureMismatch)
                 {
                     StatusBar.ShowStatusMessage(Resources.Text_MonWorkspaceViewModel_Synchronization_failed_because);
-                    await MonClock.WaitAsync(2000);
+                    await MonClock.WaitAsync(MIDDLE_IDLE_TIME);
 
                     // A failed reconnect is reported through the after-execute event of that command.
                     try
                     {
                         this.Model.Disconnect();
-                        await MonClock.WaitAsync(200);
+                        await MonClock.WaitAsync(SHORT_IDLE_TIME);
                         await this.Model.ConnectAsync(MonAdminUtils.FakeCancellation);
                     }
                     catch
