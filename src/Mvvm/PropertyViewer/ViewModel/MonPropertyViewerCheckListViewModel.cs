@@ -58,8 +58,8 @@ namespace Briretec.Mos.Administrator.Mvvm.PropertyViewer.ViewModel
         {
             base.OnEnabledChanged();
 
-            // A disabled list shows no checks, but Value is left as it is; the IsInitialized test
-            // keeps this from running before Checkboxes exists.
+            // A disabled list shows no checks, but Value is left as it is and shows again when the
+            // list is enabled; the IsInitialized test keeps this from running before Checkboxes exists.
             if(IsInitialized && !IsEnabled)
                 Checkboxes.ForEach(x => x.SilentCheck(false));
             else if(IsInitialized)
