@@ -148,8 +148,8 @@ namespace Briretec.Mos.Administrator.Mvvm.Common
 
       /// <summary>
       /// Handles two calls with the same args. The first finds the item (by its own index, else by
-      /// its old key while the list is still sorted) and stores that index in PreviousIndex. The second moves the item to
-      /// the slot for its new key.
+      /// its old key while the list is still sorted) and stores that index in PreviousIndex. The
+      /// second moves the item to the slot for its new key.
       /// </summary>
       private void OnEvaluateSorting(object sender, MonEvaluateSortingEventArgs<TComparable> e)
       {
