@@ -19,6 +19,7 @@ using Briretec.Mos.Administrator.Mvvm.Workspace.Model;
 using Briretec.Mos.Administrator.Mvvm.Workspace.ViewModel;
 using Briretec.Mos.Core.ObjectModel;
 using Briretec.Mos.Core.Tags;
+using Briretec.Mos.Devices.OpcUaClient;
 using ReactiveUI;
 using Xunit;
 
@@ -185,6 +186,36 @@ namespace Briretec.Mos.Administrator.Tests
                 Assert.Equal("No items to import", message);
             }
             Assert.False(import.Model.IsConnected);
+            await close();
+        }
+
+        [AvaloniaFact]
+        public async Task OpcUaImport_SignedEndpoint_ConnectsOnlyOnceServerCertificateIsTrusted()
+        {
+            var workspace = await MonTestUtils.OpenWorkspaceAsync(_server);
+            var (import, close) = await OpenDialog(MonInteractions.ShowOpcUaImportWindow, workspace.ShowOpcUaImportCommand, MonEditorDialogResult.Ok);
+            import.Model.EndpointUrl = $"opc.tcp://localhost:{_server.OpcUaPort}";
+            (import.Model.SecurityPolicy, import.Model.SecurityPolicyMode) = (MonOpcUaClientSecurityPolicy.Basic256Sha256, MonOpcUaClientSecurityPolicyMode.Sign);
+            var messages = new System.Collections.Generic.List<string>();
+            var answer = MonMessageBoxResult.No;
+            using (MonInteractions.ShowMessageBox.RegisterHandler(x => { messages.Add(x.Input.Message); x.SetOutput(x.Input.Message.Contains("not trusted") ? answer : MonMessageBoxResult.OK); }))
+            {
+                await MonTestUtils.Execute(import.ConnectCommand);
+                Assert.False(import.Model.IsConnected);
+                Assert.Contains("not trusted", messages[0]);
+                Assert.Contains("rejected", messages[1]);
+
+                answer = MonMessageBoxResult.Yes;
+                await WaitFor(() => import.ConnectCommand.CanExecute(null));
+                await MonTestUtils.Execute(import.ConnectCommand);
+                Assert.True(import.Model.IsConnected);
+                await WaitFor(() => import.DisconnectCommand.CanExecute(null));
+                await MonTestUtils.Execute(import.DisconnectCommand);
+                await WaitFor(() => import.ConnectCommand.CanExecute(null));
+                await MonTestUtils.Execute(import.ConnectCommand);
+            }
+            Assert.True(import.Model.IsConnected);
+            Assert.Equal(3, messages.Count);
             await close();
         }
 

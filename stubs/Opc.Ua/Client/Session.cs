@@ -34,8 +34,8 @@ namespace Opc.Ua.Client
         public bool Connected => SessionId != null;
 
         /// <summary>
-        /// Opens a session on <paramref name="endpoint"/>: the server's TLS certificate must be the endpoint's and pass
-        /// the configuration's <see cref="CertificateValidator"/>; the server checks the security settings and the user
+        /// Opens a session on <paramref name="endpoint"/>: the server's TLS certificate must be the endpoint's and, on a signing or
+        /// encrypting endpoint, pass the configuration's <see cref="CertificateValidator"/>; the server checks the security settings and the user
         /// (<paramref name="identity"/> null logs in anonymously).
         /// </summary>
         /// <param name="updateBeforeConnect">Fetch the endpoint's description again before connecting.</param>
@@ -62,7 +62,10 @@ namespace Opc.Ua.Client
                         throw new ServiceResultException(StatusCodes.BadCertificateInvalid, "The server's certificate is not the one of the endpoint.");
                     }
 
-                    configuration.CertificateValidator?.Validate(new X509Certificate2Collection(certificate));
+                    if (description.SecurityMode != MessageSecurityMode.None)
+                    {
+                        configuration.CertificateValidator?.Validate(new X509Certificate2Collection(certificate));
+                    }
                 }
 
                 var channel = new HttpsTransportChannel(endpoint.EndpointUrl, endpoint.Configuration.OperationTimeout, CheckServerCertificate,

@@ -3,11 +3,16 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using Avalonia.Threading;
 using Briretec.Common.Infrastructure.Errors;
 using Briretec.Common.Utils;
+using Briretec.Mos.Administrator.Mvvm.Interactions;
+using Briretec.Mos.Administrator.Mvvm.MessageBox.Model;
+using Briretec.Mos.Administrator.Mvvm.MessageBox.ViewModel;
 using Briretec.Mos.Administrator.Mvvm.Trees.Model;
 using Briretec.Mos.Administrator.Properties;
 using Briretec.Mos.Administrator.Utils;
@@ -17,6 +22,7 @@ using Briretec.Mos.Core.Utils;
 using Briretec.Mos.Devices.OpcUaClient;
 using Briretec.Mos.Devices.Runtime.OpcUaClient;
 using Newtonsoft.Json;
+using Org.BouncyCastle.Security;
 using Opc.Ua;
 using Opc.Ua.Client;
 
@@ -97,7 +103,7 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.Model
 
                     var sessionTimeout = 1200000;
 
-                    var configuration = MonOpcUaClientUtils.GetConfiguration(OperationTimeout, sessionTimeout, ClientSsl, new MonAcceptAnySslValidator(), CHANNEL_RENEWAL_TIMEOUT);
+                    var configuration = MonOpcUaClientUtils.GetConfiguration(OperationTimeout, sessionTimeout, ClientSsl, new MonTrustedSslValidator(), CHANNEL_RENEWAL_TIMEOUT);
                     var endpointConfiguration = EndpointConfiguration.Create(configuration);
                     var configuredEndpoint = new ConfiguredEndpoint(null, availableEndpoint, endpointConfiguration);
 
@@ -723,10 +729,27 @@ namespace Briretec.Mos.Administrator.Mvvm.OpcUaImport.Model
             }
         }
         
-        private class MonAcceptAnySslValidator : CertificateValidator
+        /// <summary>
+        /// Accepts a server certificate found in the trusted certificates folder; any other is shown to the user
+        /// with the question asked when connecting to a server, kept in that folder when trusted, else rejected.
+        /// </summary>
+        private class MonTrustedSslValidator : CertificateValidator
         {
             public override void Validate(X509Certificate2Collection chain)
             {
+                var certificate = chain[0];
+                if (MonCertificateUtils.IsTrustedCertificate(MonAdminUtils.TrustedCertificatesFolderPath, certificate.Thumbprint))
+                {
+                    return;
+                }
+
+                var message = MonMessageBoxViewModel.Show(string.Format(Resources.Text_MonConnectionViewModel_CertValidationMessage, certificate.GetCertHashString()), MonBrandingUtils.FULL_APPLICATION_NAME, MonMessageBoxButton.YesNo, MonMessageBoxImage.Exclamation);
+                if (Dispatcher.UIThread.InvokeAsync(async () => await MonInteractions.ShowMessageBox.Handle(message)).GetAwaiter().GetResult() != MonMessageBoxResult.Yes)
+                {
+                    throw new ServiceResultException(StatusCodes.BadCertificateUntrusted, Resources.Error_MonConnectionViewModel_ServerCertWasRejected);
+                }
+
+                MonCertificateUtils.SaveAsDer(Path.Combine(MonAdminUtils.TrustedCertificatesFolderPath, certificate.GetCertHashString() + ".der"), DotNetUtilities.FromX509Certificate(certificate));
             }
         }
     }

@@ -30,16 +30,16 @@ namespace Briretec.Mos.Administrator.Mvvm.Toolbar.ViewModel
             // IsEnabled mirrors the latest value from the model observable.
             _enabledSubscriber = model.Subscribe(OnNextEnable);
 
+            // Created before the subscription, so a source that emits synchronously on subscribe
+            // replaces (and disposes) this empty collection with its items.
+            MenuItems = new MonSortedObservableCollection<MonToolbarDropDownMenuItemViewModel, MonWeightedAlphanumericItem>(Comparer<MonWeightedAlphanumericItem>.Default, x => x.AlphanumericId, null);
+
             // MenuItemsObservable must be set before initialization; if it is null here, the menu
             // stays empty and is never replaced.
             if (MenuItemsObservable != null)
             {
                 _menuItemsSubscriber = MenuItemsObservable.Subscribe(OnNextMenuItems);
             }
-
-            // Created after the subscription, so a source that emits synchronously on subscribe
-            // has its items overwritten by this empty collection.
-            MenuItems = new MonSortedObservableCollection<MonToolbarDropDownMenuItemViewModel, MonWeightedAlphanumericItem>(Comparer<MonWeightedAlphanumericItem>.Default, x => x.AlphanumericId, null);
         }
 
         /// <summary>
