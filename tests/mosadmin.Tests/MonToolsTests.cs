@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -196,7 +197,7 @@ namespace Briretec.Mos.Administrator.Tests
             var (import, close) = await OpenDialog(MonInteractions.ShowOpcUaImportWindow, workspace.ShowOpcUaImportCommand, MonEditorDialogResult.Ok);
             import.Model.EndpointUrl = $"opc.tcp://localhost:{_server.OpcUaPort}";
             (import.Model.SecurityPolicy, import.Model.SecurityPolicyMode) = (MonOpcUaClientSecurityPolicy.Basic256Sha256, MonOpcUaClientSecurityPolicyMode.Sign);
-            var messages = new System.Collections.Generic.List<string>();
+            var messages = new List<string>();
             var answer = MonMessageBoxResult.No;
             using (MonInteractions.ShowMessageBox.RegisterHandler(x => { messages.Add(x.Input.Message); x.SetOutput(x.Input.Message.Contains("not trusted") ? answer : MonMessageBoxResult.OK); }))
             {
