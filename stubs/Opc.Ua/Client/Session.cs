@@ -34,9 +34,9 @@ namespace Opc.Ua.Client
         public bool Connected => SessionId != null;
 
         /// <summary>
-        /// Opens a session on <paramref name="endpoint"/>: the server's TLS certificate must be the endpoint's and, on a signing or
-        /// encrypting endpoint, pass the configuration's <see cref="CertificateValidator"/>; the server checks the security settings and the user
-        /// (<paramref name="identity"/> null logs in anonymously).
+        /// Opens a session on <paramref name="endpoint"/>: the server's TLS certificate must be the endpoint's and, on a
+        /// signing or encrypting endpoint, pass the configuration's <see cref="CertificateValidator"/>; the server checks the
+        /// security settings and the user (<paramref name="identity"/> null logs in anonymously).
         /// </summary>
         /// <param name="updateBeforeConnect">Fetch the endpoint's description again before connecting.</param>
         /// <param name="sessionTimeout">Milliseconds the server keeps an idle session; 0 takes the configuration's default.</param>
